@@ -1,0 +1,360 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+
+namespace Descension
+{
+    public abstract class Entity
+    {
+        public List<Creature> minions = new List<Creature>();
+        public List<HitLocation> hit_locations = new List<HitLocation>();
+        public List<Effect> effects = new List<Effect>();
+
+        private Item[,] equipped_items;
+        public List<int> abilities = new List<int>();
+        public List<int> spells = new List<int>();
+        private Item[,] inventory;
+
+        public Entity()
+        {
+            // Equipment is a 7 by 2 grid indexed [w, h]. Indexes outside 0-6 and 0-1 throw
+            // IndexOutOfRangeException.
+            equipped_items = new Item[7, 2]; // item, slot 1 or 2
+
+            // Every slot is filled with a blank Item so that the setters below can write fields
+            // into an existing object and never meet null.
+            for (int j = 0; j < 2; j++)
+                for (int i = 0; i < 7; i++)
+                    equipped_items[i, j] = new Item(0, 0, 0, 0, 0, 0, 0, -1, -1, false);
+
+            // The bag is a 7 by 5 grid indexed [w, h], filled with blank Items in the same way.
+            inventory = new Item[7, 5];
+
+            for (int j = 0; j < 5; j++)
+                for (int i = 0; i < 7; i++)
+                    inventory[i, j] = new Item(0, 0, 0, 0, 0, 0, 0, -1, -1, false);
+        }
+
+        private int race, sex, hair, beard;
+        public int Race
+        {
+            get { return race; }
+            set { race = value; }
+        }
+        public int Sex
+        {
+            get { return sex; }
+            set { sex = value; }
+        }
+        public int Hair
+        {
+            get { return hair; }
+            set { hair = value; }
+        }
+        public int Beard
+        {
+            get { return beard; }
+            set { beard = value; }
+        }
+
+        private bool creature_image;
+        public bool CreatureImage
+        {
+            get { return creature_image; }
+            set { creature_image = value; }
+        }
+
+        private bool player, dead;
+        private Rectangle source;
+
+        public bool Player
+        {
+            get { return player; }
+            set { player = value; }
+        }
+        public bool Dead
+        {
+            get { return dead; }
+            set { dead = value; }
+        }
+        public Rectangle Source
+        {
+            get { return source; }
+            set { source = value; }
+        }
+
+        private bool can_swim;
+        public bool CanSwim
+        {
+            get { return can_swim; }
+            set { can_swim = value; }
+        }
+
+        private bool can_fly;
+        public bool CanFly
+        {
+            get { return can_fly; }
+            set { can_fly = value; }
+        }
+
+        private string name;
+        public string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        private Point location, old_location;
+        public int LocationX
+        {
+            get { return location.X; }
+            set { location.X = value; }
+        }
+        public int LocationY
+        {
+            get { return location.Y; }
+            set { location.Y = value; }
+        }
+        public int OldX
+        {
+            get { return old_location.X; }
+            set { old_location.X = value; }
+        }
+        public int OldY
+        {
+            get { return old_location.Y; }
+            set { old_location.Y = value; }
+        }
+
+        private Point last_region_location;
+        public int LastRegionLocationX
+        {
+            get { return last_region_location.X; }
+            set { last_region_location.X = value; }
+        }
+        public int LastRegionLocationY
+        {
+            get { return last_region_location.Y; }
+            set { last_region_location.Y = value; }
+        }
+
+        private int level;
+        public int Level
+        {
+            get { return level; }
+            set { level = value; }
+        }
+
+        private int experience_value;
+        public int Experience
+        {
+            get { return experience_value; }
+            set { experience_value = value; }
+        }
+
+        private bool can_attack;
+        public bool CanAttack
+        {
+            get { return can_attack; }
+            set { can_attack = value; }
+        }
+
+        private bool can_move;
+
+        public bool CanMove
+        {
+            get { return can_move; }
+            set { can_move = value; }
+        }
+
+        private int max_moves;
+        public int MaxMoves
+        {
+            get { return max_moves; }
+            set { max_moves = value; }
+        }
+
+        private int moves_taken;
+        public int MovesTaken
+        {
+            get { return moves_taken; }
+            set { moves_taken = value; }
+        }
+
+        private int[] stat_max = new int[37];
+        public int[] StatMax
+        {
+            get { return stat_max; }
+            set { stat_max = value; }
+        }
+
+        private int[] stat_cur = new int[37];
+        public int[] StatCur
+        {
+            get { return stat_cur; }
+            set { stat_cur = value; }
+        }
+
+        private int attack_range;
+        public int AttackRange
+        {
+            get { return attack_range; }
+            set { attack_range = value; }
+        }
+
+        private int ai_type;
+
+        public int AIType
+        {
+            get { return ai_type; }
+            set { ai_type = value; }
+        }
+
+        /// <summary>
+        /// Copies the item's fields into the existing slot object instead of storing item. The
+        /// caller's Item and the slot stay separate, and CalcValue runs again on the copy.
+        /// </summary>
+        public void EquippedItem(int w, int h, Item item)
+        {
+            equipped_items[w, h].BaseItem = item.BaseItem;
+            equipped_items[w, h].Material = item.Material;
+            equipped_items[w, h].PlusEnc = item.PlusEnc;
+            equipped_items[w, h].PostEnc = item.PostEnc;
+            equipped_items[w, h].PreEnc = item.PreEnc;
+            equipped_items[w, h].Rarity = item.Rarity;
+            equipped_items[w, h].StackSize = item.StackSize;
+            equipped_items[w, h].CalcValue();
+        }
+
+        /// <summary>
+        /// Returns the stored slot object itself, so changes made to it by the caller change the
+        /// equipment.
+        /// </summary>
+        public Item EquippedItem(int w, int h)
+        {
+            return equipped_items[w, h];
+        }
+
+        /// <summary>
+        /// Copies fields into the bag slot the same way EquippedItem does. The caller's object is
+        /// never stored.
+        /// </summary>
+        public void InventoryItem(int w, int h, Item item)
+        {
+            inventory[w, h].BaseItem = item.BaseItem;
+            inventory[w, h].Material = item.Material;
+            inventory[w, h].PlusEnc = item.PlusEnc;
+            inventory[w, h].PostEnc = item.PostEnc;
+            inventory[w, h].PreEnc = item.PreEnc;
+            inventory[w, h].Rarity = item.Rarity;
+            inventory[w, h].StackSize = item.StackSize;
+            inventory[w, h].CalcValue();
+        }
+
+        public Item InventoryItem(int w, int h)
+        {
+            return inventory[w, h];
+        }
+
+        public void AddEffect(Effect eff)
+        {
+            bool effect_exists = false;
+
+            // Effects match only when type, MinAmount and MaxAmount are all equal. A same-type
+            // effect with different amounts becomes a separate entry.
+            for (int i = 0; i < effects.Count; i++)
+            {
+                if (eff.EffectType == effects[i].EffectType && 
+                    eff.MinAmount == effects[i].MinAmount && 
+                    eff.MaxAmount == effects[i].MaxAmount)
+                {
+                    effect_exists = true;
+                    // A matching effect stacks its duration: an existing 5 plus an incoming 3
+                    // gives 8. The incoming object is dropped and the stored one is kept.
+                    effects[i].Duration += eff.Duration;
+                    // Only the first match is changed, so the list never gains a duplicate through
+                    // this method.
+                    break;
+                }
+            }
+
+            if (!effect_exists)
+                effects.Add(eff);
+        }
+
+        public void CheckForDeath(bool killed_by_player)
+        {
+            // The Dead guard makes the reward a one-time event: once Dead is set, repeated calls
+            // add no loot, experience or message.
+            if (!Dead)
+            {
+                // StatCur[8] is read as the health stat here. An entity at exactly 0 counts as
+                // dead, as does one below 0.
+                if (StatCur[8] <= 0)
+                {
+                    // players only give you xp if you killed them!
+                    if (killed_by_player)
+                    {
+                        // Loot and experience are granted only when killed_by_player is true.
+                        // Otherwise Dead stays false even at zero health, so a later call with
+                        // true can still award the kill.
+                        Map.ground_items.Add(ItemGenerator.GenerateGroundItem(World.player.Level,
+                            LocationX,
+                            LocationY,
+                            World.player.StatCur[6] / 10));
+
+                        World.player.ExperiencePoints += Experience;
+                        MessageWindow.AddMessage("Player has killed the " + Name + ", " + Experience.ToString() + " exp earned.", Color.Yellow);
+                        // Dead is set last, after the drop, the experience and the message, and
+                        // only on the player-kill path.
+                        Dead = true;
+                    }                    
+                }
+            }
+        }
+
+        /// <summary>
+        /// Matches and extends exactly like AddEffect: durations add up on a match.
+        /// </summary>
+        public void AddEffectAdditive(Effect eff)
+        {
+            bool effect_exists = false;
+
+            for (int i = 0; i < effects.Count; i++)
+            {
+                if (eff.EffectType == effects[i].EffectType &&
+                    eff.MinAmount == effects[i].MinAmount &&
+                    eff.MaxAmount == effects[i].MaxAmount)
+                {
+                    effect_exists = true;
+                    effects[i].Duration += eff.Duration;
+                    break;
+                }
+            }
+
+            if (!effect_exists)
+                effects.Add(eff);
+        }
+
+        public void AddEffectReplace(Effect eff)
+        {
+            bool effect_exists = false;
+
+            for (int i = 0; i < effects.Count; i++)
+            {
+                if (eff.EffectType == effects[i].EffectType &&
+                    eff.MinAmount == effects[i].MinAmount &&
+                    eff.MaxAmount == effects[i].MaxAmount)
+                {
+                    effect_exists = true;
+                    // Renews rather than stacks: an existing 5 with an incoming 3 becomes 3, so
+                    // the duration can get shorter.
+                    effects[i].Duration = eff.Duration;
+                    break;
+                }
+            }
+
+            if (!effect_exists)
+                effects.Add(eff);
+        }
+    }
+}
