@@ -313,14 +313,14 @@ namespace Descension
 					temp = "Heals ";
 					// The intelligence bonus uses integer division. With INTL 25 it shows +2 for
 					// /10, +1 for /20 and +5 for /5.
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 10) + "  damage.";
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + "  damage.";
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_T_HEAL)
 				{					
 					temp = "Heals ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 20) + "  damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
@@ -329,7 +329,7 @@ namespace Descension
 					temp = "Causes ";
 					// Args[0] picks the entry in DamageTypeNames, and Args[1] to Args[2] give the
 					// damage range.
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 10) + " " + Global.DamageTypeNames[(int)SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage.";					
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + " " + Global.DamageTypeNames[(int)SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage.";					
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
@@ -337,7 +337,7 @@ namespace Descension
 				{				
 					temp = "Causes ";
 					// Timed effects also show Args[3] as the number of turns.
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 20) + "  " + Global.DamageTypeNames[(int)SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";					
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  " + Global.DamageTypeNames[(int)SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";					
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
@@ -346,14 +346,14 @@ namespace Descension
 					temp = "Raises ";
 					// Args[3] picks the stat name, Args[1] is the amount and Args[2] is the base
 					// duration before the intelligence bonus.
-					text = temp + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 5) + "  turns.";		
+					text = temp + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";		
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_T_DEBUFF)
 				{				
 					temp = "Lowers ";
-					text = temp + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 5) + "  turns.";						
+					text = temp + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";						
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
@@ -363,7 +363,7 @@ namespace Descension
 					temp = "Stuns the target for  ";
 					// Stun, root and knockback read their range from Args[0] and Args[1] rather
 					// than Args[1] and Args[2].
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 20) + "  turns.";
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
@@ -371,7 +371,7 @@ namespace Descension
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_ROOT)
 				{					
 					temp = "Roots the target for  ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 20) + "  turns.";
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
@@ -426,7 +426,7 @@ namespace Descension
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_FLY)
 				{					
 					temp = "Allows the player to fly for ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " +" + (World.player.StatCur[(int)Global.STATS.INTL] / 5) + "  turns.";
+					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;

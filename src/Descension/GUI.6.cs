@@ -7,8 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using DungeonGenerator;
 using ProjectMercury;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
 using ProjectMercury.Renderers;
 
 namespace Descension

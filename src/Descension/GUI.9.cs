@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using ProjectMercury;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
 using ProjectMercury.Renderers;
 using libtcod;
 
@@ -17,7 +15,6 @@ namespace Descension
         public static bool draw_world_map = false;
         public static bool draw_moisture_map = false;
         public static bool draw_layer_map = false;
-        public static bool draw_ground_inv = false;
         public static bool draw_storage_window = false;
         public static bool draw_debug_info = true;
         public static List<int> menu_actions = new List<int> { };
@@ -37,8 +34,6 @@ namespace Descension
         public static int inventory_mode = Global.INV_MODE_ITEMS;
         public static int mouse_cursor_image = 0;
         public static int selection_cursor_mode = 1;
-        public static int[,] light_info = new int[10, 10];
-        public static List<int> ground_inventory = new List<int> { };
 
         public static void DrawPlayerEffectTooltips(SpriteBatch sb, int draw_x, int draw_y)
         {

@@ -11,7 +11,7 @@ using libtcod;
 
 namespace Descension
 {
-    public static class GUI
+    public static partial class GUI
     {
         /// <summary>
         /// The order matters here. fov must exist before UpdateFoVMap runs, and mini_map must be

@@ -256,6 +256,7 @@ namespace Descension
                         nc.StatCur[j] = Convert.ToInt32(s.ReadLine());
                     for (int j = 0; j < 37; j++)
                         nc.StatMax[j] = Convert.ToInt32(s.ReadLine());
+                    World.player.minions.Add(nc);
                 }
                 // skip a line
                 s.ReadLine();

@@ -640,7 +640,8 @@ namespace Descension
             COMPONENT,
             OTHER,
             NONE,
-            NUM_ITEM_TYPES
+            NUM_ITEM_TYPES,
+            Loot = COMPONENT
         };
 
         /// <summary>
@@ -1235,5 +1236,104 @@ namespace Descension
             /// </summary>
             COUNT // this tells how many enums there are without having to change the value every time one is added
         };
+
+        /// <summary>
+        /// Item grid cells are ITEM_TILE_SIZE pixels plus a one-pixel gap, and icons sit
+        /// ITEM_TILE_OFFSET pixels inside a cell. The ground window is GROUND_INV_WIDTH cells wide.
+        /// </summary>
+        public const int ITEM_TILE_SIZE = 36;
+        public const int ITEM_TILE_OFFSET = 3;
+        public const int GROUND_INV_WIDTH = 5;
+        public const int MOUSE_SIZE = 32;
+
+        /// <summary>
+        /// Item type codes as consts for switch labels; the values are ITEM_TYPE's.
+        /// </summary>
+        public const int TYPE_WEAPON = (int)ITEM_TYPE.WEAPON, TYPE_AMMO = (int)ITEM_TYPE.AMMO, TYPE_SHIELD = (int)ITEM_TYPE.SHIELD,
+            TYPE_ARMOR = (int)ITEM_TYPE.ARMOR, TYPE_HELMET = (int)ITEM_TYPE.HELMET, TYPE_LEGGINGS = (int)ITEM_TYPE.LEGGINGS,
+            TYPE_FOOTGEAR = (int)ITEM_TYPE.FOOTGEAR, TYPE_GLOVES = (int)ITEM_TYPE.GLOVES, TYPE_CLOAK = (int)ITEM_TYPE.CLOAK,
+            TYPE_BELT = (int)ITEM_TYPE.BELT, TYPE_ARM = (int)ITEM_TYPE.WRIST, TYPE_NECK = (int)ITEM_TYPE.NECK, TYPE_RING = (int)ITEM_TYPE.RING;
+
+        /// <summary>
+        /// Rings are the one type that fits two slots, the two ring columns of the second
+        /// equipment row, and the last equippable type.
+        /// </summary>
+        public const int ITEM_2H = TYPE_RING;
+        public const int INVENTORY_SLOT_MAINHAND = 5;
+        public const int INVENTORY_SLOT_OFFHAND = 6;
+
+        public enum ITEM_TYPES { Weapon, Ammo, Shield, Armor, Helmet, Pants, Boots, Gloves, Over, Belt, Bracers, Amulet, Ring, Food, Potion, Scroll, Gem = (int)ITEM_TYPE.COMPONENT }
+        public enum CONSUMABLE_ATTRIBUTES { Stat = (int)POTION_STAT.STAT, Amount1 = (int)POTION_STAT.MIN_AMT, Amount2 = (int)POTION_STAT.MAX_AMT, Effect = (int)POTION_STAT.EFFECT, Duration = (int)POTION_STAT.DURATION }
+        public enum CONSUMABLE_EFFECTS { Heal = (int)POTION_EFFECT.HEAL, Cure_Poison = (int)POTION_EFFECT.CURE_POISON, Cure_Disease = (int)POTION_EFFECT.CURE_DISEASE, Flight = (int)POTION_EFFECT.FLIGHT }
+        public enum POTION_ATTRIBUTES { Amount_HP = (int)FOOD_STAT.HP, Amount_EN = (int)FOOD_STAT.EN, Amount_Hunger = (int)FOOD_STAT.HUNGER }
+        public enum SCROLL_ATTRIBUTES { Spell = (int)SCROLL_STAT.SPELL }
+        public enum ENCHANT_BONUSES { Stat = (int)BONUS_TYPE.STAT, Skill = (int)BONUS_TYPE.SKILL }
+        public enum EFFECT_TYPES { Alert = (int)WEAPON_EFFECT.NONE }
+        public enum ENCH_RNG { Common = (int)EnchantPlus.PlusOne }
+        public enum ITEM_MATERIAL_TYPE { Metallic = (int)MATERIAL_TYPE.METAL, Leather = (int)MATERIAL_TYPE.LEATHER, Wood = (int)MATERIAL_TYPE.WOOD, Mixed = (int)MATERIAL_TYPE.NUM_MATERIAL_TYPES }
+        public enum SpellEffects
+        {
+            SPELL_HEAL = (int)SPELL_TYPE.HEAL, SPELL_T_HEAL = (int)SPELL_TYPE.HOT, SPELL_BOLT = (int)SPELL_TYPE.DAMAGE, SPELL_T_BOLT = (int)SPELL_TYPE.DOT,
+            SPELL_BUFF = (int)SPELL_TYPE.INC_STAT, SPELL_T_DEBUFF = (int)SPELL_TYPE.DEC_STAT, SPELL_STUN = (int)SPELL_TYPE.STUN, SPELL_ROOT = (int)SPELL_TYPE.ROOT,
+            SPELL_KNOCK = (int)SPELL_TYPE.KNOCKBACK, SPELL_BLINK = (int)SPELL_TYPE.TELEPORT, SPELL_SUMMON = (int)SPELL_TYPE.SUMMON,
+            SPELL_CREATE = (int)SPELL_TYPE.SUMMON_ITEM, SPELL_FLY = (int)SPELL_TYPE.FLY
+        }
     }
+
+    /// <summary>
+    /// Enchant.Type codes under the names the item generator uses; the values are ENCHANT_TYPE's.
+    /// </summary>
+    public static class EnchantType
+    {
+        public const int MeleeWeapon = (int)Global.ENCHANT_TYPE.MELEE_WEAPON, RangedWeapon = (int)Global.ENCHANT_TYPE.RANGED_WEAPON,
+            Weapon = (int)Global.ENCHANT_TYPE.ANY, MeleeAndRangedWeapon = (int)Global.ENCHANT_TYPE.ANY_WEAPON, Ammo = (int)Global.ENCHANT_TYPE.AMMO,
+            Wand = (int)Global.ENCHANT_TYPE.WAND, Shield = (int)Global.ENCHANT_TYPE.SHIELD, Armor = (int)Global.ENCHANT_TYPE.CHEST,
+            ShieldAndArmor = (int)Global.ENCHANT_TYPE.ANY_ARMOR, Helmet = (int)Global.ENCHANT_TYPE.HELMET, Leggings = (int)Global.ENCHANT_TYPE.LEGGINGS,
+            Footgear = (int)Global.ENCHANT_TYPE.FOOTGEAR, Gloves = (int)Global.ENCHANT_TYPE.GLOVES, Belt = (int)Global.ENCHANT_TYPE.BELT,
+            Cloak = (int)Global.ENCHANT_TYPE.CLOAK, Neck = (int)Global.ENCHANT_TYPE.NECK, Ring = (int)Global.ENCHANT_TYPE.RING,
+            Jewelry = (int)Global.ENCHANT_TYPE.ANY_JEWELRY;
+    }
+
+    /// <summary>
+    /// Enchant.Type codes under the enchanting table's names. Bow, Robe, Plate, Leather, Mail and
+    /// Book have no ENCHANT_TYPE and take codes past it that no enchant uses.
+    /// </summary>
+    public enum PrefixTypes
+    {
+        Physical = (int)Global.ENCHANT_TYPE.ANY, Weapon = (int)Global.ENCHANT_TYPE.ANY_WEAPON, MeleeWeapon = (int)Global.ENCHANT_TYPE.MELEE_WEAPON,
+        RangedWeapon = (int)Global.ENCHANT_TYPE.RANGED_WEAPON, Wand = (int)Global.ENCHANT_TYPE.WAND, Shield = (int)Global.ENCHANT_TYPE.SHIELD,
+        Armor = (int)Global.ENCHANT_TYPE.ANY_ARMOR, Jewelry = (int)Global.ENCHANT_TYPE.ANY_JEWELRY, Cloak = (int)Global.ENCHANT_TYPE.CLOAK,
+        Boots = (int)Global.ENCHANT_TYPE.FOOTGEAR, Gloves = (int)Global.ENCHANT_TYPE.GLOVES, Amulet = (int)Global.ENCHANT_TYPE.NECK,
+        Ring = (int)Global.ENCHANT_TYPE.RING, Helmet = (int)Global.ENCHANT_TYPE.HELMET,
+        Bow = (int)Global.ENCHANT_TYPE.NUM_ENCHANT_TYPES, Robe, Plate, Leather, Mail, Book
+    }
+
+    /// <summary>
+    /// ItemBase.Type codes under the enchanting table's names; the values are ITEM_TYPE's, and the
+    /// body armor kinds are all ARMOR.
+    /// </summary>
+    public enum ItemTypes
+    {
+        Weapon = (int)Global.ITEM_TYPE.WEAPON, Shield = (int)Global.ITEM_TYPE.SHIELD, Helmet = (int)Global.ITEM_TYPE.HELMET, Cloak = (int)Global.ITEM_TYPE.CLOAK,
+        Robe = (int)Global.ITEM_TYPE.ARMOR, Boots = (int)Global.ITEM_TYPE.FOOTGEAR, Plate = (int)Global.ITEM_TYPE.ARMOR, Gloves = (int)Global.ITEM_TYPE.GLOVES,
+        Leather = (int)Global.ITEM_TYPE.ARMOR, Mail = (int)Global.ITEM_TYPE.ARMOR, Amulet = (int)Global.ITEM_TYPE.NECK, Ring = (int)Global.ITEM_TYPE.RING,
+        Book = (int)Global.ITEM_TYPE.TOME
+    }
+
+    public enum Skills { Enchanting = (int)Global.SKILLS.ENCHANTING, Archery = (int)Global.SKILLS.BOW }
+
+    public enum Skill { Throwing = (int)Global.SKILLS.THROWN }
+
+    /// <summary>
+    /// Index of a weapon's range in ItemBase.Stat.
+    /// </summary>
+    public static class Stat
+    {
+        public const int AttackRange = (int)Global.WEAPON_STAT.RANGE;
+    }
+
+    /// <summary>
+    /// Indexes into the plus enchant list: 0 is no plus. Armor adds 11 to them.
+    /// </summary>
+    public enum EnchantPlus { None, PlusOne, PlusTwo }
 }

@@ -2,20 +2,16 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MessageBox = System.Windows.Forms.MessageBox;
 using System.Collections.Generic;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.GamerServices;
-using libtcodWrapper;
-using miniDumper;
 using ProjectMercury;
-using DungeonGenNS;
 
 namespace Descension
 {

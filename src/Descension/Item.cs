@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -24,6 +23,14 @@ namespace Descension
         private int x;
         private int y;
         public bool shop_item;
+
+        /// <summary>
+        /// Equipment columns by name; the weapon sits in column 0 (Global.SLOT_WEAPON).
+        /// </summary>
+        public static class EquipSlot
+        {
+            public const int Weapon = 0;
+        }
 
         public int BaseItem
         {

@@ -1,5 +1,12 @@
 namespace Descension
 {
+    /// <summary>
+    /// A map position held by Doorway. No member is used anywhere, so it has none.
+    /// </summary>
+    public class MapPoint
+    {
+    }
+
     public class Doorway
     {
         public MapPoint location;

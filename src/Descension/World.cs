@@ -64,6 +64,7 @@ namespace Descension
             // running.
             world_thread_started = true;
             t = new Thread(new ThreadStart(Go));
+            t.IsBackground = true;
             t.Start();
         }
 
@@ -105,10 +106,9 @@ namespace Descension
 
         public static void Stop()
         {
-            // Abort raises ThreadAbortException on the worker. If StartThread was never called, t
-            // is null, and the resulting exception is caught and shown in a message box.
-            try { world_thread_started = false; t.Abort(); }
-            catch (Exception ex) { MessageBox.Show(ex.Message + " - WorldThread.Stop()"); }
+            // The worker is a background thread, so an unfinished world generation ends with the
+            // process instead of being aborted.
+            world_thread_started = false;
         }
 
         /// <summary>

@@ -25,6 +25,8 @@ namespace GameStateManagement
         private int stat_location_y = 55;
         private int skill_location_x = 500;
         private int skill_location_y = 55;
+        private int mouse_x = 0;
+        private int mouse_y = 0;
 
         private Vector2[] stat_button_minus_locations;
         private Vector2[] stat_button_plus_locations;

@@ -25,6 +25,8 @@ namespace GameStateManagement
         int map_test_button_x = 0;
         int map_test_button_y = 0;
         bool continue_enabled = false;
+        int m = 0;
+        int q = 0;
 
         /// <summary>
         /// Every controller is initialized here, before any menu entry can be clicked, so each

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using MapGen;
 using Descension;
 
 namespace GameStateManagement
@@ -29,6 +28,9 @@ namespace GameStateManagement
 
         int quit_button_x = 0;
         int quit_button_y = 0;
+
+        int m = 0;
+        int q = 0;
         #endregion
 
         #region Initialization
