@@ -1114,17 +1114,15 @@ namespace Descension
                 {
                     if (selected_category == PLUS_ENCHANT)
                     {
-                        // The stored value is selected_enchantment_index, a position in
-                        // enchantments_shown rather than in InventoryController.enchants_plus.
-                        // Entries with blank names were skipped when building that list, so the
-                        // two can differ.
-                        World.player.EquippedItem(enchantable_items[selected_item_to_enchant].slot.X, enchantable_items[selected_item_to_enchant].slot.Y).PlusEnc = selected_enchantment_index;
+                        // The stored value is the enchant's index in
+                        // InventoryController.enchants_plus, not its position in
+                        // enchantments_shown, which skips the blank "no plus" entries.
+                        World.player.EquippedItem(enchantable_items[selected_item_to_enchant].slot.X, enchantable_items[selected_item_to_enchant].slot.Y).PlusEnc = Array.IndexOf(InventoryController.enchants_plus, selected_enchantment);
                     }
                     else if (selected_category == PRE_ENCHANT)
                     {
-                        // Pre and post enchants store the shown-list position plus one. Plus
-                        // enchants store the position as is, so position 2 gives PreEnc 3 but
-                        // PlusEnc 2.
+                        // Pre and post enchants store the shown-list position plus one, which
+                        // skips their blank entry 0.
                         World.player.EquippedItem(enchantable_items[selected_item_to_enchant].slot.X, enchantable_items[selected_item_to_enchant].slot.Y).PreEnc = selected_enchantment_index + 1;
                     }
                     else if (selected_category == POST_ENCHANT)
@@ -1141,7 +1139,7 @@ namespace Descension
                 {
                     if (selected_category == PLUS_ENCHANT)
                     {
-                        World.player.InventoryItem(enchantable_items[selected_item_to_enchant].slot.X, enchantable_items[selected_item_to_enchant].slot.Y).PlusEnc = selected_enchantment_index;
+                        World.player.InventoryItem(enchantable_items[selected_item_to_enchant].slot.X, enchantable_items[selected_item_to_enchant].slot.Y).PlusEnc = Array.IndexOf(InventoryController.enchants_plus, selected_enchantment);
                     }
                     else if (selected_category == PRE_ENCHANT)
                     {

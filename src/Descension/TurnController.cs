@@ -79,12 +79,12 @@ namespace Descension
 
             CreatureController.MoveMonsters();
 
-            // Combat is cleared each turn and set again if any monster stands on a tile whose
-            // Explored value is below 200.
+            // Combat is cleared each turn and set again if any living monster stands on a tile
+            // whose Explored value is below 200. The dead stay in the list as corpses.
             World.player.InCombat = false;
             for (int i = 0; i < Map.monsters.Count; i++)
             {
-                if (Map.Explored[Map.monsters.ElementAt(i).LocationX, Map.monsters.ElementAt(i).LocationY] < 200)
+                if (!Map.monsters.ElementAt(i).Dead && Map.Explored[Map.monsters.ElementAt(i).LocationX, Map.monsters.ElementAt(i).LocationY] < 200)
                 {
                     World.player.InCombat = true;
                     break;

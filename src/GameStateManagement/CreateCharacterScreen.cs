@@ -215,6 +215,14 @@ namespace GameStateManagement
 			// Abilities are added before this update, so the update sees them.
 			World.player.UpdateAbilities();
 			World.player.UpdatePlayer();
+
+			// A world thread that finished first lit the view with the light radius from before
+			// these stats existed, so the view is lit again now.
+			if(Global.ready)
+			{
+				GUI.UpdatePlayerFoV();
+				GUI.UpdateMiniMap();
+			}
 			
 			
 			try	

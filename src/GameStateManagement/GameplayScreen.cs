@@ -19,6 +19,9 @@ namespace GameStateManagement
         float pauseAlpha;
         private string message = "...";
         private bool player_dead = false;
+        // Set while another screen has the input. A click whose press that screen took (Save,
+        // Resume, Continue) must not reach the map when its button comes up here.
+        private bool wait_for_release = true;
         #endregion
 
         #region Initialization
@@ -97,9 +100,12 @@ namespace GameStateManagement
             else
                 pauseAlpha = Math.Max(pauseAlpha - 1f / 32, 0);
 
+            if (!IsActive) wait_for_release = true;
+            else if (Mouse.GetState().LeftButton == ButtonState.Released) wait_for_release = false;
+
             if (IsActive)
             {
-                GameInput.CheckInput(gameTime); //Poll for input
+                if (!wait_for_release) GameInput.CheckInput(gameTime); //Poll for input
                 // The game is paused only while one of these windows is open, and this runs every
                 // active update, so a pause set elsewhere is cleared here once the windows close.
                 if (!GUI.draw_crafting_window && !GUI.draw_enchanting_window && !GUI.draw_level_up_window) Global.paused = false;
@@ -122,9 +128,12 @@ namespace GameStateManagement
                         int x = World.player.LocationX;
                         int y = World.player.LocationY;
                         // The path walks from a copy of the player's position, and the move goes
-                        // through CheckMovement so it follows the same rules as a manual step.
-                        World.player.path.walk(ref x, ref y, true);
-                        GameInput.CheckMovement(x, y);
+                        // through CheckMovement so it follows the same rules as a manual step. A
+                        // route with no step left (or no longer open) ends auto-movement.
+                        if (World.player.path.walk(ref x, ref y, true))
+                            GameInput.CheckMovement(x, y);
+                        else
+                            Global.player_auto_move = false;
                     }
 
                     if (Map.monsters.Count > 0)

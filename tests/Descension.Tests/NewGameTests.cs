@@ -1,0 +1,172 @@
+using System.IO;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Xunit;
+using GameStateManagement;
+using Descension;
+
+namespace Descension.Tests
+{
+    /// <summary>
+    /// New game: character creation's Start, then the parts of World.Go that need no texture.
+    /// Left out: World.GenerateWorld (it uploads world_image), GUI.Initialize (it fills the
+    /// mini_map texture), MessageWindow.Initialize (it measures with a font) and the draw.
+    /// </summary>
+    public class NewGameTests
+    {
+        const string town = "New Game Test Town";
+
+        static Player FreshPlayer()
+        {
+            Startup.Run();
+            MessageWindow.is_initialized = false;
+            World.player = new Player();
+            World.player.Initialize(0, 0);
+            return World.player;
+        }
+
+        [Fact]
+        public void StartWithNoNameEntersTheGeneratedTownAsAdventurer()
+        {
+            Player p = FreshPlayer();
+            Global.ready = false;
+            ScreenManager manager = new ScreenManager(null);
+            CreateCharacterScreen create = new CreateCharacterScreen();
+            manager.AddScreen(create);
+
+            // A click on the Wood Elf, female column, as HandleInput does it.
+            p.Sex = 0;
+            p.Race = 2;
+            create.CalcStatStarts();
+            create.CalcStartingEquipment();
+            typeof(CreateCharacterScreen).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(create, new object[] { 1 });
+
+            GameScreen[] screens = manager.GetScreens();
+            // Emptied again, or the manager's finalizer would unload the GameplayScreen, which
+            // deletes every map file.
+            foreach (GameScreen screen in screens)
+                manager.RemoveScreen(screen);
+            Assert.IsType<GameplayScreen>(screens[screens.Length - 1]);
+            Assert.Equal("Adventurer", p.Name);
+            Assert.True(p.StatMax[8] > 0);
+            Assert.Equal(p.StatMax[8], p.StatCur[8]);
+            Assert.Equal(RaceList.races[2].hit_locations.Count, p.hit_locations.Count);
+            // The elf's bow skill gives a bow, and Start puts the first weapon in the hand.
+            Assert.Equal((int)Global.ITEM_TYPE.WEAPON, InventoryController.item_list[p.EquippedItem(0, 0).BaseItem].Type);
+            Assert.Equal((int)(100 * (RaceList.races[2].ExpMod / 100f)), p.LevelTable[1]);
+            string[] last = File.ReadAllLines("Data/last_character.txt");
+            Assert.Equal(new[] { "Adventurer", "2", "0" }, new[] { last[0], last[1], last[2] });
+
+            // World.Go, less the world texture.
+            Map.Initialize();
+            MapGenerator.Initialize();
+            try
+            {
+                Map.Name = town;
+                MapGenerator.GenerateTown(90, 90, 70, 70, 0, 2);
+                Map.LoadTown(town);
+                Assert.Equal(town, Map.Name);
+                p.LocationX = Map.player_start_x;
+                p.LocationY = Map.player_start_y;
+                Assert.False(Map.TileInfo(Map.Tile[p.LocationX, p.LocationY]).Solid);
+
+                GUI.fov = new libtcod.TCODMap(256, 256);
+                GUI.UpdateFoVMap(true);
+                GUI.UpdatePlayerFoV();
+                Assert.Equal(0, Map.Explored[p.LocationX, p.LocationY]);
+                Assert.True(Map.Explored[p.LocationX, p.LocationY - 1] < 200 || Map.Explored[p.LocationX + 1, p.LocationY] < 200);
+            }
+            finally
+            {
+                File.Delete("Data/Maps/Towns/" + town + ".dat");
+            }
+        }
+
+        [Fact]
+        public void ExperienceAtTheTableGivesALevelWithPoints()
+        {
+            Player p = FreshPlayer();
+            p.ExperiencePoints = p.LevelTable[1] - 1;
+            p.UpdatePlayer();
+            Assert.Equal(1, p.Level);
+
+            p.ExperiencePoints = p.LevelTable[2];
+            p.UpdatePlayer();
+            Assert.Equal(3, p.Level);
+            Assert.Equal(4, p.StatPointsToSpend);
+            Assert.Equal(6, p.SkillPointsToSpend);
+        }
+
+        [Fact]
+        public void HungerBandsFollowThePointsEatingSets()
+        {
+            Player p = FreshPlayer();
+            Assert.Equal((int)Global.HUNGER_STATE.SATISFIED, p.HungerState);
+
+            int[] points = { 900, 901, 4750, 10000, 10001 };
+            Global.HUNGER_STATE[] states = { Global.HUNGER_STATE.STARVING, Global.HUNGER_STATE.FAMISHED,
+                Global.HUNGER_STATE.SATISFIED, Global.HUNGER_STATE.VERY_FULL, Global.HUNGER_STATE.ENGORGED };
+            for (int i = 0; i < points.Length; i++)
+            {
+                p.HungerPoints = points[i];
+                p.CalcHungerState();
+                Assert.Equal((int)states[i], p.HungerState);
+            }
+
+            // An empty stomach costs a point of health at the turn's upkeep.
+            p.StatBase[8] = 20;
+            p.CalcStats();
+            p.StatCur[8] = 20;
+            p.HungerPoints = 0;
+            TurnController.TurnNumber++;
+            p.UpdatePlayer();
+            Assert.Equal(19, p.StatCur[8]);
+            Assert.Equal((int)Global.HUNGER_STATE.STARVING, p.HungerState);
+        }
+
+        [Fact]
+        public void StatsAreBasePlusGearAndEffectsAndHealthKeepsItsLoss()
+        {
+            Player p = FreshPlayer();
+            p.StatBase[8] = 30;
+            p.StatBase[10] = 20;
+            p.StatBase[14] = 10;
+            p.hit_locations.Add(new HitLocation());
+            p.CalcStats();
+            p.StatCur[8] = 12;
+
+            ItemBase sword = InventoryController.item_list[1];
+            int material = InventoryController.weapon_material_d["Bronze "];
+            p.EquippedItem(0, 0, new Item(1, material, 0, 0, 0, 0, 1, -1, -1, false));
+            Effect e = new Effect();
+            e.EffectType = 14;
+            e.MinAmount = 3;
+            p.effects.Add(e);
+            p.CalcStats();
+
+            Assert.Equal(20 + sword.Stat[0] + InventoryController.weapon_materials[material].StatMod[0], p.StatMax[10]);
+            Assert.Equal(p.StatMax[10], p.StatCur[10]);
+            Assert.Equal(13, p.StatCur[14]);
+            Assert.Equal(13, p.hit_locations[0].armor_class);
+            Assert.Equal(12, p.StatCur[8]);
+        }
+
+        [Fact]
+        public void HundredPointsOfUseRaiseTheSkillAndTeachItsAbility()
+        {
+            Player p = FreshPlayer();
+            int cleave = 3;
+            Ability a = AbilityController.ability_list[cleave];
+            Assert.True(a.SkillBased);
+
+            p.SkillUsed(a.Skill, 60);
+            Assert.Equal(0, p.Skill[a.Skill]);
+            p.SkillUsed(a.Skill, 45);
+            Assert.Equal(1, p.SkillBase[a.Skill]);
+            Assert.Equal(1, p.Skill[a.Skill]);
+            Assert.Equal(5, p.SkillPoints[a.Skill]);
+            Assert.Contains(cleave, p.abilities);
+        }
+    }
+}
