@@ -182,8 +182,8 @@ namespace Descension
         }
         
         /// <summary>
-        /// Moves each summoned minion one step per call. A minion hunts the first monster when any
-        /// exist, and otherwise follows the player. Every move is rolled back to OldX and OldY if
+        /// Moves each summoned minion one step per call. A minion hunts the first monster while it
+        /// lives, and otherwise follows the player. Every move is rolled back to OldX and OldY if
         /// it lands on the player, another minion, or the attacked monster, or if the minion cannot
         /// move.
         /// </summary>
@@ -244,8 +244,8 @@ namespace Descension
                     // Only minions standing on explored tiles act.
                     if (Map.Explored[World.player.minions.ElementAt(l).LocationX, World.player.minions.ElementAt(l).LocationY] > 0)
                     {
-                        // Determine if there are any monsters
-                        if (Map.monsters.Count > 0)
+                        // Determine if there are any monsters; a dead first monster is not hunted
+                        if (Map.monsters.Count > 0 && !Map.monsters[0].Dead)
                         {
                             i = 0;
                             canSeePlayer = true;
@@ -589,11 +589,11 @@ namespace Descension
                 }
                 
                 // move monsters
-                moveTowardsTarget = true;
-                targetInRange = false;
-                can_use_ability = false;
                 for (int s = 0; s < Map.monsters.Count; s++)
                 {
+                    moveTowardsTarget = true;
+                    targetInRange = false;
+                    can_use_ability = false;
                     if (!Map.monsters[s].Dead)
                     {                    
                         // Each monster acts up to MaxMoves times per turn, and every decision

@@ -110,7 +110,7 @@ namespace Descension
                 // Inventory Items
                 int size_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
                 int size_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
-                int index = size_y * Global.INVENTORY_Y + size_x;
+                int index = size_y * Global.INVENTORY_WIDTH + size_x;
 
                 if (World.player.spells.Count > index)
                 {
@@ -126,7 +126,7 @@ namespace Descension
                 // Inventory Items
                 int size_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
                 int size_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
-                int index = size_y * Global.INVENTORY_X + size_x;
+                int index = size_y * Global.INVENTORY_WIDTH + size_x;
 
                 if (World.player.abilities.Count > index)
                 {

@@ -136,7 +136,7 @@ namespace Descension
 					
 					// This turns the cell into an index into the spell list. Cells whose index
 					// reaches past Count stay blank.
-					temp_num = j * Global.INVENTORY_X + i;
+					temp_num = j * Global.INVENTORY_WIDTH + i;
 					
 					if(World.player.spells.Count > temp_num) 
 					{
@@ -164,7 +164,7 @@ namespace Descension
 					position.X = x + 37 * i + 3;
 					position.Y = y + 37 * j + 3;
 					
-					temp_num = j * Global.INVENTORY_X + i;
+					temp_num = j * Global.INVENTORY_WIDTH + i;
 					
 					if(World.player.abilities.Count > temp_num) 
 					{

@@ -1936,8 +1936,10 @@ namespace Descension
                 }
 
 				// Tile actions need the pointer inside the game view and a tile strictly between 0
-				// and 255 on both axes. The outermost ring of tiles is never a click target.
-				if (mouse_current.X < Global.GAME_SCREEN_WIDTH && mouse_tile.X > 0 && mouse_tile.Y > 0 && mouse_tile.X < 255 && mouse_tile.Y < 255)
+				// and 255 on both axes. The outermost ring of tiles is never a click target, and a
+				// release that ends a drag is a drop for CheckForDrag, not a click on the tile.
+				if (mouse_current.X < Global.GAME_SCREEN_WIDTH && mouse_tile.X > 0 && mouse_tile.Y > 0 && mouse_tile.X < 255 && mouse_tile.Y < 255
+					&& !GUI.drag_inv_item && !GUI.drag_sto_item && !GUI.drag_equip_item && !GUI.drag_action_bar1 && !GUI.drag_action_bar2)
 				{
 					// Tile clicks are ignored while the level-up, crafting or enchanting window is
 					// open.
@@ -2507,7 +2509,7 @@ namespace Descension
 					{
 						if (!GUI.draw_menu)
 						{
-							GUI.drag_spell_slot = (((mouse_current.Y - Global.INVENTORY_Y) / 37) * Global.INVENTORY_X) + ((mouse_current.X - Global.INVENTORY_X) / 37);
+							GUI.drag_spell_slot = (((mouse_current.Y - Global.INVENTORY_Y) / 37) * Global.INVENTORY_WIDTH) + ((mouse_current.X - Global.INVENTORY_X) / 37);
 							drag_start = 3;
 
 							if (World.player.spells.Count > GUI.drag_spell_slot)
@@ -2529,7 +2531,7 @@ namespace Descension
 					{
 						if (!GUI.draw_menu)
 						{
-							GUI.drag_ability_slot = (((mouse_current.Y - Global.INVENTORY_Y) / 37) * Global.INVENTORY_X) + ((mouse_current.X - Global.INVENTORY_X) / 37);
+							GUI.drag_ability_slot = (((mouse_current.Y - Global.INVENTORY_Y) / 37) * Global.INVENTORY_WIDTH) + ((mouse_current.X - Global.INVENTORY_X) / 37);
 							drag_start = 4;
 
 							if (World.player.abilities.Count > GUI.drag_ability_slot)
@@ -3287,7 +3289,7 @@ namespace Descension
 
 							    int tile_x = (mouse_current.X - Global.INVENTORY_X) / 37;
 							    int tile_y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
-							    int slot = (tile_y * Global.INVENTORY_X) + tile_x;
+							    int slot = (tile_y * Global.INVENTORY_WIDTH) + tile_x;
 
 							    // Slots past the end of the list are ignored, so a spell can only
 							    // swap places with another learned spell.
@@ -3348,7 +3350,7 @@ namespace Descension
 
 							    int tile_x = (mouse_current.X - Global.INVENTORY_X) / 37;
 							    int tile_y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
-							    int slot = (tile_y * Global.INVENTORY_X) + tile_x;
+							    int slot = (tile_y * Global.INVENTORY_WIDTH) + tile_x;
 
 							    if (slot < World.player.abilities.Count)
 							    {

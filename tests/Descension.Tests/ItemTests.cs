@@ -260,6 +260,30 @@ namespace Descension.Tests
         }
 
         [Fact]
+        public void ReleasingADropOverTheMapIsNoMoveOrderButAClickIs()
+        {
+            SetUp();
+            for (int x = 0; x < 256; x++)
+                for (int y = 0; y < 256; y++)
+                    Map.Tile[x, y] = Map.d["grass"];
+            GUI.fov = new libtcod.TCODMap(256, 256);
+            GUI.UpdateFoVMap(true);
+            GUI.mouse_cursor_image = 0;
+            GUI.selection_cursor_mode = 1;
+            Global.player_auto_move = Global.paused = false;
+            typeof(GameInput).GetField("mouse_tile", Hidden).SetValue(null, new Point(111, 100));
+            Give(0, 0, 111, 0, 1);                                    // Bread
+
+            Drag(Inv(0, 0), new Point(900, 370));
+            Assert.Contains(Map.ground_items, i => i.BaseItem == 111 && i.X == 100 && i.Y == 100);
+            Assert.False(Global.player_auto_move);
+
+            Click(new Point(900, 370));
+            Assert.True(Global.player_auto_move);
+            Global.player_auto_move = false;
+        }
+
+        [Fact]
         public void GroundItemsArePickedUpWithSpaceRightClickAndDrag()
         {
             SetUp();
@@ -324,6 +348,20 @@ namespace Descension.Tests
             RightClick(new Point(500 + 37 * 3 + 18, 748));
             Assert.True(p.StatCur[9] > 1);
             Assert.Equal(1, p.InventoryItem(2, 1).StackSize);
+        }
+
+        [Fact]
+        public void AbilityOnTheSecondPanelRowDragsToTheActionBar()
+        {
+            SetUp();
+            Player p = World.player;
+            for (int i = 0; i < 8; i++)
+                p.abilities.Add(i < 7 ? 11 : 0);                    // passives, then Power Strike
+            GUI.inventory_mode = Global.INV_MODE_ABILITIES;
+            Drag(Inv(0, 1), new Point(500 + 37 * 3 + 18, 748));
+            GUI.inventory_mode = Global.INV_MODE_ITEMS;
+            Assert.Equal(0, ActionBar.action_bar2[3].index);
+            Assert.Equal((int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY, ActionBar.action_bar2[3].type);
         }
 
         [Fact]

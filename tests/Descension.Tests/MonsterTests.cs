@@ -104,11 +104,29 @@ namespace Descension.Tests
         }
 
         [Fact]
+        public void MonsterAfterOneThatClawedStillMoves()
+        {
+            OpenFloor(40, 40);
+            Creature wolf = new Creature(5, 41, 40);
+            Creature bat = new Creature(2, 40, 47);
+            Map.monsters.Add(wolf);
+            Map.monsters.Add(bat);
+
+            TurnController.EndTurn();
+            Assert.True(wolf.StatCur[9] < wolf.StatMax[9]);
+            Assert.Equal(45, bat.LocationY);
+        }
+
+        [Fact]
         public void SummonedMinionFollowsThePlayer()
         {
             Player p = OpenFloor(40, 40);
             Creature wolf = new Creature(25, 40, 46);
             p.minions.Add(wolf);
+            // A slain monster stays in the list, and the minion does not keep hunting it.
+            Creature rat = new Creature(0, 40, 50);
+            rat.Dead = true;
+            Map.monsters.Add(rat);
 
             TurnController.EndTurn();
             Assert.Equal(45, wolf.LocationY);
