@@ -2479,7 +2479,7 @@ namespace Descension
 
                 Map.ground_items.Add(new Item(133, 0, 0, 0, 0, 0, 1, start_x + 1, start_y + 1, true));
                 Map.ground_items.Add(new Item(134, 0, 0, 0, 0, 0, 1, start_x + 2, start_y + 1, true));
-                Map.ground_items.Add(new Item(135, 0, 0, 0, 0, 0, 1, start_x + 2, start_y + 1, true));
+                Map.ground_items.Add(new Item(135, 0, 0, 0, 0, 0, 1, start_x + 3, start_y + 1, true));
                 Map.ground_items.Add(new Item(136, 0, 0, 0, 0, 0, 1, start_x + 1, start_y + 2, true));
                 Map.ground_items.Add(new Item(137, 0, 0, 0, 0, 0, 1, start_x + 2, start_y + 2, true));
                 Map.ground_items.Add(new Item(138, 0, 0, 0, 0, 0, 1, start_x + 3, start_y + 2, true));

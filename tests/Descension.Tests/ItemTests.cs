@@ -153,7 +153,7 @@ namespace Descension.Tests
             Player p = World.player;
             Give(0, 0, 111, 0, 2);                                  // Bread
             Give(1, 0, 129, 0, 1);                                  // Healing Potion
-            Give(2, 0, 134, 0, 1);                                  // Scroll of Spark
+            Give(2, 0, 136, 0, 1);                                  // Scroll of Spark
             Give(3, 0, 2, InventoryController.weapon_material_d["Bronze "], 1);
             Give(4, 0, 112, 0, 1);                                  // Cheese
             Give(5, 0, 164, 0, 1);                                  // Apple
