@@ -103,76 +103,12 @@ namespace Descension
         }
 
         /// <summary>
-        /// StatMax is the base stats plus every equipped item: stat bonuses of its three
-        /// enchantments, hit rate and damage of the weapon slot (Stat[0..2] plus the weapon
-        /// material's StatMod[0..2]), and armor class (Stat[0] plus the armor material's
-        /// StatMod[0]) and damage reduction (Stat[1]) of every other slot. Empty slots hold
-        /// BaseItem 0 and add nothing.
+        /// StatMax is the base stats plus every equipped item (Entity.AddWornItemStats).
         /// </summary>
         public void CalcMaxStats()
         {
             for (int j = 0; j < 37; j++) StatMax[j] = stat_base[j];
-
-            for (int h = 0; h < 2; h++)
-            {
-                for (int w = 0; w < 7; w++)
-                {
-                    Item item = EquippedItem(w, h);
-                    if (item.BaseItem <= 0) continue;
-
-                    ItemBase b = InventoryController.item_list[item.BaseItem];
-                    Enchant[] enchants = { InventoryController.enchants_plus[item.PlusEnc],
-                                           InventoryController.enchants_pre[item.PreEnc],
-                                           InventoryController.enchants_post[item.PostEnc] };
-
-                    // Only stat bonuses (BonusType 0) apply; creatures have no skills or light.
-                    foreach (Enchant e in enchants)
-                    {
-                        for (int k = 0; k < 6; k++)
-                        {
-                            if (e.BonusType[k] == 0 && e.Bonus[k] > -1) StatMax[e.Bonus[k]] += e.Amount[k];
-                        }
-                    }
-
-                    if (w == Global.SLOT_WEAPON.X && h == Global.SLOT_WEAPON.Y)
-                    {
-                        int[] mod = InventoryController.weapon_materials[item.Material].StatMod;
-                        StatMax[10] += b.Stat[0] + mod[0];
-                        StatMax[12] += b.Stat[1] + mod[1];
-                        StatMax[13] += b.Stat[2] + mod[2];
-                    }
-                    else if (b.Type != 0 && b.Type != 1)
-                    {
-                        StatMax[14] += b.Stat[0] + InventoryController.armor_materials[item.Material].StatMod[0];
-                        StatMax[15] += b.Stat[1];
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// Runs each turn right after CalcMaxStats, before effects add their amounts to StatCur.
-        /// Every stat is reset to its maximum except health (8) and energy (9), which are pools
-        /// that damage and ability use draw down: those are only capped at the maximum. Every
-        /// hit location takes the current armor class (14) and damage reduction (15), so an
-        /// armor effect raises them for one turn only.
-        /// </summary>
-        public void CalcCurStats()
-        {
-            for (int j = 0; j < 37; j++)
-            {
-                if (j == 8 || j == 9)
-                {
-                    if (StatCur[j] > StatMax[j]) StatCur[j] = StatMax[j];
-                }
-                else StatCur[j] = StatMax[j];
-            }
-
-            for (int j = 0; j < hit_locations.Count; j++)
-            {
-                hit_locations[j].armor_class = StatCur[14];
-                hit_locations[j].damage_reduction = StatCur[15];
-            }
+            AddWornItemStats(StatMax);
         }
 
         /// <summary>

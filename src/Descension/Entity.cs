@@ -356,5 +356,72 @@ namespace Descension
             if (!effect_exists)
                 effects.Add(eff);
         }
+
+        /// <summary>
+        /// Adds every equipped item to stats: stat bonuses of its three enchantments, hit rate and
+        /// damage of the weapon slot (Stat[0..2] plus the weapon material's StatMod[0..2]), and
+        /// armor class (Stat[0] plus the armor material's StatMod[0]) and damage reduction
+        /// (Stat[1]) of every other slot. Empty slots hold BaseItem 0 and add nothing.
+        /// </summary>
+        public void AddWornItemStats(int[] stats)
+        {
+            for (int h = 0; h < 2; h++)
+            {
+                for (int w = 0; w < 7; w++)
+                {
+                    Item item = EquippedItem(w, h);
+                    if (item.BaseItem <= 0) continue;
+
+                    ItemBase b = InventoryController.item_list[item.BaseItem];
+                    foreach (Enchant e in new Enchant[] { InventoryController.enchants_plus[item.PlusEnc],
+                                                          InventoryController.enchants_pre[item.PreEnc],
+                                                          InventoryController.enchants_post[item.PostEnc] })
+                    {
+                        for (int k = 0; k < 6; k++)
+                        {
+                            if (e.BonusType[k] == (int)Global.BONUS_TYPE.STAT && e.Bonus[k] > -1) stats[e.Bonus[k]] += e.Amount[k];
+                        }
+                    }
+
+                    if (w == Global.SLOT_WEAPON.X && h == Global.SLOT_WEAPON.Y)
+                    {
+                        int[] mod = InventoryController.weapon_materials[item.Material].StatMod;
+                        stats[10] += b.Stat[0] + mod[0];
+                        stats[12] += b.Stat[1] + mod[1];
+                        stats[13] += b.Stat[2] + mod[2];
+                    }
+                    else if (b.Type != 0 && b.Type != 1)
+                    {
+                        stats[14] += b.Stat[0] + InventoryController.armor_materials[item.Material].StatMod[0];
+                        stats[15] += b.Stat[1];
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs right after StatMax is rebuilt, before effects add their amounts to StatCur.
+        /// Every stat is reset to its maximum except health (8) and energy (9), which are pools
+        /// that damage and ability use draw down: those are only capped at the maximum. Every
+        /// hit location takes the current armor class (14) and damage reduction (15), so an
+        /// armor effect raises them for one turn only.
+        /// </summary>
+        public void CalcCurStats()
+        {
+            for (int j = 0; j < 37; j++)
+            {
+                if (j == 8 || j == 9)
+                {
+                    if (StatCur[j] > StatMax[j]) StatCur[j] = StatMax[j];
+                }
+                else StatCur[j] = StatMax[j];
+            }
+
+            for (int j = 0; j < hit_locations.Count; j++)
+            {
+                hit_locations[j].armor_class = StatCur[14];
+                hit_locations[j].damage_reduction = StatCur[15];
+            }
+        }
     }
 }

@@ -127,10 +127,9 @@ namespace Descension
         }
 
         /// <summary>
-        /// Rebuilds the bonus layer and the totals. Worn items count as they do for creatures:
-        /// enchantment stat (and here also skill and light) bonuses, hit rate and damage of the
-        /// weapon slot with its material, armor class with its material and damage reduction of
-        /// every other non-weapon item. Stat effects add their MinAmount (effect types 0-33 match
+        /// Rebuilds the bonus layer and the totals. Worn items count as they do for creatures
+        /// (Entity.AddWornItemStats), and their enchantments' skill and light bonuses here as
+        /// well. Stat effects add their MinAmount (effect types 0-33 match
         /// the stats, 47-49 are the two regens and crit). Health (8) and energy (9) are pools, so
         /// they are only capped; every other current stat is reset to its maximum. Every hit
         /// location takes the whole armor class and damage reduction, and speed gives one extra
@@ -146,6 +145,7 @@ namespace Descension
             light_intensity = 1.0f;
             CanFly = false;
 
+            AddWornItemStats(StatBonus);
             for (int h = 0; h < 2; h++)
             {
                 for (int w = 0; w < 7; w++)
@@ -153,37 +153,21 @@ namespace Descension
                     Item item = EquippedItem(w, h);
                     if (item.BaseItem <= 0) continue;
 
-                    ItemBase b = InventoryController.item_list[item.BaseItem];
                     Enchant[] enchants = { InventoryController.enchants_plus[item.PlusEnc],
                                            InventoryController.enchants_pre[item.PreEnc],
                                            InventoryController.enchants_post[item.PostEnc] };
-
                     foreach (Enchant e in enchants)
                     {
                         for (int k = 0; k < 6; k++)
                         {
                             if (e.Bonus[k] < 0) continue;
-                            if (e.BonusType[k] == (int)Global.BONUS_TYPE.STAT) StatBonus[e.Bonus[k]] += e.Amount[k];
-                            else if (e.BonusType[k] == (int)Global.BONUS_TYPE.SKILL) SkillBonus[e.Bonus[k]] += e.Amount[k];
+                            if (e.BonusType[k] == (int)Global.BONUS_TYPE.SKILL) SkillBonus[e.Bonus[k]] += e.Amount[k];
                             else if (e.BonusType[k] == (int)Global.BONUS_TYPE.LIGHT)
                             {
                                 light_color = Global.LightColors[e.Bonus[k]];
                                 light_intensity += e.Amount[k] * 0.1f;
                             }
                         }
-                    }
-
-                    if (w == Global.SLOT_WEAPON.X && h == Global.SLOT_WEAPON.Y)
-                    {
-                        int[] mod = InventoryController.weapon_materials[item.Material].StatMod;
-                        StatBonus[10] += b.Stat[0] + mod[0];
-                        StatBonus[12] += b.Stat[1] + mod[1];
-                        StatBonus[13] += b.Stat[2] + mod[2];
-                    }
-                    else if (b.Type != 0 && b.Type != 1)
-                    {
-                        StatBonus[14] += b.Stat[0] + InventoryController.armor_materials[item.Material].StatMod[0];
-                        StatBonus[15] += b.Stat[1];
                     }
                 }
             }
@@ -197,23 +181,11 @@ namespace Descension
             }
 
             for (int i = 0; i < 37; i++)
-            {
                 StatMax[i] = StatBase[i] + StatBonus[i];
-                if (i == 8 || i == 9)
-                {
-                    if (StatCur[i] > StatMax[i]) StatCur[i] = StatMax[i];
-                }
-                else StatCur[i] = StatMax[i];
-            }
+            CalcCurStats();
 
             for (int i = 0; i < 39; i++)
                 Skill[i] = SkillBase[i] + SkillBonus[i];
-
-            for (int j = 0; j < hit_locations.Count; j++)
-            {
-                hit_locations[j].armor_class = StatCur[14];
-                hit_locations[j].damage_reduction = StatCur[15];
-            }
 
             MaxMoves = 1 + StatCur[11] / 25;
         }
