@@ -131,7 +131,7 @@ namespace Descension
 
                 draw_enchants = true;
             }
-            else if (type == (int)Global.ITEM_TYPES.Food)
+            else if (type == (int)Global.ITEM_TYPES.Potion)
             {
                 sb.DrawString(Graphics.fontSmall, "Type: " + Global.ItemTypeNames[type], new Vector2(x, y), Color.White);
                 sb.DrawString(Graphics.fontSmall, "Skill: " + Global.SkillNames[InventoryController.item_list[index].Skill], new Vector2(x + 150, y), Color.White);
@@ -161,7 +161,7 @@ namespace Descension
                     sb.DrawString(Graphics.fontSmall, "Allows flight for " + InventoryController.item_list[index].Stat[(int)Global.CONSUMABLE_ATTRIBUTES.Duration] + " turns", new Vector2(x, y), Color.White);
                 }
             }
-            else if (type == (int)Global.ITEM_TYPES.Potion)
+            else if (type == (int)Global.ITEM_TYPES.Food)
             {
                 sb.DrawString(Graphics.fontSmall, "Type: " + Global.ItemTypeNames[type], new Vector2(x, y), Color.White);
                 sb.DrawString(Graphics.fontSmall, "Skill: " + Global.SkillNames[InventoryController.item_list[index].Skill], new Vector2(x + 150, y), Color.White);
