@@ -28,15 +28,7 @@ namespace Descension.Tests
         static Creature Arena()
         {
             Startup.Run();
-            if (Map.d.Count == 0)
-                Map.Initialize();
-            for (int x = 0; x < 256; x++)
-                for (int y = 0; y < 256; y++)
-                {
-                    Map.Tile[x, y] = Map.d["grass"];
-                    Map.Layer[x, y] = -1;
-                    Map.Explored[x, y] = 0;
-                }
+            Startup.GrassMap(0);
             Map.monsters.Clear();
             Map.ground_items.Clear();
             ProjectileController.projectiles.Clear();

@@ -21,13 +21,7 @@ namespace Descension.Tests
             Startup.Run();
             MessageWindow.is_initialized = false;
             Map.Initialize();
-            for (int j = 0; j < 256; j++)
-                for (int i = 0; i < 256; i++)
-                {
-                    Map.Tile[i, j] = Map.d["grass"];
-                    Map.Layer[i, j] = -1;
-                    Map.Explored[i, j] = 50;
-                }
+            Startup.GrassMap(50);
             Map.overworld = false;
             Map.monsters.Clear();
             Map.traps.Clear();

@@ -29,15 +29,7 @@ namespace Descension.Tests
             Map.overworld = false;
             Map.current_region_x = -1;
             Map.current_region_y = -1;
-            for (int y = 0; y < 256; y++)
-            {
-                for (int x = 0; x < 256; x++)
-                {
-                    Map.Tile[x, y] = Map.d["grass"];
-                    Map.Layer[x, y] = -1;
-                    Map.Explored[x, y] = 255;
-                }
-            }
+            Startup.GrassMap(255);
             Map.npcs.Clear();
             Map.monsters.Clear();
             Map.monster_spawners.Clear();

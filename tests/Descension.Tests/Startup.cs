@@ -20,5 +20,22 @@ namespace Descension.Tests
             if (menu == null)
                 menu = new MainMenuScreen();
         }
+
+        /// <summary>
+        /// Lays open grass with no layers over the whole map, every tile at the given Explored
+        /// value, loading the tile list first if no test has.
+        /// </summary>
+        public static void GrassMap(int explored)
+        {
+            if (Map.d.Count == 0)
+                Map.Initialize();
+            for (int x = 0; x < 256; x++)
+                for (int y = 0; y < 256; y++)
+                {
+                    Map.Tile[x, y] = Map.d["grass"];
+                    Map.Layer[x, y] = -1;
+                    Map.Explored[x, y] = explored;
+                }
+        }
     }
 }
