@@ -24,7 +24,10 @@ namespace GameStateManagement
         bool full_screen;
         bool show_border;
         int width_px;
-        int height_px;
+        /// <summary>
+        /// Both sizes Graphics.Initialize accepts are 768 high.
+        /// </summary>
+        const int height_px = 768;
 
         /// <summary>
         /// One column of buttons, in the same place as the main menu's: the left edge is centred
@@ -57,7 +60,6 @@ namespace GameStateManagement
                 width_px = 1024;
             else
                 width_px = 1366;
-            height_px = 768;
 
             buttons_x = Global.SCREEN_WIDTH / 2 - 64;
         }
@@ -110,8 +112,8 @@ namespace GameStateManagement
             q = input.CurrentMouseState.Y;
 
             // The key counts only on the frame it goes from up to down, as on the other menus.
-            if (input.CurrentKeyboardStates[0].IsKeyDown(Keys.F12) &&
-                input.LastKeyboardStates[0].IsKeyUp(Keys.F12))
+            PlayerIndex player;
+            if (input.IsNewKeyPress(Keys.F12, ControllingPlayer, out player))
             {
                 Graphics.graphics.ToggleFullScreen();
             }
@@ -130,9 +132,8 @@ namespace GameStateManagement
                 }
                 else if (IsOverButton(resolution_button_y))
                 {
-                    // Only the two sizes Graphics.Initialize accepts; both are 768 high.
+                    // Only the two sizes Graphics.Initialize accepts.
                     width_px = (width_px == 1024) ? 1366 : 1024;
-                    height_px = 768;
                     SaveOptions();
                 }
                 else if (IsOverButton(back_button_y))
