@@ -1218,13 +1218,6 @@ namespace Descension
                 }
             }
 
-            // Place the end stairs only if there is a next map
-            if (map_themes[Map.current_theme].level_data[Map.current_level].next_map != "none")
-            {
-                PlaceStairsDown(map_themes[Map.current_theme].level_data[Map.current_level].prev_map, map_themes[Map.current_theme].level_data[Map.current_level].next_map, map_themes[Map.current_theme].level_data[Map.current_level].end_transition_type, start_x, start_y, size_x, size_y);
-                Global.loading_string2 = "StairsDown complete";
-            }            
-
             Global.loading_string2 = "Calculating open tiles";
             // Count the number of blocks that are not walls.
             for (j = start_y; j < start_y + size_y; j++)
@@ -1235,6 +1228,18 @@ namespace Descension
                         num_open_tiles++;
                 }
             }
+
+            // A cave under a third open is returned before anything is placed on it, and the caller
+            // generates it again.
+            if (num_open_tiles < (size_x * size_y) / 3)
+                return num_open_tiles;
+
+            // Place the end stairs only if there is a next map
+            if (map_themes[Map.current_theme].level_data[Map.current_level].next_map != "none")
+            {
+                PlaceStairsDown(map_themes[Map.current_theme].level_data[Map.current_level].prev_map, map_themes[Map.current_theme].level_data[Map.current_level].next_map, map_themes[Map.current_theme].level_data[Map.current_level].end_transition_type, start_x, start_y, size_x, size_y);
+                Global.loading_string2 = "StairsDown complete";
+            }            
 
             Global.loading_string2 = "Placing Chests";
             // Chest count is 0.75% of open tiles; 4000 open tiles give 30 chests. The loop
@@ -1708,9 +1713,15 @@ namespace Descension
         {
             Transition t = new Transition();
 
-            int r = Global.Random(0, locations.Count - 1);
-            int x = locations[r].X;
-            int y = locations[r].Y;
+            // The down-stairs must not land on the up-stairs cell, as in the cave overload.
+            int r, x, y;
+            do
+            {
+                r = Global.Random(0, locations.Count - 1);
+                x = locations[r].X;
+                y = locations[r].Y;
+            }
+            while (Map.Layer[x, y] == Map.d["stairs up 1"]);
 
             Global.loading_string2 = "End Position Found  - " + x.ToString() + "/" + y.ToString();
             Map.Layer[x, y] = Map.d["stairs down 1"];
@@ -1814,9 +1825,9 @@ namespace Descension
                 x = Global.Random(start_x, start_x + size_x);
                 y = Global.Random(start_y, start_y + size_y);
 
-                // The down-stairs must not land on the up-stairs tile. The other placement rules
-                // match PlaceStairsUp.
-                if (!Map.TileInfo(Map.Tile[x, y]).Solid && !Map.TileInfo(Map.Layer[x, y]).Solid && Map.Layer[x,y] != Map.d["stairs up 1"])
+                // The down-stairs must not land on the up-stairs tile, and must be on a tile the flood
+                // from the up-stairs reached. The other placement rules match PlaceStairsUp.
+                if (!Map.TileInfo(Map.Tile[x, y]).Solid && !Map.TileInfo(Map.Layer[x, y]).Solid && Map.Layer[x,y] != Map.d["stairs up 1"] && flag[x, y] == 1)
                 {
                     Global.loading_string2 = "End Position Found - " + x.ToString() + "/" + y.ToString();
                     Map.Layer[x, y] = Map.d["stairs down 1"];

@@ -61,8 +61,11 @@ namespace Descension
         public static void StartThread()
         {
             // The flag is raised before the thread starts, so it is already true while Go is
-            // running.
+            // running, and Go lowers it when it ends. A New Game clicked while a generation runs
+            // keeps that one; a later one makes the game wait for its new world.
+            if (world_thread_started) return;
             world_thread_started = true;
+            Global.ready = false;
             t = new Thread(new ThreadStart(Go));
             t.IsBackground = true;
             t.Start();
@@ -102,6 +105,7 @@ namespace Descension
             LoadLog.AddMessage(new Message(DateTime.Now, "Game Started"));
             Global.ready = true;
             LoadLog.WriteMessageLog();
+            world_thread_started = false;
         }
 
         public static void Stop()

@@ -25,6 +25,7 @@ namespace GameStateManagement
         int map_test_button_x = 0;
         int map_test_button_y = 0;
         bool continue_enabled = false;
+        bool continue_waiting = false;
         int m = 0;
         int q = 0;
 
@@ -158,6 +159,15 @@ namespace GameStateManagement
         /// </summary>
         private void ContinueMenuEntrySelected(object sender)
         {
+            // A world generation still running from a New Game needs this thread to finish (it
+            // uploads its textures here), so the save is loaded from Update once it has ended,
+            // and the generation cannot overwrite it.
+            if (World.world_thread_started)
+            {
+                continue_waiting = true;
+                return;
+            }
+
             this.ScreenManager.AddScreen(new GameplayScreen());
 
             LoadLog.AddMessage(new Descension.Message(DateTime.Now, "Action Bar Initializing"));
@@ -193,6 +203,17 @@ namespace GameStateManagement
             // The load log is written once per continue, after the game is ready, so it covers
             // every step above.
             LoadLog.WriteMessageLog();
+        }
+
+        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
+        {
+            base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
+
+            if (continue_waiting && !World.world_thread_started)
+            {
+                continue_waiting = false;
+                ContinueMenuEntrySelected(1);
+            }
         }
 
         private void OptionsMenuEntrySelected(object sender)

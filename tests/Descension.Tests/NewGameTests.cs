@@ -83,6 +83,93 @@ namespace Descension.Tests
             }
         }
 
+        /// <summary>
+        /// New Game, Back, then New Game or Continue while the first world still generates: the
+        /// second New Game starts no other generation, and Continue loads nothing while it runs.
+        /// </summary>
+        [Fact]
+        public void NewGameOrContinueWhileAWorldGeneratesLeaveItAlone()
+        {
+            FreshPlayer();
+            ScreenManager manager = new ScreenManager(null);
+            manager.AddScreen(Startup.menu);
+            System.Threading.Thread generation = World.t;
+            World.world_thread_started = true;
+            try
+            {
+                typeof(MainMenuScreen).GetMethod("NewGameMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Startup.menu, new object[] { 1 });
+                Assert.Same(generation, World.t);
+                typeof(MainMenuScreen).GetMethod("ContinueMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Startup.menu, new object[] { 1 });
+                Assert.DoesNotContain(manager.GetScreens(), screen => screen is GameplayScreen);
+            }
+            finally
+            {
+                World.world_thread_started = false;
+                foreach (GameScreen screen in manager.GetScreens())
+                    manager.RemoveScreen(screen);
+            }
+        }
+
+        /// <summary>
+        /// World generation's underground loop, as GenerateWorld runs it, over a theme of every
+        /// map type (the watery ones with liquid): each level finishes, and on each level with a
+        /// way down the up-stairs reach the down-stairs on foot.
+        /// </summary>
+        [Fact]
+        public void EveryUndergroundLevelFinishesWithItsStairsJoined()
+        {
+            Startup.Run();
+            Map.Initialize();
+            MapGenerator.Initialize();
+            for (int pass = 0; pass < 10; pass++)
+                for (int type = 0; type <= 6; type++)
+                {
+                    bool watery = type == 4 || type == 5;
+                    MapGenerator.GenerateMapTheme(new LevelPresets { floor = "cave floor", wall = "cave wall",
+                        type = type, has_liquid = watery, liquid = watery ? "deep water 1" : "" }, 0);
+                    foreach (LevelTheme level in MapGenerator.map_themes[0].level_data)
+                    {
+                        Map.Name = level.map_name;
+                        Map.floor_string = level.floor;
+                        Map.wall_string = level.wall;
+                        Map.liquid_string = level.liquid;
+                        Map.current_theme = 0;
+                        Map.current_level = MapGenerator.map_themes[0].level_data.IndexOf(level);
+                        try { MapGenerator.GenerateUndergroundMap(level.map_type); }
+                        finally { File.Delete("Data/Maps/Underground/" + level.map_name + ".dat"); }
+                        if (level.next_map != "none")
+                            Assert.True(StairsJoined(), level.map_name + " (type " + type + ")");
+                    }
+                }
+            World.transitions.Clear();
+        }
+
+        static bool StairsJoined()
+        {
+            var reached = new bool[256, 256];
+            var open = new System.Collections.Generic.Queue<Point>();
+            for (int x = 0; x < 256; x++)
+                for (int y = 0; y < 256; y++)
+                    if (Map.Layer[x, y] == Map.d["stairs up 1"])
+                        open.Enqueue(new Point(x, y));
+            Assert.Single(open);
+            while (open.Count > 0)
+            {
+                Point p = open.Dequeue();
+                if (reached[p.X, p.Y] || Map.TileInfo(Map.Tile[p.X, p.Y]).Solid)
+                    continue;
+                reached[p.X, p.Y] = true;
+                if (Map.Layer[p.X, p.Y] == Map.d["stairs down 1"])
+                    return true;
+                for (int dx = -1; dx <= 1; dx++)
+                    for (int dy = -1; dy <= 1; dy++)
+                        open.Enqueue(new Point(p.X + dx, p.Y + dy));
+            }
+            return false;
+        }
+
         [Fact]
         public void ExperienceAtTheTableGivesALevelWithPoints()
         {

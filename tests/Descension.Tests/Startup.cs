@@ -13,7 +13,7 @@ namespace Descension.Tests
     /// </summary>
     public static class Startup
     {
-        static MainMenuScreen menu;
+        internal static MainMenuScreen menu;
 
         public static void Run()
         {
