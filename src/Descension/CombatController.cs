@@ -242,7 +242,7 @@ namespace Descension
                         // against the defender's own StatCur and hit location.
                         for (int i = 0; i < targets.Count; i++)
                         {
-                            damage = Global.Random(attacker.StatCur[12], attacker.StatCur[13]);
+                            damage = (int)(Global.Random(attacker.StatCur[12], attacker.StatCur[13]) * damage_mod);
                             // Damage reduction comes from the struck hit location, not the whole
                             // body. With a roll of 8 and damage_reduction 3, after_damage is 5 and
                             // amount_reduced is -3. A reduction larger than the roll is floored at

@@ -119,8 +119,9 @@ namespace Descension
             UpdateEnchantmentsShown();
             selected_enchantment_index = 0;
 
-            // This needs at least one pre enchant. An empty list makes reading entry 0 fail.
-            selected_enchantment = enchantments_shown[0];
+            // The first pre enchant is selected with its bonus text and fitting items, as a click on
+            // it does.
+            SelectEnchantment();
 
             selected_item_to_enchant = 0;
 

@@ -3763,7 +3763,8 @@ namespace Descension
 						GUI.menu_x = mouse_current.X - Graphics.item_menu.Width;
 						GUI.menu_y = mouse_current.Y;
 
-						// Equipped items only get unequip (1), 8 and 9.
+						// Equipped items only get unequip (1), 8 and 9, handled with the inventory's.
+						GUI.menu_inv_or_storage = 0;
 						GUI.menu_actions.Clear();
 						GUI.menu_actions.Add(1);
 						GUI.menu_actions.Add(8);

@@ -96,8 +96,8 @@ namespace GameStateManagement
 		        	World.player.Name = tr.ReadLine();
 		        	World.player.Race =Convert.ToInt32(tr.ReadLine());   
 		        	World.player.Sex = Convert.ToInt32(tr.ReadLine());   
-		        	World.player.Hair = Convert.ToInt32(tr.ReadLine());   
-		        	World.player.Beard = Convert.ToInt32(tr.ReadLine());   
+		        	World.player.Hair = selected_hair = Convert.ToInt32(tr.ReadLine());   
+		        	World.player.Beard = selected_beard = Convert.ToInt32(tr.ReadLine());   
 		        	
 					stat_points = Convert.ToInt32(tr.ReadLine());
 			        for(int i = 0; i < 7; i++)

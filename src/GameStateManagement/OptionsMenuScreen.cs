@@ -47,16 +47,31 @@ namespace GameStateManagement
         #region Initialization
 
         /// <summary>
-        /// The values start from what Graphics.Initialize read. A size other than the two the game
-        /// accepts (such as the 800 x 600 used when options.ini is missing) is shown as 1366 x 768.
+        /// The values start from what options.ini holds now, read as Graphics.Initialize reads
+        /// it, so that what this screen wrote earlier in the run is shown. A file that can't be
+        /// read gives what Graphics.Initialize read at start-up. A size other than the two the
+        /// game accepts (such as the 800 x 600 used when options.ini is missing) is shown as
+        /// 1366 x 768.
         /// </summary>
         public OptionsMenuScreen()
             : base("Options")
         {
             full_screen = Graphics.full_screen;
             show_border = Graphics.show_border;
+            int width = (int)Graphics.base_screen_size.X;
+            try
+            {
+                string[] lines = File.ReadAllLines(options_path);
+                full_screen = Convert.ToBoolean(lines[0].Remove(0, 11));
+                show_border = Convert.ToBoolean(lines[1].Remove(0, 7));
+                width = Convert.ToInt32(lines[2].Remove(0, 9));
+            }
+            catch (Exception e)
+            {
+                ErrorLog.AddError(new Descension.Message(DateTime.Now, "OptionsMenuScreen(): "), e);
+            }
 
-            if ((int)Graphics.base_screen_size.X == 1024)
+            if (width == 1024)
                 width_px = 1024;
             else
                 width_px = 1366;
@@ -72,7 +87,7 @@ namespace GameStateManagement
         /// Writes the four lines Graphics.Initialize reads, in its order and with its key lengths
         /// (11, 7, 9 and 10 characters): "fullscreen=", "border=", "width_px=" and "height_px=".
         /// </summary>
-        public static void WriteOptions(string path, bool fullScreen, bool border, int width, int height)
+        static void WriteOptions(string path, bool fullScreen, bool border, int width, int height)
         {
             using (StreamWriter tw = new StreamWriter(path, false))
             {

@@ -235,6 +235,24 @@ namespace Descension.Tests
         }
 
         [Fact]
+        public void PowerStrikeScalesANormalHit()
+        {
+            Creature rat = Arena();
+            Player p = World.player;
+            p.StatCur[10] = 150;                                // roll 101: always hits, never fumbles
+            p.StatCur[36] = 0;                                  // no critical
+            p.StatCur[12] = 10;
+            p.StatCur[13] = 10;
+            foreach (HitLocation h in rat.hit_locations)
+                h.damage_reduction = 0;
+            rat.StatCur[8] = 100;
+
+            AbilityController.UseAbility(p, 0, rat.LocationX, rat.LocationY);   // +50% normal damage
+
+            Assert.Equal(85, rat.StatCur[8]);
+        }
+
+        [Fact]
         public void SkillRisesEveryHundredPointsOfUseAndKeepsTheRest()
         {
             Arena();

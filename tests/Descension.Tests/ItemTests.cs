@@ -29,7 +29,7 @@ namespace Descension.Tests
         /// The input handlers read the panel sizes from the loaded textures. Without a graphics
         /// device each texture is stood in by an empty one of its PNG's size.
         /// </summary>
-        static void SizeTextures()
+        internal static void SizeTextures()
         {
             foreach (FieldInfo f in typeof(Graphics).GetFields(BindingFlags.Public | BindingFlags.Static))
             {
@@ -214,6 +214,22 @@ namespace Descension.Tests
             Drag(Equip(0, 0), Store(6, 6));
             Assert.Equal(19, StorageContainer.InventoryItem(0, 0).BaseItem);
             Assert.Equal(0, World.player.EquippedItem(0, 0).BaseItem);
+        }
+
+        [Fact]
+        public void UnequipFromTheEquipmentMenuAfterAStorageMenu()
+        {
+            SetUp();
+            Map.Layer[101, 100] = Map.d["storage chest"];
+            Assert.True(GameInput.CheckForStorageContainer(101, 100));
+            StorageContainer.InventoryItem(0, 0, new Item(129, 0, 0, 0, 0, 0, 1, -1, -1, false));
+            World.player.EquippedItem(0, 0, new Item(2, InventoryController.weapon_material_d["Bronze "], 0, 0, 0, 0, 1, -1, -1, false));
+
+            Menu(Store(0, 0), 9);
+            Menu(Equip(0, 0), 1);
+
+            Assert.Equal(0, World.player.EquippedItem(0, 0).BaseItem);
+            Assert.Equal(2, World.player.InventoryItem(1, 0).BaseItem);
         }
 
         [Fact]
@@ -413,6 +429,9 @@ namespace Descension.Tests
             Map.Layer[101, 100] = Map.d["enchanting table"];
             Assert.True(GameInput.CheckForEnchantingTable(101, 100));
             Assert.True(GUI.draw_enchanting_window);
+            // The first opening shows the first pre enchant's bonuses and the items it fits.
+            foreach (string list in new[] { "bonus_strings", "enchantable_items" })
+                Assert.NotEmpty((System.Collections.IList)typeof(EnchantingScreen).GetField(list, Hidden).GetValue(null));
 
             // Plus Enchants, scroll to the shown "+1 " for armor, pick the first fitting item.
             Click(new Point(209, 17));

@@ -83,6 +83,31 @@ namespace Descension.Tests
             }
         }
 
+        [Fact]
+        public void LastThenStartKeepsTheLastHairAndBeard()
+        {
+            Player p = FreshPlayer();
+            string[] last = new string[54];
+            for (int i = 0; i < last.Length; i++)
+                last[i] = "0";
+            last[0] = "Bob";
+            last[3] = "3";                                      // hair
+            last[4] = "1";                                      // beard
+            File.WriteAllLines("Data/last_character.txt", last);
+            ScreenManager manager = new ScreenManager(null);
+            CreateCharacterScreen create = new CreateCharacterScreen();
+            manager.AddScreen(create);
+
+            typeof(CreateCharacterScreen).GetMethod("OnLast", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(create, null);
+            typeof(CreateCharacterScreen).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(create, new object[] { 1 });
+            foreach (GameScreen screen in manager.GetScreens())
+                manager.RemoveScreen(screen);
+
+            Assert.Equal(new[] { 3, 1 }, new[] { p.Hair, p.Beard });
+        }
+
         /// <summary>
         /// New Game, Back, then New Game or Continue while the first world still generates: the
         /// second New Game starts no other generation, and Continue loads nothing while it runs.

@@ -21,6 +21,32 @@ namespace Descension.Tests
         [DllImport("libc")]
         static extern int setenv(string name, string value, int overwrite);
 
+        const string start_options = "fullscreen=false\nborder=true\nwidth_px=1366\nheight_px=768\n";
+
+        /// <summary>
+        /// A click on the options screen's button at row y, as the user makes it.
+        /// </summary>
+        static void Click(OptionsMenuScreen screen, int y)
+        {
+            InputState input = new InputState();
+            input.LastMouseState = new MouseState(Global.SCREEN_WIDTH / 2, y + 20, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            input.CurrentMouseState = new MouseState(Global.SCREEN_WIDTH / 2, y + 20, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            screen.HandleInput(input);
+        }
+
+        /// <summary>
+        /// Full Screen, Border, Resolution and Back, as the main menu opens the screen.
+        /// </summary>
+        static void ClickOnOptions(params int[] rows)
+        {
+            ItemTests.SizeTextures();
+            ScreenManager manager = new ScreenManager(null);
+            OptionsMenuScreen screen = new OptionsMenuScreen();
+            manager.AddScreen(screen);
+            foreach (int y in rows)
+                Click(screen, y);
+        }
+
         /// <summary>
         /// Graphics.Initialize runs in the DescensionGame constructor. A game can be built without
         /// a display on SDL's offscreen driver: the window and the graphics device are made only
@@ -38,7 +64,8 @@ namespace Descension.Tests
             ProjectMercury.ParticleEffect effect = Descension.Graphics.myEffect;
             try
             {
-                OptionsMenuScreen.WriteOptions("options.ini", true, false, 1366, 768);
+                File.WriteAllText("options.ini", start_options);
+                ClickOnOptions(300, 350, 450);                  // Full Screen, Border, Back
 
                 setenv("SDL_VIDEODRIVER", "offscreen", 1);
                 setenv("DISPLAY", "", 1);
@@ -63,6 +90,26 @@ namespace Descension.Tests
                 Descension.Graphics.full_screen = false;
                 Descension.Graphics.show_border = false;
                 Descension.Graphics.base_screen_size = new Vector2(800, 600);
+            }
+        }
+
+        [Fact]
+        public void OptionsReopenedShowWhatTheyWrote()
+        {
+            Startup.Run();
+            string options = File.ReadAllText("options.ini");
+            try
+            {
+                File.WriteAllText("options.ini", start_options);
+                ClickOnOptions(400, 450);                       // Resolution: 1024 x 768, Back
+                ClickOnOptions(350);                            // reopened: Border
+
+                Assert.Equal(new[] { "fullscreen=false", "border=false", "width_px=1024", "height_px=768" },
+                             File.ReadAllLines("options.ini"));
+            }
+            finally
+            {
+                File.WriteAllText("options.ini", options);
             }
         }
 
