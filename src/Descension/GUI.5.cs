@@ -311,7 +311,7 @@ namespace Descension
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_HEAL)
 				{					
 					temp = "Heals ";
-					// The intelligence bonus uses integer division. With INTL 25 it shows +2 for
+					// The intelligence bonus uses integer division. With INT 25 it shows +2 for
 					// /10, +1 for /20 and +5 for /5.
 					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + "  damage.";
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);

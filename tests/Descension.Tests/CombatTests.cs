@@ -206,14 +206,24 @@ namespace Descension.Tests
             GameplayScreen game = new GameplayScreen();
             game.ScreenManager = manager;
             int lines = File.Exists("graveyard.txt") ? File.ReadAllLines("graveyard.txt").Length : 0;
+            string graveyard = File.Exists("graveyard.txt") ? File.ReadAllText("graveyard.txt") : null;
+            try
+            {
+                game.CheckForDeath();
+                game.CheckForDeath();
 
-            game.CheckForDeath();
-            game.CheckForDeath();
-
-            Assert.Single(manager.GetScreens(), s => s is DeathScreen);
-            Assert.Equal(lines + 1, File.ReadAllLines("graveyard.txt").Length);
-            Assert.True(Global.paused);
-            Global.paused = false;
+                Assert.Single(manager.GetScreens(), s => s is DeathScreen);
+                Assert.Equal(lines + 1, File.ReadAllLines("graveyard.txt").Length);
+                Assert.True(Global.paused);
+            }
+            finally
+            {
+                Global.paused = false;
+                if (graveyard == null)
+                    File.Delete("graveyard.txt");
+                else
+                    File.WriteAllText("graveyard.txt", graveyard);
+            }
         }
 
         // ---- the rules they rest on ----

@@ -10,10 +10,11 @@ using Descension;
 namespace Descension.Tests
 {
     /// <summary>
-    /// Items (#9): the item jobs J36-J44 driven through GameInput's mouse and key handlers, the
-    /// crafting and enchanting screens, then the item rules they rest on. The panels are at the
-    /// 1366-wide layout: equipment (1106,277), inventory (1106,366), storage (1106,18), ground
-    /// window (900,692), 37 px cells.
+    /// Items: the item menu, the storage chest, drag and drop, ground items, the shop and the
+    /// action bar driven through GameInput's mouse and key handlers, the crafting and enchanting
+    /// screens, then the item rules they rest on. The panels are at the 1366-wide layout:
+    /// equipment (1106,277), inventory (1106,366), storage (1106,18), ground window (900,692),
+    /// 37 px cells.
     /// </summary>
     public class ItemTests
     {

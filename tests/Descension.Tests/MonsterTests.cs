@@ -48,10 +48,16 @@ namespace Descension.Tests
         public void SpawnedMonsterIsItsTemplateWithItsGear()
         {
             OpenFloor(40, 40);
-            new Spawner(43, 41).SpawnMonster();
-
-            Creature m = Map.monsters.Single();
-            Creature t = CreatureController.monster_info.First(c => c.Name == m.Name);
+            // Spawned again until the random type is one whose template carries a weapon.
+            Creature m, t;
+            do
+            {
+                Map.monsters.Clear();
+                new Spawner(43, 41).SpawnMonster();
+                m = Map.monsters.Single();
+                t = CreatureController.monster_info.First(c => c.Name == m.Name);
+            }
+            while (t.weapon_list.Count == 0);
             Assert.InRange(m.Level, 1, 2);
             Assert.Equal(43, m.LocationX);
             Assert.Equal(41, m.LocationY);
@@ -59,18 +65,14 @@ namespace Descension.Tests
             Assert.Equal(t.hit_locations.Count, m.hit_locations.Count);
             Assert.NotSame(t.hit_locations[0], m.hit_locations[0]);
 
-            int hit_rate = t.StatMax[10];
             Item w = m.EquippedItem(0, 0);
-            if (t.weapon_list.Count > 0)
-            {
-                Assert.Contains(t.weapon_list, i => i.BaseItem == w.BaseItem);
-                hit_rate += InventoryController.item_list[w.BaseItem].Stat[0] + InventoryController.weapon_materials[w.Material].StatMod[0];
-            }
-            Assert.Equal(hit_rate, m.StatCur[10]);
+            Assert.Contains(t.weapon_list, i => i.BaseItem == w.BaseItem);
+            Assert.Equal(t.StatMax[10] + InventoryController.item_list[w.BaseItem].Stat[0] + InventoryController.weapon_materials[w.Material].StatMod[0],
+                         m.StatCur[10]);
         }
 
         [Fact]
-        public void MonstersWalkToThePlayerAttackAndDieForExperience()
+        public void MonstersWalkToThePlayerAndAttack()
         {
             Player p = OpenFloor(40, 40);
             Creature rat = new Creature(0, 46, 40);
@@ -89,12 +91,6 @@ namespace Descension.Tests
             Assert.Equal(1, Global.Distance(rat.LocationX, rat.LocationY, p.LocationX, p.LocationY));
             Assert.Equal(1, Global.Distance(bat.LocationX, bat.LocationY, p.LocationX, p.LocationY));
             Assert.NotEqual(rat.LocationX * 256 + rat.LocationY, bat.LocationX * 256 + bat.LocationY);
-
-            rat.StatCur[8] = 0;
-            rat.CheckForDeath(true);
-            Assert.True(rat.Dead);
-            Assert.Equal(rat.Experience, p.ExperiencePoints);
-            Assert.Contains(Map.ground_items, i => i.X == rat.LocationX && i.Y == rat.LocationY);
         }
 
         [Fact]

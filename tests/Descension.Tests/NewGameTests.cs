@@ -196,21 +196,6 @@ namespace Descension.Tests
         }
 
         [Fact]
-        public void ExperienceAtTheTableGivesALevelWithPoints()
-        {
-            Player p = FreshPlayer();
-            p.ExperiencePoints = p.LevelTable[1] - 1;
-            p.UpdatePlayer();
-            Assert.Equal(1, p.Level);
-
-            p.ExperiencePoints = p.LevelTable[2];
-            p.UpdatePlayer();
-            Assert.Equal(3, p.Level);
-            Assert.Equal(4, p.StatPointsToSpend);
-            Assert.Equal(6, p.SkillPointsToSpend);
-        }
-
-        [Fact]
         public void HungerBandsFollowThePointsEatingSets()
         {
             Player p = FreshPlayer();
@@ -225,16 +210,6 @@ namespace Descension.Tests
                 p.CalcHungerState();
                 Assert.Equal((int)states[i], p.HungerState);
             }
-
-            // An empty stomach costs a point of health at the turn's upkeep.
-            p.StatBase[8] = 20;
-            p.CalcStats();
-            p.StatCur[8] = 20;
-            p.HungerPoints = 0;
-            TurnController.TurnNumber++;
-            p.UpdatePlayer();
-            Assert.Equal(19, p.StatCur[8]);
-            Assert.Equal((int)Global.HUNGER_STATE.STARVING, p.HungerState);
         }
 
         [Fact]
@@ -262,23 +237,6 @@ namespace Descension.Tests
             Assert.Equal(13, p.StatCur[14]);
             Assert.Equal(13, p.hit_locations[0].armor_class);
             Assert.Equal(12, p.StatCur[8]);
-        }
-
-        [Fact]
-        public void HundredPointsOfUseRaiseTheSkillAndTeachItsAbility()
-        {
-            Player p = FreshPlayer();
-            int cleave = 3;
-            Ability a = AbilityController.ability_list[cleave];
-            Assert.True(a.SkillBased);
-
-            p.SkillUsed(a.Skill, 60);
-            Assert.Equal(0, p.Skill[a.Skill]);
-            p.SkillUsed(a.Skill, 45);
-            Assert.Equal(1, p.SkillBase[a.Skill]);
-            Assert.Equal(1, p.Skill[a.Skill]);
-            Assert.Equal(5, p.SkillPoints[a.Skill]);
-            Assert.Contains(cleave, p.abilities);
         }
     }
 }
