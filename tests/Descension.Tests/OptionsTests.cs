@@ -29,8 +29,8 @@ namespace Descension.Tests
         static void Click(OptionsMenuScreen screen, int y)
         {
             InputState input = new InputState();
-            input.LastMouseState = new MouseState(Global.SCREEN_WIDTH / 2, y + 20, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-            input.CurrentMouseState = new MouseState(Global.SCREEN_WIDTH / 2, y + 20, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            input.LastMouseState = StartTests.Mouse(Global.SCREEN_WIDTH / 2, y + 20, ButtonState.Released);
+            input.CurrentMouseState = StartTests.Mouse(Global.SCREEN_WIDTH / 2, y + 20, ButtonState.Pressed);
             screen.HandleInput(input);
         }
 

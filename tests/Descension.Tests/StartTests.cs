@@ -33,7 +33,7 @@ namespace Descension.Tests
             return new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(seconds));
         }
 
-        static MouseState Mouse(int x, int y, ButtonState left)
+        internal static MouseState Mouse(int x, int y, ButtonState left)
         {
             return new MouseState(x, y, 0, left, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
         }
