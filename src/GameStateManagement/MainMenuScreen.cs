@@ -148,6 +148,7 @@ namespace GameStateManagement
         /// </summary>
         private void NewGameMenuEntrySelected(object sender)
         {
+            continue_waiting = false;
             this.ScreenManager.AddScreen(new CreateCharacterScreen());
             LoadLog.AddMessage(new Descension.Message(DateTime.Now, "Starting World Gen Thread"));
             World.StartThread();

@@ -110,7 +110,8 @@ namespace Descension.Tests
 
         /// <summary>
         /// New Game, Back, then New Game or Continue while the first world still generates: the
-        /// second New Game starts no other generation, and Continue loads nothing while it runs.
+        /// second New Game starts no other generation, Continue loads nothing while it runs, and a
+        /// New Game chosen after that Continue keeps the save from loading once the generation ends.
         /// </summary>
         [Fact]
         public void NewGameOrContinueWhileAWorldGeneratesLeaveItAlone()
@@ -127,6 +128,11 @@ namespace Descension.Tests
                 Assert.Same(generation, World.t);
                 typeof(MainMenuScreen).GetMethod("ContinueMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(Startup.menu, new object[] { 1 });
+                Assert.DoesNotContain(manager.GetScreens(), screen => screen is GameplayScreen);
+                typeof(MainMenuScreen).GetMethod("NewGameMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Startup.menu, new object[] { 1 });
+                World.world_thread_started = false;
+                Startup.menu.Update(new GameTime(), false, false);
                 Assert.DoesNotContain(manager.GetScreens(), screen => screen is GameplayScreen);
             }
             finally
