@@ -7,7 +7,8 @@ namespace Descension.Tests
     {
         /// <summary>
         /// Space buys only the topmost item of a tile, so each scroll in the sage's shop needs a
-        /// tile of its own, and each scroll must scribe the spell it is named after.
+        /// tile of its own, and each scroll must scribe the spell it is named after and carry the
+        /// skill of that spell's school.
         /// </summary>
         [Fact]
         public void MagicShopSellsEachScrollOnItsOwnTileAndEachTeachesItsNamedSpell()
@@ -28,6 +29,7 @@ namespace Descension.Tests
             {
                 ItemBase scroll = InventoryController.item_list[s.BaseItem];
                 Assert.Equal(scroll.Name, "Scroll of " + SpellController.spell_list[scroll.Stat[5]].Name);
+                Assert.Equal(SpellController.spell_list[scroll.Stat[5]].School + 23, scroll.Skill);
             }
         }
     }
