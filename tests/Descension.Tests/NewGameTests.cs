@@ -120,17 +120,16 @@ namespace Descension.Tests
             ScreenManager manager = new ScreenManager(null);
             manager.AddScreen(Startup.menu);
             System.Threading.Thread generation = World.t;
+            MethodInfo newGame = typeof(MainMenuScreen).GetMethod("NewGameMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic);
             World.world_thread_started = true;
             try
             {
-                typeof(MainMenuScreen).GetMethod("NewGameMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(Startup.menu, new object[] { 1 });
+                newGame.Invoke(Startup.menu, new object[] { 1 });
                 Assert.Same(generation, World.t);
                 typeof(MainMenuScreen).GetMethod("ContinueMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(Startup.menu, new object[] { 1 });
                 Assert.DoesNotContain(manager.GetScreens(), screen => screen is GameplayScreen);
-                typeof(MainMenuScreen).GetMethod("NewGameMenuEntrySelected", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(Startup.menu, new object[] { 1 });
+                newGame.Invoke(Startup.menu, new object[] { 1 });
                 World.world_thread_started = false;
                 Startup.menu.Update(new GameTime(), false, false);
                 Assert.DoesNotContain(manager.GetScreens(), screen => screen is GameplayScreen);
