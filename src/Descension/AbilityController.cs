@@ -162,10 +162,10 @@ namespace Descension
                                         }
                                     }
                                     // Monsters are checked on every tile regardless of whether the
-                                    // attacker or player also stood there.
+                                    // player also stood there; the attacker was handled above.
                                     for (int c = 0; c < Map.monsters.Count; c++)
                                     {
-                                        if (Map.monsters.ElementAt(c).LocationX == (target_x + a) && Map.monsters.ElementAt(c).LocationY == (target_y + b))
+                                        if (Map.monsters.ElementAt(c) != attacker && Map.monsters.ElementAt(c).LocationX == (target_x + a) && Map.monsters.ElementAt(c).LocationY == (target_y + b))
                                         {
                                             int damage = Global.Random(ability_list[ability].Effects[x].Args[1], ability_list[ability].Effects[x].Args[2]);
                                             CombatController.ApplyResistance(ref damage, ability_list[ability].Effects[x].Args[0], Map.monsters[c]);
