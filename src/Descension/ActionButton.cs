@@ -283,7 +283,7 @@ namespace Descension
                         sb.Draw(Graphics.spells, new Vector2(action_bar2_loc.X + (i * 37) + 3, action_bar2_loc.Y + 3), SpellController.spell_list[action_bar2[i].index].ImageLarge, Color.White);
                     }
                     //Items
-                    else if (action_bar2[i].type == 1)
+                    else if (action_bar2[i].type == 1 && action_bar2[i].inv_x > -1 && action_bar2[i].inv_y > -1)
                     {
                         sb.Draw(Graphics.items_large, new Vector2(action_bar2_loc.X + (i * 37) + 3, action_bar2_loc.Y + 3), InventoryController.item_list[World.player.InventoryItem(action_bar2[i].inv_x, action_bar2[i].inv_y).BaseItem].ImageLarge, Color.White);
                         sb.DrawString(Graphics.fontSmallBold, World.player.InventoryItem(action_bar2[i].inv_x, action_bar2[i].inv_y).StackSize.ToString(), new Vector2(action_bar2_loc.X + (i * 37) + 4, action_bar2_loc.Y + 4), Color.Black);
