@@ -487,10 +487,11 @@ namespace Descension
                     damage = (int)(Global.Random(attacker.StatCur[12], attacker.StatCur[13]) * damage_mod);
                     // crit_damage is a fraction taken from the weapon's Stat[10] percent. With
                     // Stat[10] = 50, a base roll of 8 and damage_mod 1.0, damage becomes 8 + 4 =
-                    // 12. Subtracting StatCur[15] = 3 leaves 9. No floor is applied to this
-                    // damage.
+                    // 12. Subtracting StatCur[15] = 3 leaves 9. A result below zero is raised
+                    // to zero.
                     damage += (int)(damage * crit_damage);
                     damage -= defender.StatCur[15];
+                    if (damage < 0) damage = 0;
 
                     if (attacker.Player)
                     {
@@ -520,6 +521,7 @@ namespace Descension
                     damage = (int)(Global.Random(attacker.StatCur[12], attacker.StatCur[13]) * damage_mod);
                     damage += (int)(damage * crit_damage);
                     damage -= defender.StatCur[15];
+                    if (damage < 0) damage = 0;
 
                     if (attacker.Player)
                     {
@@ -533,6 +535,7 @@ namespace Descension
                     damage = (int)(attacker.StatCur[13] * damage_mod);
                     damage += (int)(damage * crit_damage);
                     damage -= defender.StatCur[15];
+                    if (damage < 0) damage = 0;
                     if (attacker.Player)
                     {
                         MessageWindow.AddMessage("Critical Hit! Maximum Damage.", Microsoft.Xna.Framework.Color.Orange);
@@ -545,6 +548,7 @@ namespace Descension
                     damage = (int)(Global.Random(attacker.StatCur[12], attacker.StatCur[13]) * 2 * damage_mod);
                     damage += (int)(damage * crit_damage);
                     damage -= defender.StatCur[15];
+                    if (damage < 0) damage = 0;
                     if (attacker.Player)
                     {
                         MessageWindow.AddMessage("Critical Hit! Double Damage.", Microsoft.Xna.Framework.Color.Orange);
@@ -938,7 +942,8 @@ namespace Descension
                 ProjectileController.FireProjectile(InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].Stat[8], 560, 368, Global.MapToScreenX(defender.LocationX) + 16, Global.MapToScreenY(defender.LocationY) + 16);
                 // The ammo slot is reduced before CheckEquippedItems. An empty stack is then
                 // removed before the cursor image is refreshed.
-                attacker.EquippedItem(1, 0).StackSize -= 1;
+                if (InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].Stat[7] > 0)
+                    attacker.EquippedItem(1, 0).StackSize -= 1;
                 InventoryController.CheckEquippedItems(); //removes weapon if ammo count reaches 0
                 GameInput.UpdateMouseImage();
             }
@@ -1049,6 +1054,8 @@ namespace Descension
                         {
                             // Range and line of sight are both measured to the player's current
                             // tile. Target 1 abilities always aim at the player.
+                            in_range = false;
+                            has_energy = false;
                             if (CanSee(attacker.LocationX, attacker.LocationY, World.player.LocationX, World.player.LocationY, AbilityController.ability_list[attacker.abilities[i]].Range))
                             {
                                 in_range = true;
