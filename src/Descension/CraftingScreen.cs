@@ -309,7 +309,7 @@ namespace Descension
                     // CanCraftSelectedRecipe. If even 1 fails, num_to_craft keeps its old value.
                     int j = 1;
 
-                    while (true)
+                    while (selected_recipe != null)
                     {
                         if (CanCraftSelectedRecipe(selected_recipe, j))
                         {
@@ -765,7 +765,7 @@ namespace Descension
                     {
                         if (material_choices.Count > 0)
                         {
-                            temp[i] = InventoryController.HasItems(material_choices[selected_material].Item, num * recipe.Number[i]);
+                            temp[i] = material_choices[selected_material].StackSize >= num * recipe.Number[i];
                         }
                     }
                 }
@@ -831,6 +831,13 @@ namespace Descension
             // therefore takes 5 turns and can give 5 differently enchanted items.
             for (int j = 0; j < num_created; j++)
             {
+                // Stop before spending ingredients when the result has no slot to go to.
+                if (InventoryController.IsFull() && InventoryController.FindSameInventorySlot(new Item(recipe.ItemCreated, 0, 0, 0, 0, 0, recipe.NumItemsCreated, -1, -1, false)).X == -1)
+                {
+                    num_created = j;
+                    break;
+                }
+
                 for (int i = 0; i < recipe.Component.Count; i++)
                 {
                     if (!recipe.Material[i])
@@ -976,21 +983,21 @@ namespace Descension
                 TurnController.EndTurn();
             }
 
-            // One summary message is posted after the loop and reports the requested count, not
-            // one message per unit.
+            // One summary message is posted after the loop and reports the count made, not one
+            // message per unit.
             MessageWindow.AddMessage(InventoryController.item_list[recipe.ItemCreated].Name + " x" + num_created + " created.", Color.Orange);
         }
 
         /// <summary>
         /// This looks up the recipe whose Name equals the chosen material item's name and returns
-        /// its WeaponMaterial or ArmorMaterial. It returns 0 when no recipe name matches. It reads
-        /// material_choices[selected_material], so a material must be selected.
+        /// its WeaponMaterial or ArmorMaterial. It returns 0 when no recipe name matches or there
+        /// are no material choices.
         /// </summary>
         private static int GetBaseMaterial(Recipe recipe, bool weapon)
         {
             int mat = 0;
 
-            for (int i = 0; i < CraftingController.Recipes.Count; i++)
+            for (int i = 0; material_choices.Count > 0 && i < CraftingController.Recipes.Count; i++)
             {
                 if (String.Compare(CraftingController.Recipes[i].Name, InventoryController.item_list[material_choices[selected_material].Item].Name) == 0)
                 {
