@@ -552,10 +552,10 @@ namespace Descension
 
             // The Enchant button is drawn and enabled only while an item is chosen and the
             // enchantment can be cast. Otherwise it is disabled and hidden.
-            if (selected_item_to_enchant != -1)
+            if (selected_item_to_enchant != -1 && selected_enchantment != null)
             {
-                // CanCastEnchant reads selected_enchantment's fields, so this needs a selected
-                // enchantment whenever an item is selected.
+                // CanCastEnchant reads selected_enchantment's fields, so this is skipped when no
+                // enchantment is selected.
                 if (CanCastEnchant(selected_enchantment))
                 {
                     enchant.Draw(sb);
@@ -1162,16 +1162,17 @@ namespace Descension
                     // Component removal walks the 7x5 backpack grid only, never equipped slots.
                     // This matches the "has components" check done through
                     // InventoryController.HasItems.
+                    bool removed = false;
                     for (int x = 0; x < 7; x++)
                     {
                         for (int j = 0; j < 5; j++)
                         {
                             // The stack must hold at least the required count to be drawn from.
-                            // Each matching stack that qualifies is reduced by the full Number[i]
-                            // in this pass.
-                            if (World.player.InventoryItem(x, j).BaseItem == selected_enchantment.Component[i] && World.player.InventoryItem(x, j).StackSize >= selected_enchantment.Number[i])
+                            // The first matching stack that qualifies pays the full Number[i].
+                            if (!removed && World.player.InventoryItem(x, j).BaseItem == selected_enchantment.Component[i] && World.player.InventoryItem(x, j).StackSize >= selected_enchantment.Number[i])
                             {
                                 World.player.InventoryItem(x, j).StackSize -= selected_enchantment.Number[i];
+                                removed = true;
                             }
                         }
 
