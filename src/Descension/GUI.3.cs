@@ -325,9 +325,16 @@ namespace Descension
                     ErrorLog.AddError(new Message(DateTime.Now, "GUI.Draw(): " + e.Message), e);
                 }
 
-                // This draw sits outside the try above, so a failed lookup here is not caught in
-                // this method.
-                sb.Draw(Graphics.items_large, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(drag_ground_slot)).BaseItem].ImageLarge, Color.White);
+                // This draw sits outside the try above, so a failed lookup here is caught and
+                // logged separately.
+                try
+                {
+                    sb.Draw(Graphics.items_large, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(drag_ground_slot)).BaseItem].ImageLarge, Color.White);
+                }
+                catch (Exception e)
+                {
+                    ErrorLog.AddError(new Message(DateTime.Now, "GUI.Draw(): " + e.Message), e);
+                }
             }
             else if (drag_spell)
             {
