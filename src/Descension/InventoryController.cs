@@ -150,7 +150,7 @@ namespace Descension
                 // Sale price is half the item's value rounded up, times the stack size held in the
                 // inventory slot rather than the passed item's StackSize. For example, Value 7 and
                 // a stack of 3 give ceil(3.5) = 4 per item, so 12 gold.
-                int gold = (int)Math.Ceiling(item.Value / 2d) * World.player.InventoryItem(inv_slot.X, inv_slot.Y).StackSize;
+                int gold = (int)Math.Ceiling(item.Value / 2d) * (player ? World.player.InventoryItem(inv_slot.X, inv_slot.Y) : StorageContainer.InventoryItem(inv_slot.X, inv_slot.Y)).StackSize;
                 MessageWindow.AddMessage(item_list[item.BaseItem].Name + " sold for " + gold.ToString() + " gold.", Color.Gold);
                 World.player.Gold += gold;
             }
@@ -681,12 +681,21 @@ namespace Descension
                 }
                 else
                 {
-                    // When both ring slots are full, the ring in (5,1) is overwritten and is not
-                    // returned to the inventory.
+                    // When both ring slots are full, the ring in (5,1) is moved to a free
+                    // inventory slot. Without one this returns false and shows no message.
                     swap_item = new Item(item.BaseItem, item.Material, item.PlusEnc, item.PreEnc, item.PostEnc, item.Rarity, item.StackSize, -1, -1, false);
-                    MessageWindow.AddMessage(item_list[item.BaseItem].Name + " equipped.", Global.RarityColors[item.Rarity]);
-                    World.player.EquippedItem(5, 1, swap_item);
-                    return true;
+                    Point new_inv_slot = FindEmptyInventorySlot();
+                    if (new_inv_slot.X > -1 && new_inv_slot.Y > -1)
+                    {
+                        MessageWindow.AddMessage(item_list[item.BaseItem].Name + " equipped.", Global.RarityColors[item.Rarity]);
+                        World.player.InventoryItem(new_inv_slot.X, new_inv_slot.Y, World.player.EquippedItem(5, 1));
+                        World.player.EquippedItem(5, 1, swap_item);
+                        return true;
+                    }
+                    else
+                    {
+                        return false;
+                    }
                 }                
             }
             else if (slot_type == Global.TYPE_AMMO)
@@ -1332,6 +1341,7 @@ namespace Descension
                         --i;
                     }
                 }
+                if (player) World.player.InventoryItem(inv_slot.X, inv_slot.Y).StackSize -= 1; else StorageContainer.InventoryItem(inv_slot.X, inv_slot.Y).StackSize -= 1;
             }
         }
         public static void EatFood(Item item, Point inv_slot, bool player)
