@@ -990,11 +990,6 @@ namespace Descension
 
             Global.loading_string2 = "Dungeon Generation Finished";           
 
-            // Tile ids are turned into variants only after all floor and wall comparisons. After
-            // this step a tile no longer equals the base id from Map.d, so floor tests would miss
-            // it.
-            RandomizeTiles();
-
             // Count the amount of floors in the entire map.
             int num_tiles = 0;
             for (int y = 0; y < 256; y++)
@@ -1005,6 +1000,11 @@ namespace Descension
                         num_tiles++;
                 }
             }
+
+            // Tile ids are turned into variants only after all floor and wall comparisons. After
+            // this step a tile no longer equals the base id from Map.d, so floor tests would miss
+            // it.
+            RandomizeTiles();
 
             // Dungeon chests are 5% of room cells; 400 cells give 20. They are placed only on room
             // cells with an empty layer. When the count rounds to 0, placement is skipped
