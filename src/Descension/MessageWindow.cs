@@ -83,10 +83,10 @@ namespace Descension
                     num_messages++;
 
                     // This scrolls to follow the newest message. For example, with 12 messages the
-                    // offset becomes 12 + 1 - 12 = 1. The offset only moves while it is below 488,
+                    // offset becomes 12 + 1 - 12 = 1. The offset is capped at 488,
                     // which keeps offset + 12 within the 500 slots.
                     if (num_messages > num_messages_displayed - 1 && offset < 500 - num_messages_displayed)
-                        offset = num_messages + 1 - num_messages_displayed;
+                        offset = Math.Min(num_messages + 1 - num_messages_displayed, 500 - num_messages_displayed);
                 }
             }
             catch (IndexOutOfRangeException e)
