@@ -1073,13 +1073,14 @@ namespace Descension
                     else if (spell_list[World.player.CurrentSpell].Effects[i].Effect == 10)
                     {
                         int area = spell_list[World.player.CurrentSpell].Area;
+                        HashSet<int> knocked = new HashSet<int>();
                         for (int x = -area; x <= area; x++)
                         {
                             for (int y = -area; y <= area; y++)
                             {
                                 for (int m = 0; m < Map.monsters.Count; m++)
                                 {
-                                    if (Map.monsters.ElementAt(m).LocationX == target_x + x && Map.monsters.ElementAt(m).LocationY == target_y + y)
+                                    if (Map.monsters.ElementAt(m).LocationX == target_x + x && Map.monsters.ElementAt(m).LocationY == target_y + y && knocked.Add(m))
                                     {
                                         // The distance is rolled once per monster. Each loop pass
                                         // below moves one tile.
