@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using MessageBox = System.Windows.Forms.MessageBox;
@@ -404,13 +405,14 @@ namespace Descension
                         // Effect 10 pushes every monster in the area away from the attacker, one
                         // tile per step, up to a rolled distance.
                         int area = ability_list[ability].Area;
+                        HashSet<int> knocked = new HashSet<int>();
                         for (int a = -area; a <= area; a++)
                         {
                             for (int b = -area; b <= area; b++)
                             {
                                 for (int c = 0; c < Map.monsters.Count; c++)
                                 {
-                                    if (Map.monsters.ElementAt(c).LocationX == (target_x + a) && Map.monsters.ElementAt(c).LocationY == (target_y + b))
+                                    if (Map.monsters.ElementAt(c).LocationX == (target_x + a) && Map.monsters.ElementAt(c).LocationY == (target_y + b) && knocked.Add(c))
                                     {
                                         int distance = Global.Random(ability_list[ability].Effects[x].Args[0], ability_list[ability].Effects[x].Args[1]);
                                         int movement = 0;
