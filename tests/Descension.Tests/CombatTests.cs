@@ -242,6 +242,12 @@ namespace Descension.Tests
             Assert.Equal(7, fire);
             Assert.Equal(10, slash);
             Assert.Equal(0, weak);
+
+            // Nor does a critical hit that the defender's damage reduction outweighs.
+            rat.StatCur[15] = 100;
+            int health = rat.StatCur[8], crit = 0;
+            CombatController.CriticalHit(World.player, rat, ref crit, 0, 1f);
+            Assert.Equal(health, rat.StatCur[8]);
         }
 
         [Fact]

@@ -158,6 +158,7 @@ namespace Descension.Tests
             Give(3, 0, 2, InventoryController.weapon_material_d["Bronze "], 1);
             Give(4, 0, 112, 0, 1);                                  // Cheese
             Give(5, 0, 164, 0, 1);                                  // Apple
+            Give(6, 0, 132, 0, 1);                                  // Antidote
             p.StatMax[8] = 30;
             p.StatCur[8] = 1;
 
@@ -171,6 +172,9 @@ namespace Descension.Tests
             Menu(Inv(1, 0), 3);
             Assert.True(p.StatCur[8] > 1);
             Assert.Equal(0, p.InventoryItem(1, 0).BaseItem);
+
+            Menu(Inv(6, 0), 3);
+            Assert.Equal(0, p.InventoryItem(6, 0).BaseItem);
 
             Menu(Inv(2, 0), 4);
             Assert.Contains(1, p.spells);
@@ -274,6 +278,13 @@ namespace Descension.Tests
             Drag(Inv(4, 0), new Point(518, 708));
             Assert.Equal(1, ActionBar.action_bar1[0].type);
             Assert.Equal(111, ActionBar.action_bar1[0].index);
+
+            // A third ring from the ground takes the first ring's place, which goes to the pack.
+            Map.ground_items.Add(new Item(104, 0, 0, 0, 0, 0, 1, 100, 100, false));
+            GUI.UpdateGroundInv();
+            Drag(Ground(0), Equip(5, 1));
+            Assert.Empty(Map.ground_items);
+            Assert.Equal(104, p.InventoryItem(3, 0).BaseItem);
         }
 
         [Fact]
@@ -400,7 +411,9 @@ namespace Descension.Tests
             Assert.Equal(184, p.InventoryItem(1, 0).BaseItem);
             Assert.Equal(2, p.InventoryItem(1, 0).StackSize);
 
-            // Shield category (button 4), then the second material slot: Plank after Log.
+            // Shield category (button 4), then the second material slot: Plank after Log. Only the
+            // chosen stack pays, so a larger one elsewhere does not count.
+            Give(5, 0, 184, 0, 10);
             Click(new Point(700, 22));
             Click(new Point(450 + 36 + 18, 318));
             Assert.True(CraftingScreen.CanCraftSelectedRecipe(shield, 1));
@@ -411,6 +424,13 @@ namespace Descension.Tests
             Assert.Equal(InventoryController.armor_material_d["Wood "], made.Material);
             Assert.Equal("Round Wood Shield", made.GetItemName(false).Trim());
             Assert.True(p.SkillPoints[32] > 0);
+
+            // One free cell for two shields: the second is not made and costs nothing.
+            for (int i = 0; i < 34; i++)
+                if (p.InventoryItem(i % 7, i / 7).BaseItem == 0) Give(i % 7, i / 7, 104, 0, 1);
+            CraftingScreen.CreateItem(shield, 2);
+            Assert.Equal(65, p.InventoryItem(6, 4).BaseItem);
+            Assert.Equal(8, p.InventoryItem(5, 0).StackSize);
 
             p.Skill[plank.SkillUsed] = -1;
             Assert.False(CraftingScreen.CanCraftSelectedRecipe(plank, 1));
@@ -427,6 +447,7 @@ namespace Descension.Tests
             Give(0, 0, 177, 0, 5);                                    // Gemstones
             Give(1, 0, 80, 0, 1);                                     // Helm
             Give(2, 0, 2, InventoryController.weapon_material_d["Bronze "], 1);
+            Give(3, 0, 177, 0, 5);                                    // a second stack, never drawn from
             Map.Layer[101, 100] = Map.d["enchanting table"];
             Assert.True(GameInput.CheckForEnchantingTable(101, 100));
             Assert.True(GUI.draw_enchanting_window);
@@ -456,6 +477,7 @@ namespace Descension.Tests
             Click(new Point(539, 520));
             Assert.Equal(1, p.InventoryItem(2, 0).PlusEnc);
             Assert.Equal("+1 Bronze Short Sword", p.InventoryItem(2, 0).GetItemName(false).Trim());
+            Assert.Equal(5, p.InventoryItem(3, 0).StackSize);
 
             // "+2 " needs skill 3: refused with every component at hand.
             GameInput.Change = 120;
