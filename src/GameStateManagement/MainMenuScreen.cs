@@ -26,8 +26,8 @@ namespace GameStateManagement
         int map_test_button_y = 0;
         bool continue_enabled = false;
         bool continue_waiting = false;
-        int m = 0;
-        int q = 0;
+        int mouse_x = 0;
+        int mouse_y = 0;
 
         /// <summary>
         /// Every controller is initialized here, before any menu entry can be clicked, so each
@@ -99,8 +99,8 @@ namespace GameStateManagement
 
         public override void HandleInput(InputState input)
         {
-            m = input.CurrentMouseState.X;
-            q = input.CurrentMouseState.Y;
+            mouse_x = input.CurrentMouseState.X;
+            mouse_y = input.CurrentMouseState.Y;
 
             // The key counts only on the frame it goes from up to down, so holding F12 toggles
             // full screen once rather than every frame.
@@ -114,28 +114,28 @@ namespace GameStateManagement
             // ever overlapped, the entry listed first would win.
             if (input.IsNewLeftMouseClick())
             {
-                if (m >= new_game_button_x && m <= new_game_button_x + Graphics.menu_button.Width && q >= new_game_button_y && q <= new_game_button_y + Graphics.menu_button.Height)
+                if (mouse_x >= new_game_button_x && mouse_x <= new_game_button_x + Graphics.menu_button.Width && mouse_y >= new_game_button_y && mouse_y <= new_game_button_y + Graphics.menu_button.Height)
                 {
                     NewGameMenuEntrySelected(1);
                 }
-                else if (m >= continue_button_x && m <= continue_button_x + Graphics.menu_button.Width && q >= continue_button_y && q <= continue_button_y + Graphics.menu_button.Height)
+                else if (mouse_x >= continue_button_x && mouse_x <= continue_button_x + Graphics.menu_button.Width && mouse_y >= continue_button_y && mouse_y <= continue_button_y + Graphics.menu_button.Height)
                 {
                     // A click on a disabled Continue button is swallowed, so it does not fall
                     // through to the other buttons.
                     if (continue_enabled)
                         ContinueMenuEntrySelected(1);
                 }
-                else if (m >= options_button_x && m <= options_button_x + Graphics.menu_button.Width && q >= options_button_y && q <= options_button_y + Graphics.menu_button.Height)
+                else if (mouse_x >= options_button_x && mouse_x <= options_button_x + Graphics.menu_button.Width && mouse_y >= options_button_y && mouse_y <= options_button_y + Graphics.menu_button.Height)
                 {
                     OptionsMenuEntrySelected(1);
                 }
-                else if (m >= exit_button_x && m <= exit_button_x + Graphics.menu_button.Width && q >= exit_button_y && q <= exit_button_y + Graphics.menu_button.Height)
+                else if (mouse_x >= exit_button_x && mouse_x <= exit_button_x + Graphics.menu_button.Width && mouse_y >= exit_button_y && mouse_y <= exit_button_y + Graphics.menu_button.Height)
                 {
                     // Exit goes through OnCancel, so the mouse path and the cancel path show the
                     // same confirmation box.
                     OnCancel(PlayerIndex.One);
                 }
-                else if (m >= map_test_button_x && m <= map_test_button_x + Graphics.menu_button.Width && q >= map_test_button_y && q <= map_test_button_y + Graphics.menu_button.Height)
+                else if (mouse_x >= map_test_button_x && mouse_x <= map_test_button_x + Graphics.menu_button.Width && mouse_y >= map_test_button_y && mouse_y <= map_test_button_y + Graphics.menu_button.Height)
                 {
                     MapTestSelected(0);
                 }
@@ -264,7 +264,7 @@ namespace GameStateManagement
             sprite_batch.DrawString(Graphics.fontHugeBold, "Main Menu", new Vector2(Global.SCREEN_WIDTH / 2 - 64, 249), Color.White * TransitionAlpha);
             
             //Check for new game button selection
-            if (m >= new_game_button_x && m <= new_game_button_x + Graphics.menu_button.Width && q >= new_game_button_y && q <= new_game_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= new_game_button_x && mouse_x <= new_game_button_x + Graphics.menu_button.Width && mouse_y >= new_game_button_y && mouse_y <= new_game_button_y + Graphics.menu_button.Height)
             {
                 sprite_batch.Draw(Graphics.menu_button, new Vector2(new_game_button_x, new_game_button_y), Color.White * TransitionAlpha);
                 sprite_batch.DrawString(font, "New Game", new Vector2(new_game_button_x + 11, new_game_button_y + 6), Color.Black * TransitionAlpha);
@@ -278,7 +278,7 @@ namespace GameStateManagement
             }
 
             //Check for continue button selection
-            if (m >= continue_button_x && m <= continue_button_x + Graphics.menu_button.Width && q >= continue_button_y && q <= continue_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= continue_button_x && mouse_x <= continue_button_x + Graphics.menu_button.Width && mouse_y >= continue_button_y && mouse_y <= continue_button_y + Graphics.menu_button.Height)
             {
                 if(continue_enabled)
                 {
@@ -312,7 +312,7 @@ namespace GameStateManagement
             }
 
             //Check for options button selection
-            if (m >= options_button_x && m <= options_button_x + Graphics.menu_button.Width && q >= options_button_y && q <= options_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= options_button_x && mouse_x <= options_button_x + Graphics.menu_button.Width && mouse_y >= options_button_y && mouse_y <= options_button_y + Graphics.menu_button.Height)
             {
                 sprite_batch.Draw(Graphics.menu_button, new Vector2(options_button_x, options_button_y), Color.White * TransitionAlpha);
                 sprite_batch.DrawString(font, "Options", new Vector2(options_button_x + 26, options_button_y + 6), Color.Black * TransitionAlpha);
@@ -326,7 +326,7 @@ namespace GameStateManagement
             }
 
             //Check for exit button selection
-            if (m >= exit_button_x && m <= exit_button_x + Graphics.menu_button.Width && q >= exit_button_y && q <= exit_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= exit_button_x && mouse_x <= exit_button_x + Graphics.menu_button.Width && mouse_y >= exit_button_y && mouse_y <= exit_button_y + Graphics.menu_button.Height)
             {                
                 sprite_batch.Draw(Graphics.menu_button, new Vector2(exit_button_x, exit_button_y), Color.White * TransitionAlpha);
                 sprite_batch.DrawString(font, "Exit", new Vector2(exit_button_x + 41, exit_button_y + 6), Color.Black * TransitionAlpha);
@@ -340,7 +340,7 @@ namespace GameStateManagement
             }
 
             //Check for map test button selection
-            if (m >= map_test_button_x && m <= map_test_button_x + Graphics.menu_button.Width && q >= map_test_button_y && q <= map_test_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= map_test_button_x && mouse_x <= map_test_button_x + Graphics.menu_button.Width && mouse_y >= map_test_button_y && mouse_y <= map_test_button_y + Graphics.menu_button.Height)
             {
                 sprite_batch.Draw(Graphics.menu_button, new Vector2(map_test_button_x, map_test_button_y), Color.White * TransitionAlpha);
                 sprite_batch.DrawString(font, "3D Map Test", new Vector2(map_test_button_x + 3, map_test_button_y + 6), Color.Black * TransitionAlpha);
@@ -355,7 +355,7 @@ namespace GameStateManagement
 
             // The cursor is drawn last so it sits above the buttons. It does not use
             // TransitionAlpha, so it stays fully visible during screen transitions.
-            sprite_batch.Draw(Graphics.mouse_cursor, new Vector2(m, q), new Rectangle(0, 0, 31, 31), Color.White);
+            sprite_batch.Draw(Graphics.mouse_cursor, new Vector2(mouse_x, mouse_y), new Rectangle(0, 0, 31, 31), Color.White);
             sprite_batch.End();
         }
 

@@ -39,8 +39,8 @@ namespace GameStateManagement
         int resolution_button_y = 400;
         int back_button_y = 450;
 
-        int m = 0;
-        int q = 0;
+        int mouse_x = 0;
+        int mouse_y = 0;
 
         #endregion
 
@@ -123,8 +123,8 @@ namespace GameStateManagement
         /// </summary>
         public override void HandleInput(InputState input)
         {
-            m = input.CurrentMouseState.X;
-            q = input.CurrentMouseState.Y;
+            mouse_x = input.CurrentMouseState.X;
+            mouse_y = input.CurrentMouseState.Y;
 
             // The key counts only on the frame it goes from up to down, as on the other menus.
             PlayerIndex player;
@@ -167,8 +167,8 @@ namespace GameStateManagement
         /// </summary>
         bool IsOverButton(int y)
         {
-            return m >= buttons_x && m <= buttons_x + Graphics.menu_button.Width &&
-                   q >= y && q <= y + Graphics.menu_button.Height;
+            return mouse_x >= buttons_x && mouse_x <= buttons_x + Graphics.menu_button.Width &&
+                   mouse_y >= y && mouse_y <= y + Graphics.menu_button.Height;
         }
 
         #endregion
@@ -202,7 +202,7 @@ namespace GameStateManagement
             sprite_batch.DrawString(Graphics.fontMedium, note, new Vector2((int)(Global.SCREEN_WIDTH - note_size.X) / 2, 510), Color.LightGray * TransitionAlpha);
 
             // The cursor is drawn last, and unfaded, as on the main menu.
-            sprite_batch.Draw(Graphics.mouse_cursor, new Vector2(m, q), new Rectangle(0, 0, 31, 31), Color.White);
+            sprite_batch.Draw(Graphics.mouse_cursor, new Vector2(mouse_x, mouse_y), new Rectangle(0, 0, 31, 31), Color.White);
             sprite_batch.End();
         }
 

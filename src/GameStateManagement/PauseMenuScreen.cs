@@ -29,8 +29,8 @@ namespace GameStateManagement
         int quit_button_x = 0;
         int quit_button_y = 0;
 
-        int m = 0;
-        int q = 0;
+        int mouse_x = 0;
+        int mouse_y = 0;
         #endregion
 
         #region Initialization
@@ -82,8 +82,8 @@ namespace GameStateManagement
         {
             // The cursor position is captured here and reused by Draw, so hover highlighting and
             // click hit-testing test the same point each frame.
-            m = input.CurrentMouseState.X;
-            q = input.CurrentMouseState.Y;
+            mouse_x = input.CurrentMouseState.X;
+            mouse_y = input.CurrentMouseState.Y;
 
             // The key counts only on the frame it goes from up to down, so holding F12 toggles
             // full screen once rather than every frame.
@@ -103,11 +103,11 @@ namespace GameStateManagement
                 // The hit test is inclusive on both edges. With the button at (400, 500) and a
                 // 120-pixel-wide texture, x from 400 through 520 counts as inside, one pixel more
                 // than the texture covers.
-                if (m >= resume_button_x && m <= resume_button_x + Graphics.menu_button.Width && q >= resume_button_y && q <= resume_button_y + Graphics.menu_button.Height)
+                if (mouse_x >= resume_button_x && mouse_x <= resume_button_x + Graphics.menu_button.Width && mouse_y >= resume_button_y && mouse_y <= resume_button_y + Graphics.menu_button.Height)
                 {
                     OnCancel(0);
                 }
-                else if (m >= save_button_x && m <= save_button_x + Graphics.menu_button.Width && q >= save_button_y && q <= save_button_y + Graphics.menu_button.Height)
+                else if (mouse_x >= save_button_x && mouse_x <= save_button_x + Graphics.menu_button.Width && mouse_y >= save_button_y && mouse_y <= save_button_y + Graphics.menu_button.Height)
                 {
                     // The save is written before the screen closes and the game unpauses. The
                     // confirmation message therefore appears only after Write returns.
@@ -115,7 +115,7 @@ namespace GameStateManagement
                     MessageWindow.AddMessage("Game Saved", Color.White);
                     OnCancel(0);
                 }
-                else if (m >= quit_button_x && m <= quit_button_x + Graphics.menu_button.Width && q >= quit_button_y && q <= quit_button_y + Graphics.menu_button.Height)
+                else if (mouse_x >= quit_button_x && mouse_x <= quit_button_x + Graphics.menu_button.Width && mouse_y >= quit_button_y && mouse_y <= quit_button_y + Graphics.menu_button.Height)
                 {
                     // Quit does not unpause or close this screen. It only stacks a confirmation
                     // box, and declining that box returns here with the game still paused.
@@ -322,7 +322,7 @@ namespace GameStateManagement
             temp_y += row_spacing;
 
             //Draw Menu Buttons
-            if (m >= resume_button_x && m <= resume_button_x + Graphics.menu_button.Width && q >= resume_button_y && q <= resume_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= resume_button_x && mouse_x <= resume_button_x + Graphics.menu_button.Width && mouse_y >= resume_button_y && mouse_y <= resume_button_y + Graphics.menu_button.Height)
             {
                 // The hover test repeats the hit test in HandleInput. Changing the size or
                 // position of one means changing the other to match.
@@ -341,7 +341,7 @@ namespace GameStateManagement
                 spriteBatch.DrawString(Graphics.fontLargeBold, "Resume", new Vector2(resume_button_x + 30, resume_button_y + 5), Color.LightGray * TransitionAlpha);
             }
 
-            if (m >= save_button_x && m <= save_button_x + Graphics.menu_button.Width && q >= save_button_y && q <= save_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= save_button_x && mouse_x <= save_button_x + Graphics.menu_button.Width && mouse_y >= save_button_y && mouse_y <= save_button_y + Graphics.menu_button.Height)
             {
                 spriteBatch.Draw(Graphics.menu_button, new Vector2(save_button_x, save_button_y), Color.White * TransitionAlpha);
                 // Each label has its own X inset (30, 35 and 48 pixels) so the text sits roughly
@@ -356,7 +356,7 @@ namespace GameStateManagement
                 spriteBatch.DrawString(Graphics.fontLargeBold, "Save", new Vector2(save_button_x + 35, save_button_y + 5), Color.LightGray * TransitionAlpha);
             }
 
-            if (m >= quit_button_x && m <= quit_button_x + Graphics.menu_button.Width && q >= quit_button_y && q <= quit_button_y + Graphics.menu_button.Height)
+            if (mouse_x >= quit_button_x && mouse_x <= quit_button_x + Graphics.menu_button.Width && mouse_y >= quit_button_y && mouse_y <= quit_button_y + Graphics.menu_button.Height)
             {
                 spriteBatch.Draw(Graphics.menu_button, new Vector2(quit_button_x, quit_button_y), Color.White * TransitionAlpha);
                 spriteBatch.DrawString(Graphics.fontLargeBold, "Quit", new Vector2(quit_button_x + 49, quit_button_y + 6), Color.Black * TransitionAlpha);
@@ -372,7 +372,7 @@ namespace GameStateManagement
             // The cursor is drawn last so that it stays on top. Its source rectangle takes only
             // the top-left 31 by 31 pixels of the texture. Unlike the rest of the screen it is not
             // faded with TransitionAlpha.
-            spriteBatch.Draw(Graphics.mouse_cursor, new Vector2(m, q), new Rectangle(0, 0, 31, 31), Color.White);
+            spriteBatch.Draw(Graphics.mouse_cursor, new Vector2(mouse_x, mouse_y), new Rectangle(0, 0, 31, 31), Color.White);
 
             spriteBatch.End();
         }
