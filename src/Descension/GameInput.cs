@@ -304,34 +304,34 @@ namespace Descension
             {
                 Item item = new Item(0, 0, 0, 0, 0, 0, 0, 0, 0, false);
                 int amount = 0;
-                int type = 0;
+                int power_mod = 0;
 
                 if (Map.Layer[x, y] == Map.d["treasure chest 1"])
                 {
                     amount = 1;
-                    type = 0;
+                    power_mod = 0;
                 }
                 else if (Map.Layer[x, y] == Map.d["treasure chest 2"])
                 {
                     amount = Global.Random(1, 2);
-                    type = 2;
+                    power_mod = 2;
                 }
                 else if (Map.Layer[x, y] == Map.d["treasure chest 3"])
                 {
                     amount = Global.Random(2, 3);
-                    type = 4;
+                    power_mod = 4;
                 }
                 else if (Map.Layer[x, y] == Map.d["treasure chest 4"])
                 {
                     amount = Global.Random(3, 5);
-                    type = 6;
+                    power_mod = 6;
                 }
 
                 for (int i = 0; i < amount; i++)
                 {
                     // Item quality adds StatCur[6] / 10 with integer division. For example, chest
                     // 3 with a stat of 25 gives 4 + 2 = 6.
-                    item = ItemGenerator.GenerateGroundItem(World.player.Level, x, y, type + (World.player.StatCur[6] / 10));
+                    item = ItemGenerator.GenerateGroundItem(World.player.Level, x, y, power_mod + (World.player.StatCur[6] / 10));
                     Map.ground_items.Add(item);
                 }
 
@@ -1370,10 +1370,9 @@ namespace Descension
 			// Press [SpaceBar] to Pick-Up/Purchase Item or Transition Levels
 			else if (keyboard_current.IsKeyDown(Keys.Space) && keyboard_previous.IsKeyUp(Keys.Space))
 			{
-				bool transition = false;
 				// Space tries a level transition first. Only when none applies does it buy or pick
 				// up the topmost matching ground item, one per press.
-				transition = CheckForTransition(World.player.LocationX, World.player.LocationY);
+				bool transition = CheckForTransition(World.player.LocationX, World.player.LocationY);
 
 				if (!transition)
 				{
