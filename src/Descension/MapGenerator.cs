@@ -333,8 +333,6 @@ namespace Descension
 
         public static string GenerateRegionName()
         {
-            string name = "";
-
             int r1 = Global.Random(0, names_town_pre1.Count - 1);
             int r2 = 0;
 
@@ -347,9 +345,7 @@ namespace Descension
                 }
             }
 
-            name += names_town_pre1[r1] + names_town_pre2[r2];
-
-            return name;
+            return names_town_pre1[r1] + names_town_pre2[r2];
         }
 
         public static void GenerateRegionNames()
@@ -726,11 +722,11 @@ namespace Descension
 
             int num_tiles_floor = 0;
 
-            float max_grade = 0f;
+            float spawner_density = 0f;
 
             if (cave_type != 6)
             {
-                max_grade = 0.01f;
+                spawner_density = 0.01f;
                 // A cave is regenerated until at least a third of its area is open floor. For size
                 // 100 that is 3333 tiles. Every pass places a new up-stairs transition for this
                 // map, so transitions already recorded for the level are removed at the start of
@@ -757,7 +753,7 @@ namespace Descension
             }
             else
             {
-                max_grade = 0.0025f;
+                spawner_density = 0.0025f;
                 // The dungeon generator works in cells that double into tiles, so it is given half
                 // the map size to fill about the same area. The room count is Random(3, size/3 +
                 // Random(1, 5)). For size 90 that is between 3 and 31 to 35 rooms.
@@ -779,7 +775,7 @@ namespace Descension
             Map.monster_spawners.Clear();
             // The monster count scales with floor area. For example, 5000 floor tiles × 0.01 gives
             // 50 spawners in a cave, while a dungeon uses 0.0025 and would get 12.
-            int visible_monster_count = (int)((float)num_tiles_floor * max_grade);
+            int visible_monster_count = (int)((float)num_tiles_floor * spawner_density);
             int visible_monster_count2 = 0;
 
             int stair_x = 0;
@@ -1077,14 +1073,14 @@ namespace Descension
                 {
                     for (i = start_x; i < start_x + size_x - 1; i++)
                     {
-                        int ii = 0, jj = 0;
+                        int near_walls = 0, far_walls = 0;
 
                         for (int k = -1; k <= 1; k++)
                         {
                             for (int k2 = -1; k2 <= 1; k2++)
                             {
                                 if (map1[i + k2, j + k] != Map.d[Map.floor_string])
-                                    ii++;
+                                    near_walls++;
                             }
                         }
 
@@ -1103,7 +1099,7 @@ namespace Descension
                                 // 5x5 square minus its four corners, which is 21 cells, and is
                                 // clipped at the cave's far edges.
                                 if (map1[k, k2] != Map.d[Map.floor_string])
-                                    jj++;
+                                    far_walls++;
                             }
                         }
 
@@ -1112,7 +1108,7 @@ namespace Descension
                         // the wider 21-cell area holds r2 or fewer walls, which breaks up large
                         // open spaces in the early passes. For example, r1 = 5, r2 = 2, gen = 7,
                         // gen2 = 4 applies the open-space rule for the first 4 of 7 passes.
-                        if (ii >= r1 || (gen2 > 0 && jj <= r2))
+                        if (near_walls >= r1 || (gen2 > 0 && far_walls <= r2))
                             map2[i, j] = Map.d[Map.wall_string];
                         else
                             map2[i, j] = Map.d[Map.floor_string];
@@ -1587,38 +1583,38 @@ namespace Descension
         /// </summary>
         public static void PlaceDeposits()
         {
-            int r1 = 0, r2 = 0, num_deposits = 0, k = 0;
+            int seed_x = 0, seed_y = 0, num_deposits = 0, radius = 0;
             int max_deposits = 200;
             
             while (true)
             {
                 // Seeds stay within 10..245, so even a radius-4 square reads only tiles 6..249 and
                 // stays inside the array.
-                r1 = Global.Random(10, 245);
-                r2 = Global.Random(10, 245);
-                if (Map.TileInfo(Map.Tile[r1, r2]).Solid && !Map.TileInfo(Map.Tile[r1, r2]).Liquid && Map.Layer[r1, r2] == -1)
+                seed_x = Global.Random(10, 245);
+                seed_y = Global.Random(10, 245);
+                if (Map.TileInfo(Map.Tile[seed_x, seed_y]).Solid && !Map.TileInfo(Map.Tile[seed_x, seed_y]).Liquid && Map.Layer[seed_x, seed_y] == -1)
                 {
                     int fill_type = 0;
                     if (Global.Random(1, 100) < 70)
                     {
                         fill_type = GetMetalType();
-                        k = Global.Random(1, 4);
+                        radius = Global.Random(1, 4);
                     }
                     else
                     {
                         fill_type = GetGemType();
-                        k = Global.Random(1, 2);
+                        radius = Global.Random(1, 2);
                     }
-                    Map.Layer[r1, r2] = fill_type;
+                    Map.Layer[seed_x, seed_y] = fill_type;
                     num_deposits++;
-                    for (int a = -k; a <= k; a++)
+                    for (int a = -radius; a <= radius; a++)
                     {
-                        for (int b = -k; b <= k; b++)
+                        for (int b = -radius; b <= radius; b++)
                         {
-                            if (Map.TileInfo(Map.Tile[r1 + a, r2 + b]).Solid && !Map.TileInfo(Map.Tile[r1 + a, r2 + b]).Liquid
-                                && Map.Layer[r1 + a, r2 + b] == -1)
+                            if (Map.TileInfo(Map.Tile[seed_x + a, seed_y + b]).Solid && !Map.TileInfo(Map.Tile[seed_x + a, seed_y + b]).Liquid
+                                && Map.Layer[seed_x + a, seed_y + b] == -1)
                             {
-                                if (Global.Random(1, 100) < 50) Map.Layer[r1 + a, r2 + b] = fill_type;
+                                if (Global.Random(1, 100) < 50) Map.Layer[seed_x + a, seed_y + b] = fill_type;
                             }
                         }
                     }
@@ -2007,11 +2003,11 @@ namespace Descension
             // Each of the four shops draws a different room_info index, so every shop type from 0
             // to 3 appears exactly once. room_info index and shop type are the same number.
             int r1 = Global.Random(0, check.Count - 1);
-            int r2 = check[r1];
+            int shop_type = check[r1];
             check.RemoveAt(r1);
 
-            int size_x = Global.Random(room_info[r2].min_size_x, room_info[r2].max_size_x);
-            int size_y = Global.Random(room_info[r2].min_size_y, room_info[r2].max_size_y);
+            int size_x = Global.Random(room_info[shop_type].min_size_x, room_info[shop_type].max_size_x);
+            int size_y = Global.Random(room_info[shop_type].min_size_y, room_info[shop_type].max_size_y);
 
             int i_o = 0;
             int j_o = 0; 
@@ -2023,49 +2019,49 @@ namespace Descension
             // further left by its own width plus 3, and the last two go right of the road.
             i_o = sx2-(size_x+3);
 
-            BuildShop(r2, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);            
+            BuildShop(shop_type, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);            
             
             r1 = Global.Random(0, check.Count - 1);
-            r2 = check[r1];
+            shop_type = check[r1];
             check.RemoveAt(r1);
 
-            size_x = Global.Random(room_info[r2].min_size_x, room_info[r2].max_size_x);
-            size_y = Global.Random(room_info[r2].min_size_y, room_info[r2].max_size_y);
+            size_x = Global.Random(room_info[shop_type].min_size_x, room_info[shop_type].max_size_x);
+            size_y = Global.Random(room_info[shop_type].min_size_y, room_info[shop_type].max_size_y);
             
             j_o = sy2 - size_y - 3;
             i_o -= size_x + 3;
 
-            BuildShop(r2, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);
+            BuildShop(shop_type, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);
 
             r1 = Global.Random(0, check.Count - 1);
-            r2 = check[r1];
+            shop_type = check[r1];
             check.RemoveAt(r1);
 
-            size_x = Global.Random(room_info[r2].min_size_x, room_info[r2].max_size_x);
-            size_y = Global.Random(room_info[r2].min_size_y, room_info[r2].max_size_y);
+            size_x = Global.Random(room_info[shop_type].min_size_x, room_info[shop_type].max_size_x);
+            size_y = Global.Random(room_info[shop_type].min_size_y, room_info[shop_type].max_size_y);
 
             j_o = sy2 - size_y - 3;
             i_o = sx2 + 3;
 
-            BuildShop(r2, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);
+            BuildShop(shop_type, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);
 
             width_temp = size_x;
 
             r1 = Global.Random(0, check.Count - 1);
-            r2 = check[r1];
+            shop_type = check[r1];
             check.RemoveAt(r1);
 
-            size_x = Global.Random(room_info[r2].min_size_x, room_info[r2].max_size_x);
-            size_y = Global.Random(room_info[r2].min_size_y, room_info[r2].max_size_y);
+            size_x = Global.Random(room_info[shop_type].min_size_x, room_info[shop_type].max_size_x);
+            size_y = Global.Random(room_info[shop_type].min_size_y, room_info[shop_type].max_size_y);
 
             j_o = sy2 - size_y - 3;
             i_o += width_temp + 2;
 
-            BuildShop(r2, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);            
+            BuildShop(shop_type, i_o, j_o, size_x, size_y, 4, ref tiles_array, ref layer_array);            
 
             // Build the crafting hall
-            size_x = Global.Random(room_info[r2].min_size_x, room_info[r2].max_size_x);
-            size_y = Global.Random(room_info[r2].min_size_y, room_info[r2].max_size_y);
+            size_x = Global.Random(room_info[shop_type].min_size_x, room_info[shop_type].max_size_x);
+            size_y = Global.Random(room_info[shop_type].min_size_y, room_info[shop_type].max_size_y);
 
             j_o = sy2 + 3;
             i_o = sx2 - size_x;
@@ -2571,17 +2567,17 @@ namespace Descension
             PlaceNPC(Map.Name + " Guard", x + 2, y + 1, 1, 680, 640);
             layer_array[x + 2, y + 1] = -1;
 
-            int x1 = 0;
-            int y1 = 0;
-            string temp = "";
+            int region_x = 0;
+            int region_y = 0;
+            string region_map = "";
             // Placing transitions
             for (int i = 0; i < World.transitions.Count; i++)
             {
                 if (World.transitions[i].type == 2 && World.transitions[i].transition_to_map == Map.Name)
                 {
-                    temp = World.transitions[i].map_name;
-                    x1 = World.transitions[i].location_x;
-                    y1 = World.transitions[i].location_y;
+                    region_map = World.transitions[i].map_name;
+                    region_x = World.transitions[i].location_x;
+                    region_y = World.transitions[i].location_y;
                 }
             }
 
@@ -2589,7 +2585,7 @@ namespace Descension
             // same region spot and carry region r_x, r_y.
             Transition t = new Transition();            
             t.map_name = Map.Name;
-            t.transition_to_map = temp;
+            t.transition_to_map = region_map;
             t.to_region_x = r_x;
             t.to_region_y = r_y;
             if (direction == 0)
@@ -2614,8 +2610,8 @@ namespace Descension
                 t.location_x = 255 - y;
                 t.location_y = 255 - x - 1;
             }
-            t.transition_to_x = x1;
-            t.transition_to_y = y1;
+            t.transition_to_x = region_x;
+            t.transition_to_y = region_y;
             // Type 0 marks a gate exit from the town to its region.
             t.type = 0;
             World.transitions.Add(t);
@@ -2623,7 +2619,7 @@ namespace Descension
             t = new Transition();
 
             t.map_name = Map.Name;
-            t.transition_to_map = temp;
+            t.transition_to_map = region_map;
             t.to_region_x = r_x;
             t.to_region_y = r_y;
             if (direction == 0)
@@ -2646,15 +2642,15 @@ namespace Descension
                 t.location_x = 255 - y;
                 t.location_y = 255 - x;
             }
-            t.transition_to_x = x1;
-            t.transition_to_y = y1;
+            t.transition_to_x = region_x;
+            t.transition_to_y = region_y;
             t.type = 0;
             World.transitions.Add(t);
 
             t = new Transition();
 
             t.map_name = Map.Name;
-            t.transition_to_map = temp;
+            t.transition_to_map = region_map;
             t.to_region_x = r_x;
             t.to_region_y = r_y;
             if (direction == 0)
@@ -2679,8 +2675,8 @@ namespace Descension
                 // the direction 2 transform.
                 t.location_y = 255 - x + 1;
             }
-            t.transition_to_x = x1;
-            t.transition_to_y = y1;
+            t.transition_to_x = region_x;
+            t.transition_to_y = region_y;
             t.type = 0;
             World.transitions.Add(t);
             

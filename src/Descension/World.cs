@@ -330,8 +330,7 @@ namespace Descension
             {
                 // The same Color value is reused for every cell and only its alpha changes, so
                 // every stored moisture value keeps the blue channels.
-                Color moisture = new Color();
-                moisture = Color.Blue;
+                Color moisture = Color.Blue;
                 // Both loops start at 1 because each cell reads its western neighbour at x - 1.
                 // Row 0 and column 0 never get their alpha cleared, so they keep the opaque blue
                 // set in Initialize.
@@ -346,19 +345,19 @@ namespace Descension
                             // moisture level: a steep eastward rise of 0.2 or more gives 150, a
                             // gentle rise gives 255 and a gentle fall gives 75. A fall steeper
                             // than -0.2 leaves alpha at 0, and later rules treat that as dry land.
-                            float result = world_height_map.getValue(x, y) - world_height_map.getValue(x - 1, y);
+                            float slope = world_height_map.getValue(x, y) - world_height_map.getValue(x - 1, y);
 
-                            if (result >= 0.2f)
+                            if (slope >= 0.2f)
                             {
                                 moisture.A = 150;
                                 moisture_data[x + y * 768] = moisture;
                             }
-                            else if (result >= 0f && result < 0.2f)
+                            else if (slope >= 0f && slope < 0.2f)
                             {
                                 moisture.A = 255;
                                 moisture_data[x + y * 768] = moisture;
                             }
-                            else if (result < 0f && result >= -0.2f)
+                            else if (slope < 0f && slope >= -0.2f)
                             {
                                 moisture.A = 75;
                                 moisture_data[x + y * 768] = moisture;
