@@ -24,8 +24,7 @@ namespace Descension
             // fill recipe list with new recipes
             for (int i = 0; i < Global.RECIPE_LIST_SIZE; i++)
             {
-                Recipe r = new Recipe();
-                Recipes.Add(r);
+                Recipes.Add(new Recipe());
             }
 
             // load the recipe list

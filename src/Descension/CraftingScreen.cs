@@ -111,11 +111,8 @@ namespace Descension
                 done = new Button(new Rectangle(600, 500, Graphics.menu_button.Width, Graphics.menu_button.Height), "Done", Graphics.menu_button, Graphics.menu_button_dark, Graphics.menu_button, Graphics.fontLargeBold);
             }
 
-            int x;
-            int y;
-
-            x = Graphics.large_button_selected.Width;
-            y = Graphics.large_button_selected.Height;
+            int button_width = Graphics.large_button_selected.Width;
+            int button_height = Graphics.large_button_selected.Height;
 
             Texture2D selected = Graphics.large_button_selected;
             Texture2D unselected = Graphics.large_button_not_selected;
@@ -123,16 +120,16 @@ namespace Descension
 
             // The categories form two rows of five, 150 px apart. Their order must match
             // CRAFTING_CATEGORIES, because a button's index is used as its category.
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 40, window_loc.Y + 10, x, y), Global.CRAFTING_CATEGORIES.Components.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 190, window_loc.Y + 10, x, y), Global.CRAFTING_CATEGORIES.Weapons.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 340, window_loc.Y + 10, x, y), Global.CRAFTING_CATEGORIES.Ammo.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 490, window_loc.Y + 10, x, y), Global.CRAFTING_CATEGORIES.Armor.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 640, window_loc.Y + 10, x, y), Global.CRAFTING_CATEGORIES.Shield.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 40, window_loc.Y + 35, x, y), Global.CRAFTING_CATEGORIES.Jewelry.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 190, window_loc.Y + 35, x, y), Global.CRAFTING_CATEGORIES.Potions.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 340, window_loc.Y + 35, x, y), Global.CRAFTING_CATEGORIES.Food.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 490, window_loc.Y + 35, x, y), Global.CRAFTING_CATEGORIES.Scrolls.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
-            category_buttons.Add(new Button(new Rectangle(window_loc.X + 640, window_loc.Y + 35, x, y), Global.CRAFTING_CATEGORIES.Building.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 40, window_loc.Y + 10, button_width, button_height), Global.CRAFTING_CATEGORIES.Components.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 190, window_loc.Y + 10, button_width, button_height), Global.CRAFTING_CATEGORIES.Weapons.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 340, window_loc.Y + 10, button_width, button_height), Global.CRAFTING_CATEGORIES.Ammo.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 490, window_loc.Y + 10, button_width, button_height), Global.CRAFTING_CATEGORIES.Armor.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 640, window_loc.Y + 10, button_width, button_height), Global.CRAFTING_CATEGORIES.Shield.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 40, window_loc.Y + 35, button_width, button_height), Global.CRAFTING_CATEGORIES.Jewelry.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 190, window_loc.Y + 35, button_width, button_height), Global.CRAFTING_CATEGORIES.Potions.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 340, window_loc.Y + 35, button_width, button_height), Global.CRAFTING_CATEGORIES.Food.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 490, window_loc.Y + 35, button_width, button_height), Global.CRAFTING_CATEGORIES.Scrolls.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
+            category_buttons.Add(new Button(new Rectangle(window_loc.X + 640, window_loc.Y + 35, button_width, button_height), Global.CRAFTING_CATEGORIES.Building.ToString(), selected, unselected, hover, Graphics.fontSmallBold));
             category_buttons[0].Selected = true;
         }
 
@@ -326,15 +323,15 @@ namespace Descension
                     && mouse_y >= recipes_start_y && mouse_y <= recipes_start_y + (10 * space - 1))
                 {
                     //determine new index in list
-                    int check = (GameInput.MouseCurrent.Y - recipes_start_y) / space;
+                    int clicked_row = (GameInput.MouseCurrent.Y - recipes_start_y) / space;
 
                     // Picking a row resets the quantity to 1, even when the click lands below the
                     // last recipe.
                     num_to_craft = 1;
 
-                    if (check < recipes_shown.Count)
+                    if (clicked_row < recipes_shown.Count)
                     {
-                        int new_index = check + recipe_list_offset;
+                        int new_index = clicked_row + recipe_list_offset;
 
                         // The jump to the clicked row is replayed as single scroll steps, so the
                         // offset rules in ScrollDown and ScrollUp still apply. With the selection
@@ -496,18 +493,18 @@ namespace Descension
                         if (j > 0)
                             off_x = off_x + width;
 
-                        string check = "";
+                        string ingredient_label = "";
                         if (!recipes_shown[i + recipe_list_offset].Material[j])
-                            check = InventoryController.item_list[recipes_shown[i + recipe_list_offset].Component[j]].Name + " x" + recipes_shown[i + recipe_list_offset].Number[j];
+                            ingredient_label = InventoryController.item_list[recipes_shown[i + recipe_list_offset].Component[j]].Name + " x" + recipes_shown[i + recipe_list_offset].Number[j];
                         else
                         {
                             // A material component's Component value indexes MaterialTypeNames.
                             // Only 0 to 8 get a name; any other value draws an empty label.
                             if (recipes_shown[i + recipe_list_offset].Component[j] > -1 && recipes_shown[i + recipe_list_offset].Component[j] < 9 && i + recipe_list_offset < recipes_shown.Count)
-                                check = Global.MaterialTypeNames[recipes_shown[i + recipe_list_offset].Component[j]] + " x" + recipes_shown[i + recipe_list_offset].Number[j];
+                                ingredient_label = Global.MaterialTypeNames[recipes_shown[i + recipe_list_offset].Component[j]] + " x" + recipes_shown[i + recipe_list_offset].Number[j];
                         }
-                        width = (int)Graphics.fontTiny.MeasureString(check).X + 3;
-                        sb.DrawString(Graphics.fontTiny, check, new Vector2(off_x, draw_y + 3), list_comp_color);
+                        width = (int)Graphics.fontTiny.MeasureString(ingredient_label).X + 3;
+                        sb.DrawString(Graphics.fontTiny, ingredient_label, new Vector2(off_x, draw_y + 3), list_comp_color);
                     }
 
                     sb.DrawString(Graphics.fontTiny, GetCreated(recipes_shown[i + recipe_list_offset]), new Vector2(recipes_start_x + recipe_creates_offset, draw_y + 3), Color.White);
@@ -719,20 +716,12 @@ namespace Descension
 
         public static string GetCreated(int index)
         {
-            string description = "";
-
-            description = InventoryController.item_list[CraftingController.Recipes[index].ItemCreated].Name + " x" + CraftingController.Recipes[index].NumItemsCreated;
-
-            return description;
+            return InventoryController.item_list[CraftingController.Recipes[index].ItemCreated].Name + " x" + CraftingController.Recipes[index].NumItemsCreated;
         }
 
         public static string GetCreated(Recipe recipe)
         {
-            string description = "";
-
-            description = InventoryController.item_list[recipe.ItemCreated].Name + " x" + recipe.NumItemsCreated;
-
-            return description;
+            return InventoryController.item_list[recipe.ItemCreated].Name + " x" + recipe.NumItemsCreated;
         }
 
         /// <summary>
@@ -743,11 +732,11 @@ namespace Descension
         public static bool CanCraftSelectedRecipe(Recipe recipe, int num)
         {
             bool can_create = true;
-            bool[] temp = new bool[recipe.Component.Count];
+            bool[] has_component = new bool[recipe.Component.Count];
 
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < has_component.Length; i++)
             {
-                temp[i] = false;
+                has_component[i] = false;
             }
 
             if (World.player.Skill[recipe.SkillUsed] >= recipe.SkillRequired)
@@ -759,21 +748,21 @@ namespace Descension
                     {
                         // The per-craft amount is scaled by the quantity, so 2 per craft with 5
                         // crafts needs 10.
-                        temp[i] = InventoryController.HasItems(recipe.Component[i], num * recipe.Number[i]);
+                        has_component[i] = InventoryController.HasItems(recipe.Component[i], num * recipe.Number[i]);
                     }
                     else
                     {
                         if (material_choices.Count > 0)
                         {
-                            temp[i] = material_choices[selected_material].StackSize >= num * recipe.Number[i];
+                            has_component[i] = material_choices[selected_material].StackSize >= num * recipe.Number[i];
                         }
                     }
                 }
             }
 
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < has_component.Length; i++)
             {
-                if (!temp[i])
+                if (!has_component[i])
                     can_create = false;
             }
 
@@ -784,11 +773,11 @@ namespace Descension
         public static bool CanCraftRecipeInList(Recipe recipe)
         {
             bool can_create = true;
-            bool[] temp = new bool[recipe.Component.Count];
+            bool[] has_component = new bool[recipe.Component.Count];
 
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < has_component.Length; i++)
             {
-                temp[i] = false;
+                has_component[i] = false;
             }
 
             if (World.player.Skill[recipe.SkillUsed] >= recipe.SkillRequired)
@@ -798,18 +787,18 @@ namespace Descension
                 {
                     if (!recipe.Material[i])
                     {
-                        temp[i] = InventoryController.HasItems(recipe.Component[i], recipe.Number[i]);
+                        has_component[i] = InventoryController.HasItems(recipe.Component[i], recipe.Number[i]);
                     }
                     else
                     {
-                        temp[i] = InventoryController.HasItemOfMaterialType(recipe.Component[i], recipe.Number[i]);
+                        has_component[i] = InventoryController.HasItemOfMaterialType(recipe.Component[i], recipe.Number[i]);
                     }
                 }
             }
 
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < has_component.Length; i++)
             {
-                if (!temp[i])
+                if (!has_component[i])
                     can_create = false;
             }
 
@@ -876,7 +865,7 @@ namespace Descension
                 int c_mat = 0;
                 int c_pre = 0;
                 int c_post = 0;
-                int c_rng = 0;
+                int c_plus = 0;
 
                 if (recipe.Category == (int)Global.CRAFTING_CATEGORIES.Weapons)
                 {
@@ -886,7 +875,7 @@ namespace Descension
                     // prefix and suffix. At skill 100 rarity always succeeds but the others
                     // succeed 99% of the time.
                     if (Global.Random(1, 100) <= World.player.Skill[recipe.SkillUsed])
-                        c_rng = (int)Global.ENCH_RNG.Common;
+                        c_plus = (int)Global.ENCH_RNG.Common;
                     if (Global.Random(1, 100) < World.player.Skill[recipe.SkillUsed])
                     {
                         // Ranged weapons can still roll rarity and take a base material, but they
@@ -909,7 +898,7 @@ namespace Descension
                 {
                     c_mat = GetBaseMaterial(recipe, true);
                     if (Global.Random(1, 100) <= World.player.Skill[recipe.SkillUsed])
-                        c_rng = (int)Global.ENCH_RNG.Common;
+                        c_plus = (int)Global.ENCH_RNG.Common;
                     if (Global.Random(1, 100) < World.player.Skill[recipe.SkillUsed])
                     {
                         c_pre = ItemGenerator.ammo_pre_enchants_uncommon[Global.Random(0, ItemGenerator.ammo_pre_enchants_uncommon.Count - 1)];
@@ -919,7 +908,7 @@ namespace Descension
                 {
                     c_mat = GetBaseMaterial(recipe, false);
                     if (Global.Random(1, 100) <= World.player.Skill[recipe.SkillUsed])
-                        c_rng = (int)Global.ENCH_RNG.Common;
+                        c_plus = (int)Global.ENCH_RNG.Common;
 
                     if (Global.Random(1, 100) < World.player.Skill[recipe.SkillUsed])
                     {
@@ -942,7 +931,7 @@ namespace Descension
                 {
                     c_mat = GetBaseMaterial(recipe, false);
                     if (Global.Random(1, 100) <= World.player.Skill[recipe.SkillUsed])
-                        c_rng = (int)Global.ENCH_RNG.Common;
+                        c_plus = (int)Global.ENCH_RNG.Common;
                     if (Global.Random(1, 100) < World.player.Skill[recipe.SkillUsed])
                     {
                         c_pre = ItemGenerator.shield_pre_enchants_uncommon[Global.Random(0, ItemGenerator.shield_pre_enchants_uncommon.Count - 1)];
@@ -953,10 +942,10 @@ namespace Descension
                     }
                 }
 
-                // c_mat, c_rng, c_pre and c_post stay 0 for categories not handled above, such as
+                // c_mat, c_plus, c_pre and c_post stay 0 for categories not handled above, such as
                 // Potions or Food. Those items are created plain, with NumItemsCreated as the
                 // stack size.
-                Item item = new Item(recipe.ItemCreated, c_mat, c_rng, c_pre, c_post, 0, recipe.NumItemsCreated, -1, -1, false);
+                Item item = new Item(recipe.ItemCreated, c_mat, c_plus, c_pre, c_post, 0, recipe.NumItemsCreated, -1, -1, false);
 
                 //add to inventory
                 //first, check to see if it already is in inventory; if so, add to stack

@@ -57,7 +57,7 @@ namespace Descension
         private static int enchantment_name_offset;
         private static int enchantment_skill_offset;
         private static int enchantment_item_type_offset;
-        private static int enchantment_requires_offsset;
+        private static int enchantment_requires_offset;
         private static List<Enchant> enchantments_shown = new List<Enchant>();
 
         private static int selected_enchantment_start_x;
@@ -104,7 +104,7 @@ namespace Descension
             enchantment_name_offset = 10;
             enchantment_skill_offset = 120;
             enchantment_item_type_offset = 160;
-            enchantment_requires_offsset = 275;
+            enchantment_requires_offset = 275;
 
             selected_enchantment_start_x = window_loc.X + 24;
             selected_enchantment_start_y = window_loc.Y + 225;
@@ -362,7 +362,7 @@ namespace Descension
             sb.DrawString(Graphics.fontMediumBold, "Enchantment", new Vector2(enchantments_start_x + enchantment_name_offset, enchantments_start_y - 20), Color.White);
             sb.DrawString(Graphics.fontMediumBold, "Skill", new Vector2(enchantments_start_x + enchantment_skill_offset, enchantments_start_y - 20), Color.White);
             sb.DrawString(Graphics.fontMediumBold, "Type", new Vector2(enchantments_start_x + enchantment_item_type_offset, enchantments_start_y - 20), Color.White);
-            sb.DrawString(Graphics.fontMediumBold, "Components", new Vector2(enchantments_start_x + enchantment_requires_offsset, enchantments_start_y - 20), Color.White);
+            sb.DrawString(Graphics.fontMediumBold, "Components", new Vector2(enchantments_start_x + enchantment_requires_offset, enchantments_start_y - 20), Color.White);
 
             // draw_y is shared by every draw method, so each one resets it before use.
             draw_y = enchantments_start_y;
@@ -401,8 +401,7 @@ namespace Descension
                     sb.DrawString(Graphics.fontTiny, Global.EnchantTypeNames[enchantments_shown[i + enchantment_list_offset].Type], new Vector2(enchantments_start_x + enchantment_item_type_offset, draw_y + 3), list_name_color);
 
                     // Draw each component.
-                    int list_comp_offset;
-                    list_comp_offset = enchantments_start_x + enchantment_requires_offsset;
+                    int list_comp_offset = enchantments_start_x + enchantment_requires_offset;
                     int add_offset = 0;
 
                     for (int j = 0; j < enchantments_shown[i + enchantment_list_offset].Component.Count; j++)
@@ -417,9 +416,7 @@ namespace Descension
                         if (j > 0)
                             list_comp_offset += add_offset;
 
-                        string recipe_comp_string = "";
-
-                        recipe_comp_string = InventoryController.item_list[enchantments_shown[i + enchantment_list_offset].Component[j]].Name + " x" + enchantments_shown[i + enchantment_list_offset].Number[j];
+                        string recipe_comp_string = InventoryController.item_list[enchantments_shown[i + enchantment_list_offset].Component[j]].Name + " x" + enchantments_shown[i + enchantment_list_offset].Number[j];
 
                         add_offset = (int)Graphics.fontTiny.MeasureString(recipe_comp_string).X + 3;
 

@@ -735,8 +735,7 @@ namespace Descension
             {
                 Item temp_item = GenerateGroundItem(1, 0, 0, Global.Random(0, 10));
 
-                string temp_string = "";
-                temp_string = (i + 1).ToString() + ". ";
+                string temp_string = (i + 1).ToString() + ". ";
 
                 // Item types 0 and 1 take their material name from weapon_materials, matching the
                 // pools GetRandomMaterial used for them. Every other type uses armor_materials,
