@@ -23,10 +23,10 @@ namespace Descension
             int to_hit_roll = Global.Random(World.player.StatCur[10], 100 + World.player.Level);
             // The defence roll for a thrown potion uses the target's StatCur[14] in place of a hit
             // location's armour class.
-            int blade = Global.Random(Map.monsters.ElementAt(defender).StatCur[14], 100 + Map.monsters.ElementAt(defender).Level);
+            int defend_roll = Global.Random(Map.monsters.ElementAt(defender).StatCur[14], 100 + Map.monsters.ElementAt(defender).Level);
             int damage = 0;
 
-            if (to_hit_roll >= blade)
+            if (to_hit_roll >= defend_roll)
             {
 
                 // When Stat[2] > Stat[1], the potion counts as a healing potion. It rolls
@@ -463,7 +463,7 @@ namespace Descension
                 // BaseItem 0 counts as no weapon and gets no crit bonus. Monsters never get one
                 // either.
                 if (attacker.EquippedItem(0, 0).BaseItem > 0)
-                    crit_damage = (float)(0.01f * InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].Stat[10]);
+                    crit_damage = 0.01f * InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].Stat[10];
             }
             Effect effect;
             switch (crit_effect)
@@ -823,7 +823,7 @@ namespace Descension
                         if (Global.Random(1, 100) <= trigger)
                         {
                             MessageWindow.AddMessage("Effect triggered - knockback", Color.LightBlue);
-                            int amount1 = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0];
+                            int knockback_tiles = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0];
                             int counter = 0;
                             int attackerx = 0;
                             int attackery = 0;
@@ -850,7 +850,7 @@ namespace Descension
                             // because the player has already been put back there. Knockback stops
                             // at the first blocked tile. Each tile moved adds a one-turn stun, so
                             // the total stun grows with the distance moved.
-                            for (int i = 0; i < amount1; i++) //repeat for amount of knockback
+                            for (int i = 0; i < knockback_tiles; i++) //repeat for amount of knockback
                             {
                                 int xMod = 0;
                                 int yMod = 0;
@@ -1132,10 +1132,8 @@ namespace Descension
         /// <returns></returns>
         public static bool MonsterCastSpell(int attacker)
         {
-            bool cast = false;
-
             // No spell is ever cast. This always returns false.
-            return cast;
+            return false;
         }
     }
 }

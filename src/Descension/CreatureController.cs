@@ -94,14 +94,14 @@ namespace Descension
                         for (int j = 0; j < 37; j++) creature.StatMax[j] = Convert.ToInt32(tr.ReadLine());
 
                         // abilities
-                        int num_abilities = Convert.ToInt32(tr.ReadLine());
+                        int count = Convert.ToInt32(tr.ReadLine());
                         // Abilities and spells are each a count line followed by that many ID
                         // lines. A count of zero reads no ID lines.
-                        for (int j = 0; j < num_abilities; j++) creature.abilities.Add(Convert.ToInt32(tr.ReadLine()));
+                        for (int j = 0; j < count; j++) creature.abilities.Add(Convert.ToInt32(tr.ReadLine()));
 
                         // spells
-                        num_abilities = Convert.ToInt32(tr.ReadLine());
-                        for (int j = 0; j < num_abilities; j++) creature.spells.Add(Convert.ToInt32(tr.ReadLine()));
+                        count = Convert.ToInt32(tr.ReadLine());
+                        for (int j = 0; j < count; j++) creature.spells.Add(Convert.ToInt32(tr.ReadLine()));
 
                         // Current stats start equal to the maxima, so a freshly loaded creature is
                         // at full strength.
@@ -124,9 +124,9 @@ namespace Descension
                         LoadCreatureItemList(tr, creature.r_ring_list);
 
                         // hit locations
-                        num_abilities = Convert.ToInt32(tr.ReadLine());
+                        count = Convert.ToInt32(tr.ReadLine());
                         // Each hit location takes three lines: type, name and hit chance.
-                        for (int k = 0; k < num_abilities; k++)
+                        for (int k = 0; k < count; k++)
                         {
                             HitLocation h = new HitLocation();
 
@@ -164,8 +164,8 @@ namespace Descension
         /// </summary>
         private static void LoadCreatureItemList(TextReader tr, List<Item> list)
         {
-            int num_items1 = Convert.ToInt32(tr.ReadLine());
-            for (int i1 = 0; i1 < num_items1; i1++)
+            int num_items = Convert.ToInt32(tr.ReadLine());
+            for (int i = 0; i < num_items; i++)
             {
                 list.Add(new Item(
                     Convert.ToInt32(tr.ReadLine()),
@@ -193,7 +193,7 @@ namespace Descension
             int map_y = 0;
             int y;
             int x;
-            bool canSeePlayer;
+            bool hunting_monster;
             int i;
             int m;
 
@@ -233,7 +233,7 @@ namespace Descension
             
             for (int l = 0; l < World.player.minions.Count; l++)
             {
-                canSeePlayer = false;
+                hunting_monster = false;
                 i = -1;
 
                 // Only minions inside the screen-sized window, 1366 by 768 in these units, are
@@ -248,16 +248,16 @@ namespace Descension
                         if (Map.monsters.Count > 0 && !Map.monsters[0].Dead)
                         {
                             i = 0;
-                            canSeePlayer = true;
+                            hunting_monster = true;
                         }
                         else
                         {
                             i = -1;
-                            canSeePlayer = false;
+                            hunting_monster = false;
                         }
 
                         // Move towards player if there are no monsters
-                        if (!canSeePlayer)
+                        if (!hunting_monster)
                         {
                             // The position is saved before the step so any later rollback returns
                             // the minion here.
@@ -290,7 +290,7 @@ namespace Descension
                         }
 
                         // check to see if location is valid before attacking
-                        if (!canSeePlayer)
+                        if (!hunting_monster)
                         {
                             // do not move onto player
                             if (World.player.minions.ElementAt(l).CanAttack && World.player.minions.ElementAt(l).LocationX == World.player.LocationX && World.player.minions.ElementAt(l).LocationY == World.player.LocationY)
@@ -364,8 +364,8 @@ namespace Descension
         /// </summary>
         public static void MoveMonsters()
         {
-            bool silenced;
-            bool paralyzed;
+            bool stunned;
+            bool rooted;
             bool monster_ignore_minions;
             int map_x = 0;
             int map_y = 0;
@@ -388,23 +388,23 @@ namespace Descension
                     Map.monsters[i].CanAttack = true;
 
                     // Calculate effects
-                    silenced = false;
-                    paralyzed = false;
+                    stunned = false;
+                    rooted = false;
                     // Because the flags are set inside the loop, a silence or paralysis found at
                     // index n applies once the loop reaches it. Any effect still in the list keeps
                     // its disable active.
                     for (int n = 0; n < Map.monsters[i].effects.Count; n++)
                     {
-                        if (Map.monsters[i].effects[n].EffectType == 43) silenced = true;
-                        if (Map.monsters[i].effects[n].EffectType == 44) paralyzed = true;
+                        if (Map.monsters[i].effects[n].EffectType == 43) stunned = true;
+                        if (Map.monsters[i].effects[n].EffectType == 44) rooted = true;
 
                         // Determine flags
-                        if (silenced)
+                        if (stunned)
                         {
                             Map.monsters[i].CanMove = false;
                             Map.monsters[i].CanAttack = false;
                         }
-                        if (paralyzed)
+                        if (rooted)
                         {
                             Map.monsters[i].CanMove = false;
                         }
