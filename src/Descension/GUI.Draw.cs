@@ -45,13 +45,13 @@ namespace Descension
                 // the cell. With a tile size of 32, an offset of 70 gives 70 / 33 = 2, the third
                 // column. The bounds test above stops one pixel short of the panel edge, so the
                 // index stays inside the grid.
-                int size_x = (GameInput.MouseCurrent.X - Global.EQUIPPED_ITEMS_X) / (Global.ITEM_TILE_SIZE + 1);
-                int size_y = (GameInput.MouseCurrent.Y - Global.EQUIPPED_ITEMS_Y) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_x = (GameInput.MouseCurrent.X - Global.EQUIPPED_ITEMS_X) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_y = (GameInput.MouseCurrent.Y - Global.EQUIPPED_ITEMS_Y) / (Global.ITEM_TILE_SIZE + 1);
 
                 // A BaseItem of 0 marks an empty slot, so empty equipment slots get no tooltip.
-                if (World.player.EquippedItem(size_x, size_y).BaseItem > 0)
+                if (World.player.EquippedItem(slot_x, slot_y).BaseItem > 0)
                 {
-                    DrawEquippedItem(sb, Global.INVENTORY_X - Graphics.item_tooltip.Width, Global.INVENTORY_Y - Graphics.item_tooltip.Height, size_x, size_y);
+                    DrawEquippedItem(sb, Global.INVENTORY_X - Graphics.item_tooltip.Width, Global.INVENTORY_Y - Graphics.item_tooltip.Height, slot_x, slot_y);
                 }
             }
 
@@ -61,21 +61,21 @@ namespace Descension
                 && GameInput.MouseCurrent.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1)
             {
                 // Inventory Items
-                int size_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
-                int size_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
 
-                if (World.player.InventoryItem(size_x, size_y).BaseItem > 0)
+                if (World.player.InventoryItem(slot_x, slot_y).BaseItem > 0)
                 {
-                    DrawInventoryItem(sb, size_x, size_y);
+                    DrawInventoryItem(sb, slot_x, slot_y);
 
                     // Looks up the equipment slot this item type would occupy, so the tooltip of
                     // whatever is worn there can be shown for comparison.
-                    Point equip_slot = InventoryController.TypeToSlot(InventoryController.item_list[World.player.InventoryItem(size_x, size_y).BaseItem].Type);
+                    Point equip_slot = InventoryController.TypeToSlot(InventoryController.item_list[World.player.InventoryItem(slot_x, slot_y).BaseItem].Type);
 
                     // A two-handed item replaces both hands, so each occupied hand gets its own
                     // comparison tooltip. When both hands are filled, the tooltips sit side by
                     // side, with the main hand shifted one tooltip width further left.
-                    if (InventoryController.item_list[World.player.InventoryItem(size_x, size_y).BaseItem].Type == Global.ITEM_2H)
+                    if (InventoryController.item_list[World.player.InventoryItem(slot_x, slot_y).BaseItem].Type == Global.ITEM_2H)
                     {
                         if (World.player.EquippedItem(Global.INVENTORY_SLOT_MAINHAND, 1).BaseItem > 0 && World.player.EquippedItem(Global.INVENTORY_SLOT_OFFHAND, 1).BaseItem == 0)
                         {
@@ -95,7 +95,7 @@ namespace Descension
                                 Global.INVENTORY_SLOT_OFFHAND, 1);
                         }
                     }
-                    else if (InventoryController.item_list[World.player.InventoryItem(size_x, size_y).BaseItem].Type < 12 && World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem > 0)
+                    else if (InventoryController.item_list[World.player.InventoryItem(slot_x, slot_y).BaseItem].Type < 12 && World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem > 0)
                     {
                         DrawEquippedItem(sb, Global.INVENTORY_X - Graphics.item_tooltip.Width, Global.INVENTORY_Y - Graphics.item_tooltip.Height, equip_slot.X, equip_slot.Y);
                     }
@@ -108,9 +108,9 @@ namespace Descension
                 && GameInput.MouseCurrent.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1)
             {
                 // Inventory Items
-                int size_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
-                int size_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
-                int index = size_y * Global.INVENTORY_WIDTH + size_x;
+                int slot_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
+                int index = slot_y * Global.INVENTORY_WIDTH + slot_x;
 
                 if (World.player.spells.Count > index)
                 {
@@ -124,9 +124,9 @@ namespace Descension
                 && GameInput.MouseCurrent.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1)
             {
                 // Inventory Items
-                int size_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
-                int size_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
-                int index = size_y * Global.INVENTORY_WIDTH + size_x;
+                int slot_x = (GameInput.MouseCurrent.X - Global.INVENTORY_X) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_y = (GameInput.MouseCurrent.Y - Global.INVENTORY_Y) / (Global.ITEM_TILE_SIZE + 1);
+                int index = slot_y * Global.INVENTORY_WIDTH + slot_x;
 
                 if (World.player.abilities.Count > index)
                 {
@@ -139,12 +139,12 @@ namespace Descension
                 && GameInput.MouseCurrent.X < Global.GROUND_INV_X + Graphics.ground_inv.Width - 1
                 && GameInput.MouseCurrent.Y < Global.GROUND_INV_Y + Graphics.ground_inv.Height - 1)
             {
-                int size_x = (GameInput.MouseCurrent.X - Global.GROUND_INV_X) / (Global.ITEM_TILE_SIZE + 1);
-                int size_y = (GameInput.MouseCurrent.Y - Global.GROUND_INV_Y) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_x = (GameInput.MouseCurrent.X - Global.GROUND_INV_X) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_y = (GameInput.MouseCurrent.Y - Global.GROUND_INV_Y) / (Global.ITEM_TILE_SIZE + 1);
 
                 // The ground grid is filled row by row, GROUND_INV_WIDTH cells per row. Cells at
                 // or past the number of items on this tile hold nothing, so they get no tooltip.
-                if (size_x + Global.GROUND_INV_WIDTH * size_y < ground_inventory.Count)
+                if (slot_x + Global.GROUND_INV_WIDTH * slot_y < ground_inventory.Count)
                 {
                     // Hard Coded for right now
                     int x = Global.INVENTORY_X - Graphics.item_tooltip.Width;
@@ -165,21 +165,21 @@ namespace Descension
                     try
                     {
                         DrawItemStats(sb, text_x, text_y + 5, font_height,
-                            Map.ground_items.ElementAt(ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y)).BaseItem,
-                            InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y)).BaseItem].Type,
-                            Map.ground_items.ElementAt(ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y)));
+                            Map.ground_items.ElementAt(ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y)).BaseItem,
+                            InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y)).BaseItem].Type,
+                            Map.ground_items.ElementAt(ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y)));
 
-                        Point equip_slot = InventoryController.TypeToSlot(InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y)).BaseItem].Type);
+                        Point equip_slot = InventoryController.TypeToSlot(InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y)).BaseItem].Type);
 
-                        if (InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y)).BaseItem].Type <= Global.ITEM_2H && World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem > 0)
+                        if (InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y)).BaseItem].Type <= Global.ITEM_2H && World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem > 0)
                         {
                             DrawEquippedItem(sb, Global.INVENTORY_X - Graphics.item_tooltip.Width, Global.INVENTORY_Y - Graphics.item_tooltip.Height, equip_slot.X, equip_slot.Y);
                         }
                     }
                     catch (Exception e)
                     {
-                        MessageBox.Show(e.Message + "Map.ground_items.Count: " + Map.ground_items.Count + ", Ground Item Index : " + ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y));
-                        ErrorLog.AddError(new Message(System.DateTime.Now, (e.Message + "Map.ground_items.Count: " + Map.ground_items.Count + ", Ground Item Index : " + ground_inventory.ElementAt(size_x + Global.GROUND_INV_WIDTH * size_y))), e);
+                        MessageBox.Show(e.Message + "Map.ground_items.Count: " + Map.ground_items.Count + ", Ground Item Index : " + ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y));
+                        ErrorLog.AddError(new Message(System.DateTime.Now, (e.Message + "Map.ground_items.Count: " + Map.ground_items.Count + ", Ground Item Index : " + ground_inventory.ElementAt(slot_x + Global.GROUND_INV_WIDTH * slot_y))), e);
                     }
                 }
             }
@@ -189,15 +189,15 @@ namespace Descension
                 && GameInput.MouseCurrent.X < ActionBar.action_bar1_loc.X + Graphics.action_bar.Width - 1
                 && GameInput.MouseCurrent.Y < ActionBar.action_bar1_loc.Y + Graphics.action_bar.Height - 1)
             {
-                int size_x = (int)(GameInput.MouseCurrent.X - ActionBar.action_bar1_loc.X) / (Global.ITEM_TILE_SIZE + 1);
+                int slot_x = (int)(GameInput.MouseCurrent.X - ActionBar.action_bar1_loc.X) / (Global.ITEM_TILE_SIZE + 1);
 
                 // An index of -1 marks an empty action-bar slot. Of the filled slots, only type 3
                 // gets a tooltip here.
-                if (ActionBar.action_bar1[size_x].index > -1)
+                if (ActionBar.action_bar1[slot_x].index > -1)
                 {
-                    if (ActionBar.action_bar1[size_x].type == 3)
+                    if (ActionBar.action_bar1[slot_x].type == 3)
                     {
-                        DrawAbilityInfo(sb, ActionBar.action_bar1[size_x].index);
+                        DrawAbilityInfo(sb, ActionBar.action_bar1[slot_x].index);
                     }
                 }
             }
@@ -401,42 +401,42 @@ namespace Descension
 
             int draw_x = Global.GROUND_INV_X;
             int draw_y = Global.GROUND_INV_Y;
-            // x counts the items drawn so far, and y is the column of the current row.
-            int x = 0;
-            int y = 0;
+            // drawn counts the items drawn so far, and column is the column of the current row.
+            int drawn = 0;
+            int column = 0;
             // loop through and count how many items are found, we can't have items stacked on each other in the inventory
             for (int i = (Map.ground_items.Count - 1); i >= 0; i--)
             {
                 if (Map.ground_items.ElementAt(i).X == World.player.LocationX && Map.ground_items.ElementAt(i).Y == World.player.LocationY)
                 {
                     // Past the fifth item, move to 2nd row
-                    if (x > 4)
+                    if (drawn > 4)
                     {
                         draw_x = Global.GROUND_INV_X;
                         draw_y = Global.GROUND_INV_Y + Global.ITEM_TILE_SIZE + 1;
-                        y = x - 5;
+                        column = drawn - 5;
                     }
 
                     // Items past the tenth on this tile are not drawn.
-                    if (x < 10)
+                    if (drawn < 10)
                     {
-                        sb.Draw(Graphics.inventory_border, new Vector2(draw_x + y * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), new Rectangle(0, 0, 32, 32), Global.RarityColors[Map.ground_items.ElementAt(i).Rarity]);
+                        sb.Draw(Graphics.inventory_border, new Vector2(draw_x + column * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), new Rectangle(0, 0, 32, 32), Global.RarityColors[Map.ground_items.ElementAt(i).Rarity]);
                         // Types 0 and 1 take their tint from weapon_materials, and every other
                         // type from armor_materials, both indexed by the item's Material.
                         if (InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 0 || InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 1)
                         {
-                            sb.Draw(Graphics.items_large, new Vector2(draw_x + y * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].ImageLarge, InventoryController.weapon_materials[Map.ground_items.ElementAt(i).Material].MatColor);
+                            sb.Draw(Graphics.items_large, new Vector2(draw_x + column * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].ImageLarge, InventoryController.weapon_materials[Map.ground_items.ElementAt(i).Material].MatColor);
                         }
                         else
                         {
-                            sb.Draw(Graphics.items_large, new Vector2(draw_x + y * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].ImageLarge, InventoryController.armor_materials[Map.ground_items.ElementAt(i).Material].MatColor);
+                            sb.Draw(Graphics.items_large, new Vector2(draw_x + column * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].ImageLarge, InventoryController.armor_materials[Map.ground_items.ElementAt(i).Material].MatColor);
                         }
                         // The stack size is printed over the tile's top-left corner, so it appears
                         // even for a single item.
-                        sb.DrawString(Graphics.fontTiny, Map.ground_items.ElementAt(i).StackSize.ToString(), new Vector2(draw_x + y * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), Color.White);
+                        sb.DrawString(Graphics.fontTiny, Map.ground_items.ElementAt(i).StackSize.ToString(), new Vector2(draw_x + column * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), Color.White);
 
-                        x++;
-                        y++;
+                        drawn++;
+                        column++;
                     }
                 }
             }

@@ -182,7 +182,7 @@ namespace Descension
                 // The requirement is drawn green when the player's skill in this item's skill is
                 // at least the spell's SkillLevel, and red otherwise. Stat at the Spell attribute
                 // must be a valid index into SpellController.spell_list.
-                if (World.player.Skill[(int)InventoryController.item_list[index].Skill] >= SpellController.spell_list[InventoryController.item_list[index].Stat[(int)Global.SCROLL_ATTRIBUTES.Spell]].SkillLevel)
+                if (World.player.Skill[InventoryController.item_list[index].Skill] >= SpellController.spell_list[InventoryController.item_list[index].Stat[(int)Global.SCROLL_ATTRIBUTES.Spell]].SkillLevel)
                 {
                     sb.DrawString(Graphics.fontSmall, "Level Req: " + SpellController.spell_list[InventoryController.item_list[index].Stat[(int)Global.SCROLL_ATTRIBUTES.Spell]].SkillLevel,
                         new Vector2(x + 150, y), Color.Green);

@@ -303,83 +303,73 @@ namespace Descension
 			sb_y += offset_y;
 			
 			string text;
-			string temp;
 			// A spell has five effect slots. Each slot that matches a known effect adds one line
 			// 13 px lower, and any other effect adds nothing.
 			for (int i=0; i<5; i++)
 			{
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_HEAL)
 				{					
-					temp = "Heals ";
 					// The intelligence bonus uses integer division. With INT 25 it shows +2 for
 					// /10, +1 for /20 and +5 for /5.
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + "  damage.";
+					text = "Heals " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + "  damage.";
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_T_HEAL)
 				{					
-					temp = "Heals ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";
+					text = "Heals " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_BOLT)
 				{				
-					temp = "Causes ";
 					// Args[0] picks the entry in DamageTypeNames, and Args[1] to Args[2] give the
 					// damage range.
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + " " + Global.DamageTypeNames[(int)SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage.";					
+					text = "Causes " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 10) + " " + Global.DamageTypeNames[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage.";					
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_T_BOLT)
 				{				
-					temp = "Causes ";
 					// Timed effects also show Args[3] as the number of turns.
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  " + Global.DamageTypeNames[(int)SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";					
+					text = "Causes " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  " + Global.DamageTypeNames[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]] + " damage for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3].ToString() + " turns.";					
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_BUFF)
 				{				
-					temp = "Raises ";
 					// Args[3] picks the stat name, Args[1] is the amount and Args[2] is the base
 					// duration before the intelligence bonus.
-					text = temp + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";		
+					text = "Raises " + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";		
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_T_DEBUFF)
 				{				
-					temp = "Lowers ";
-					text = temp + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";						
+					text = "Lowers " + Global.StatNamesLong[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3]] + " by " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1].ToString() + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2].ToString() + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";						
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_STUN)
 				{					
-					temp = "Stuns the target for  ";
 					// Stun, root and knockback read their range from Args[0] and Args[1] rather
 					// than Args[1] and Args[2].
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  turns.";
+					text = "Stuns the target for  " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_ROOT)
 				{					
-					temp = "Roots the target for  ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  turns.";
+					text = "Roots the target for  " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 20) + "  turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_KNOCK)
 				{					
-					temp = "Knocks the target back  ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " squares.";
+					text = "Knocks the target back  " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1]  + " squares.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
@@ -393,9 +383,8 @@ namespace Descension
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_SUMMON)
 				{
-					temp = "Summons a ";
 					// Args[0] indexes monster_info, and Args[1] to Args[2] give the duration.
-					text = temp + CreatureController.monster_info[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]].Name + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2] + " turns.";
+					text = "Summons a " + CreatureController.monster_info[SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0]].Name + " for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2] + " turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;
@@ -407,17 +396,15 @@ namespace Descension
 					text = "";
 					if(SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] > 1)
 					{
-						temp = "Summons ";
 						// A temporary Item is built only to get its display name. Args[0],
 						// Args[3], Args[2] and Args[4] feed its constructor, and the count is
 						// shown separately.
-						text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " " + new Item(SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3], 0, SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[4], 0, 0, -1, -1, false).GetItemName(false) + "s.";
+						text = "Summons " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " " + new Item(SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3], 0, SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[4], 0, 0, -1, -1, false).GetItemName(false) + "s.";
 
 					}
 					else if (SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] == 1)
 					{
-						temp = "Summons a";
-						text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " " + new Item(SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3], 0, SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[4], 0, 0, -1, -1, false).GetItemName(false) + ".";
+						text = "Summons a" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " " + new Item(SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[3], 0, SpellController.spell_list[World.player.spells[index]].Effects[i].Args[2], SpellController.spell_list[World.player.spells[index]].Effects[i].Args[4], 0, 0, -1, -1, false).GetItemName(false) + ".";
 					}
 					
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
@@ -425,8 +412,7 @@ namespace Descension
 				}
 				if(SpellController.spell_list[World.player.spells[index]].Effects[i].Effect == (int)Global.SpellEffects.SPELL_FLY)
 				{					
-					temp = "Allows the player to fly for ";
-					text = temp + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";
+					text = "Allows the player to fly for " + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[0] + "-" + SpellController.spell_list[World.player.spells[index]].Effects[i].Args[1] + " +" + (World.player.StatCur[(int)Global.STATS.INT] / 5) + "  turns.";
 
 					sb.DrawString(Graphics.fontSmall, text, new Vector2(sb_x, sb_y), Color.White);
 					sb_y += offset_y;

@@ -345,14 +345,14 @@ namespace Descension
         /// <summary>
         /// The bonus is coloured red when negative, green when positive and white when zero.
         /// </summary>
-        public static void DrawStatBonus(SpriteBatch sb, int stat, int x, int y)
+        public static void DrawStatBonus(SpriteBatch sb, int bonus, int x, int y)
         {
-            if (stat < 0)
-                sb.DrawString(Graphics.fontTiny, String.Format(@"{0}", stat), new Vector2(x, y), Color.Red);
-            else if (stat > 0)
-                sb.DrawString(Graphics.fontTiny, String.Format(@"{0}", stat), new Vector2(x, y), Color.Green);
+            if (bonus < 0)
+                sb.DrawString(Graphics.fontTiny, String.Format(@"{0}", bonus), new Vector2(x, y), Color.Red);
+            else if (bonus > 0)
+                sb.DrawString(Graphics.fontTiny, String.Format(@"{0}", bonus), new Vector2(x, y), Color.Green);
             else
-                sb.DrawString(Graphics.fontTiny, String.Format(@"{0}", stat), new Vector2(x, y), Color.White);
+                sb.DrawString(Graphics.fontTiny, String.Format(@"{0}", bonus), new Vector2(x, y), Color.White);
         }
     }
 }

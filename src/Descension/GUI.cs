@@ -353,10 +353,10 @@ namespace Descension
                         // The shade value grows with distance, so a higher number means darker and
                         // 200 is the darkest value. With StatCur[7] = 4, a tile 3 away gets 3 * 9
                         // = 27 and the player's own tile gets 0.
-                        int bright = dist * (World.player.StatCur[7] + 5);
-                        if (bright > 200)
-                            bright = 200;
-                        Map.Explored[x, y] = bright;
+                        int shade = dist * (World.player.StatCur[7] + 5);
+                        if (shade > 200)
+                            shade = 200;
+                        Map.Explored[x, y] = shade;
                         // Spawners that come into view are consumed, so each one spawns a monster
                         // at most once. After RemoveAt(z) the loop still goes on to z + 1, and the
                         // element that moved down into z is not checked in this pass.

@@ -120,23 +120,23 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in items
-                for (int c = 0; c < 2; c++)
+                for (int row = 0; row < 2; row++)
                 {
                     // Columns form the outer loop and rows the inner loop, so slot order is
                     // (0,0),(1,0)..(6,0),(0,1). The 2 x 7 = 14 slots at 8 lines each take 112
                     // lines.
-                    for (int r = 0; r < 7; r++)
+                    for (int col = 0; col < 7; col++)
                     {
                         // Each slot's existing item object is overwritten field by field in the
                         // fixed eight-field order.
-                        World.player.EquippedItem(r, c).BaseItem = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).Material = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).PlusEnc = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).PostEnc = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).PreEnc = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).Rarity = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).StackSize = Convert.ToInt32(s.ReadLine());
-                        World.player.EquippedItem(r, c).Value = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).BaseItem = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).Material = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).PlusEnc = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).PostEnc = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).PreEnc = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).Rarity = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).StackSize = Convert.ToInt32(s.ReadLine());
+                        World.player.EquippedItem(col, row).Value = Convert.ToInt32(s.ReadLine());
                     }
                 }
 
@@ -144,20 +144,20 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in Player Inventory
-                for (int c = 0; c < 5; c++)
+                for (int row = 0; row < 5; row++)
                 {
                     // The 5 x 7 = 35 slots at 8 lines each take 280 lines, using the same
                     // column-then-row order as equipment.
-                    for (int r = 0; r < 7; r++)
+                    for (int col = 0; col < 7; col++)
                     {
-                        World.player.InventoryItem(r, c).BaseItem = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).Material = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).PlusEnc = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).PostEnc = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).PreEnc = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).Rarity = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).StackSize = Convert.ToInt32(s.ReadLine());
-                        World.player.InventoryItem(r, c).Value = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).BaseItem = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).Material = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).PlusEnc = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).PostEnc = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).PreEnc = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).Rarity = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).StackSize = Convert.ToInt32(s.ReadLine());
+                        World.player.InventoryItem(col, row).Value = Convert.ToInt32(s.ReadLine());
                     }
                 }
 
@@ -188,19 +188,19 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in storage container items
-                for (int c = 0; c < 7; c++)
+                for (int row = 0; row < 7; row++)
                 {
                     // The 7 x 7 = 49 storage slots at 8 lines each take 392 lines.
-                    for (int r = 0; r < 7; r++)
+                    for (int col = 0; col < 7; col++)
                     {
-                        StorageContainer.InventoryItem(r, c).BaseItem = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).Material = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).PlusEnc = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).PostEnc = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).PreEnc = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).Rarity = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).StackSize = Convert.ToInt32(s.ReadLine());
-                        StorageContainer.InventoryItem(r, c).Value = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).BaseItem = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).Material = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).PlusEnc = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).PostEnc = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).PreEnc = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).Rarity = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).StackSize = Convert.ToInt32(s.ReadLine());
+                        StorageContainer.InventoryItem(col, row).Value = Convert.ToInt32(s.ReadLine());
                     }
                 }
 

@@ -170,9 +170,8 @@ namespace Descension
             {
                 // Read the options file
                 TextReader tr = new StreamReader("options.ini");
-                string build = "";
                 // Fullscreen
-                build = tr.ReadLine();
+                string build = tr.ReadLine();
                 // Remove(0, 11) drops a fixed-length key prefix before parsing. The options file
                 // must keep this exact line order and prefix length; a reordered or renamed line
                 // gives a wrong value or an exception. A missing line makes ReadLine return null,
