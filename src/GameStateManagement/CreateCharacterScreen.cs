@@ -368,8 +368,8 @@ namespace GameStateManagement
 							// Each race cell is two 32-pixel columns, the left one sex 0 and the
 							// right one sex 1, with one 32-pixel row per race. A click at (650,
 							// 130) gives sex 25/32 = 0 and race 64/32 = 2.
-							World.player.Sex = (int)(input.CurrentMouseState.X - draw_races_x)/32;
-							World.player.Race = (int)(input.CurrentMouseState.Y - draw_races_y)/32;
+							World.player.Sex = (input.CurrentMouseState.X - draw_races_x)/32;
+							World.player.Race = (input.CurrentMouseState.Y - draw_races_y)/32;
 							CalcStatStarts();
 							CalcStartingEquipment();
 						}
@@ -377,8 +377,8 @@ namespace GameStateManagement
 						{
 							// The second block sits 200 pixels to the right and holds races 20 to
 							// 39, hence the +20.
-							World.player.Sex = (int)(input.CurrentMouseState.X - (draw_races_x+200))/32;
-							World.player.Race = (int)(input.CurrentMouseState.Y - draw_races_y)/32 + 20;
+							World.player.Sex = (input.CurrentMouseState.X - (draw_races_x+200))/32;
+							World.player.Race = (input.CurrentMouseState.Y - draw_races_y)/32 + 20;
 							CalcStatStarts();
 							CalcStartingEquipment();
 						}	
@@ -1280,17 +1280,17 @@ namespace GameStateManagement
 			World.player.StatBase[32] = RaceList.races[World.player.Race].StatStart[32];
 			World.player.StatBase[33] = RaceList.races[World.player.Race].StatStart[33];
 			// This must follow the StatStart copies of 26 to 33 above. The damage range gains the
-			// sum of those eight values on top of the strength part set at 1134 and 1135.
+			// sum of those eight values on top of the strength part set above.
 			World.player.StatBase[12] += World.player.StatBase[26]+World.player.StatBase[27]+World.player.StatBase[28]+World.player.StatBase[29]+World.player.StatBase[30]+World.player.StatBase[31]+World.player.StatBase[32]+World.player.StatBase[33];
 			World.player.StatBase[13] += World.player.StatBase[26]+World.player.StatBase[27]+World.player.StatBase[28]+World.player.StatBase[29]+World.player.StatBase[30]+World.player.StatBase[31]+World.player.StatBase[32]+World.player.StatBase[33];
 
 			// This reads StatBase[1], which the loop above set to the race start alone, so spent
 			// points do not count here. The cast truncates: 25 gives 1, and anything below 20
 			// gives 0.
-			int add = (int)(World.player.StatBase[1] * .05f);
+			int hpmult = (int)(World.player.StatBase[1] * .05f);
 			int mpmult = (int)(World.player.StatBase[4] * .05f);
 			
-			World.player.StatBase[34] = add + RaceList.races[World.player.Race].StatStart[34];
+			World.player.StatBase[34] = hpmult + RaceList.races[World.player.Race].StatStart[34];
 			World.player.StatBase[35] = mpmult + RaceList.races[World.player.Race].StatStart[35];
 		}
 

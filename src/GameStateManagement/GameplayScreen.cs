@@ -256,7 +256,7 @@ namespace GameStateManagement
                 spriteBatch.DrawString(Graphics.fontMediumBold, Global.loading_string2, new Vector2(25, 700), Color.White);
                 // The cursor is drawn by hand during loading from the first 31 by 31 region of its
                 // texture.
-                spriteBatch.Draw(Graphics.mouse_cursor, new Vector2(GameInput.MouseCurrent.X, (float)GameInput.MouseCurrent.Y), new Rectangle(0, 0, 31, 31), Color.White);
+                spriteBatch.Draw(Graphics.mouse_cursor, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), new Rectangle(0, 0, 31, 31), Color.White);
             }
             spriteBatch.End();
 

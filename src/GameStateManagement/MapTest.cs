@@ -100,16 +100,16 @@ namespace GameStateManagement
             TCODHeightMap hm = new TCODHeightMap(WORLD_WIDTH, WORLD_HEIGHT);
 
             //now, we create our noise function--no hidden magic or prestidigitation
-            //here. again, since we are using tcodlib, we have some handy features
+            //here. again, since we are using libtcod, we have some handy features
             //to take advantage of--this new TCODNoise(2) function call creates a
             //new generalized algorithm for you--you can also specify additional
             //features, like the number of dimensions you wish to create.
             TCODNoise noise = new TCODNoise(2);
 
-            //tcodlib has a FBm function (check the doc for more info, but FBm = 'Fractal Brown Motion')
+            //libtcod has a FBm function (check the doc for more info, but FBm = 'Fractal Brown Motion')
             //that takes our noise function and other parameters to make the map a little more fractal,
             //and does a lot of the hard work to make more organic terrain of varying height. 
-            //That sounds overly complicated--tcodlib also makes this easy too.
+            //That sounds overly complicated--libtcod also makes this easy too.
 
             //first, you can use hills to lay the basic shape of your world--continents? islands? inlets? all
             //work fairly easily from here. you generate several 'hill' locations 
@@ -147,7 +147,7 @@ namespace GameStateManagement
                     1f);
             }
 
-            //if you're using tcodlib, your best friend is going to be the Fractal Brown Motion
+            //if you're using libtcod, your best friend is going to be the Fractal Brown Motion
             //function. With it, you can turn the noise function you created and passed in turn
             //into a very rough landmass--the final two parameters, 0f and 1f, are minimum and 
             //maximum height of the terrain.

@@ -93,7 +93,7 @@ namespace GameStateManagement
             }
             else if (input.CurrentKeyboardStates[0].IsKeyDown(Keys.Escape) && input.LastKeyboardStates[0].IsKeyUp(Keys.Escape))
             {
-                OnCancel(0);
+                OnCancel(PlayerIndex.One);
             }
 
             // Mouse handling runs even after Escape has called OnCancel on this frame, so a click
@@ -105,7 +105,7 @@ namespace GameStateManagement
                 // than the texture covers.
                 if (mouse_x >= resume_button_x && mouse_x <= resume_button_x + Graphics.menu_button.Width && mouse_y >= resume_button_y && mouse_y <= resume_button_y + Graphics.menu_button.Height)
                 {
-                    OnCancel(0);
+                    OnCancel(PlayerIndex.One);
                 }
                 else if (mouse_x >= save_button_x && mouse_x <= save_button_x + Graphics.menu_button.Width && mouse_y >= save_button_y && mouse_y <= save_button_y + Graphics.menu_button.Height)
                 {
@@ -113,7 +113,7 @@ namespace GameStateManagement
                     // confirmation message therefore appears only after Write returns.
                     GameSave.Write();
                     MessageWindow.AddMessage("Game Saved", Color.White);
-                    OnCancel(0);
+                    OnCancel(PlayerIndex.One);
                 }
                 else if (mouse_x >= quit_button_x && mouse_x <= quit_button_x + Graphics.menu_button.Width && mouse_y >= quit_button_y && mouse_y <= quit_button_y + Graphics.menu_button.Height)
                 {
