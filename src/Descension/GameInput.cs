@@ -783,10 +783,10 @@ namespace Descension
 						{
 							if (Map.ground_items.ElementAt(i).X == World.player.LocationX && Map.ground_items.ElementAt(i).Y == World.player.LocationY)
 							{
-								if (!Map.ground_items.ElementAt(i).shop_item && (InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 19 ||
-                                    InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 13 ||
-                                    InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 14 ||
-                                    InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 20))
+								if (!Map.ground_items.ElementAt(i).shop_item && (InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == (int)Global.ITEM_TYPE.CURRENCY ||
+                                    InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD ||
+                                    InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == (int)Global.ITEM_TYPE.POTION ||
+                                    InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == (int)Global.ITEM_TYPE.COMPONENT))
 								{
 									InventoryController.PickupItem(Map.ground_items.ElementAt(i));
 									Map.ground_items.RemoveAt(i);
@@ -2141,9 +2141,9 @@ namespace Descension
 									// handler here.
 									if (GUI.menu_actions[i] == 0)
 									{
-										if (InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == 4 && RaceList.races[World.player.Race].Helmet == false ||
-											InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == 5 && RaceList.races[World.player.Race].Leggings == false ||
-											InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == 6 && RaceList.races[World.player.Race].Footgear == false)
+										if (InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
+											InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
+											InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == Global.TYPE_FOOTGEAR && RaceList.races[World.player.Race].Footgear == false)
 										{
 											MessageWindow.AddMessage("Cannot equip due to race restriction.", Color.Red);
 											return;
@@ -2266,9 +2266,9 @@ namespace Descension
 							{
 								if (GUI.menu_actions[i] == 0)
 								{
-									if (InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == 4 && RaceList.races[World.player.Race].Helmet == false ||
-										InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == 5 && RaceList.races[World.player.Race].Leggings == false ||
-										InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == 6 && RaceList.races[World.player.Race].Footgear == false)
+									if (InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
+										InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
+										InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == Global.TYPE_FOOTGEAR && RaceList.races[World.player.Race].Footgear == false)
 									{
 										MessageWindow.AddMessage("Cannot equip due to race restriction.", Color.Red);
 										return;
@@ -2560,10 +2560,10 @@ namespace Descension
 							// The ground window is five cells wide. Cell (2,1) maps to 2 + 1*5 =
 							// 7, which is an index into GUI.ground_inventory and not into
 							// Map.ground_items.
-							if (tile_x + (tile_y * 5) < GUI.ground_inventory.Count)
+							if (tile_x + (tile_y * Global.GROUND_INV_WIDTH) < GUI.ground_inventory.Count)
 							{
 								GUI.drag_ground_item = true;
-								GUI.drag_ground_slot = tile_x + (tile_y * 5);
+								GUI.drag_ground_slot = tile_x + (tile_y * Global.GROUND_INV_WIDTH);
 								return;
 							}
 						}
@@ -2948,9 +2948,9 @@ namespace Descension
                                 // Race restriction: item types 4, 5 and 6 are refused when the
                                 // player's race lacks Helmet, Leggings or Footgear. The same
                                 // three-way test guards every equip path in this file.
-                                if (InventoryController.item_list[StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem].Type == 4 && RaceList.races[World.player.Race].Helmet == false ||
-											    InventoryController.item_list[StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem].Type == 5 && RaceList.races[World.player.Race].Leggings == false ||
-											    InventoryController.item_list[StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem].Type == 6 && RaceList.races[World.player.Race].Footgear == false)
+                                if (InventoryController.item_list[StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
+											    InventoryController.item_list[StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
+											    InventoryController.item_list[StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem].Type == Global.TYPE_FOOTGEAR && RaceList.races[World.player.Race].Footgear == false)
 											    {
 												    MessageWindow.AddMessage("Cannot equip due to race restriction.", Color.Red);
 												    return;
@@ -3056,9 +3056,9 @@ namespace Descension
 						    {
 							    drag_end = 1;
 
-							    if (InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == 4 && RaceList.races[World.player.Race].Helmet == false ||
-											    InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == 5 && RaceList.races[World.player.Race].Leggings == false ||
-											    InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == 6 && RaceList.races[World.player.Race].Footgear == false)
+							    if (InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
+											    InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
+											    InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == Global.TYPE_FOOTGEAR && RaceList.races[World.player.Race].Footgear == false)
 											    {
 												    MessageWindow.AddMessage("Cannot equip due to race restriction.", Color.Red);
 												    return;
@@ -3223,9 +3223,9 @@ namespace Descension
 
 						    if (Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(GUI.drag_ground_slot)).shop_item == false || buy)
 						    {
-							    if (InventoryController.item_list[tempItem.BaseItem].Type == 4 && RaceList.races[World.player.Race].Helmet == false ||
-														    InventoryController.item_list[tempItem.BaseItem].Type == 5 && RaceList.races[World.player.Race].Leggings == false ||
-														    InventoryController.item_list[tempItem.BaseItem].Type == 6 && RaceList.races[World.player.Race].Footgear == false)
+							    if (InventoryController.item_list[tempItem.BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
+														    InventoryController.item_list[tempItem.BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
+														    InventoryController.item_list[tempItem.BaseItem].Type == Global.TYPE_FOOTGEAR && RaceList.races[World.player.Race].Footgear == false)
 														    {
 															    MessageWindow.AddMessage("Cannot equip due to race restriction.", Color.Red);
 															    return;
@@ -3547,11 +3547,11 @@ namespace Descension
 						// Cells past the end of the ground list are ignored. The ground view is
 						// rebuilt afterwards either way, because RemoveAt shifts the indexes it
 						// holds.
-						if (tile_x + (tile_y * 5) < GUI.ground_inventory.Count)
+						if (tile_x + (tile_y * Global.GROUND_INV_WIDTH) < GUI.ground_inventory.Count)
 						{
-							if (Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * 5))).shop_item)
+							if (Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * Global.GROUND_INV_WIDTH))).shop_item)
 							{
-								if (InventoryController.BuyItem(Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * 5)))))
+								if (InventoryController.BuyItem(Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * Global.GROUND_INV_WIDTH)))))
 								{
 									World.player.MovesTaken++;
 									TurnController.CheckForEndTurn();
@@ -3559,9 +3559,9 @@ namespace Descension
 							}
 							else
 							{
-								if (InventoryController.PickupItem(Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * 5)))))
+								if (InventoryController.PickupItem(Map.ground_items.ElementAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * Global.GROUND_INV_WIDTH)))))
 								{
-									Map.ground_items.RemoveAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * 5)));
+									Map.ground_items.RemoveAt(GUI.ground_inventory.ElementAt(tile_x + (tile_y * Global.GROUND_INV_WIDTH)));
 									World.player.MovesTaken++;
 									TurnController.CheckForEndTurn();
 								}
@@ -3595,7 +3595,7 @@ namespace Descension
 							// throw, scrolls get scribe, type 17 gets action 5, types 18, 20 and
 							// 21 get only the common entries, and weapons and armour get equip.
 							// Every menu ends with drop (6), destroy (7), 8 and transfer (9).
-							if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 13) // Food
+							if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD) // Food
 							{
 								GUI.menu_actions.Clear();
 								GUI.menu_actions.Add(2);
@@ -3604,7 +3604,7 @@ namespace Descension
 								GUI.menu_actions.Add(8);
 								GUI.menu_actions.Add(9);
 							}
-							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 14) // Potions
+							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.POTION) // Potions
 							{
 								GUI.menu_actions.Clear();
 								GUI.menu_actions.Add(3);
@@ -3614,7 +3614,7 @@ namespace Descension
 								GUI.menu_actions.Add(8);
 								GUI.menu_actions.Add(9);
 							}
-							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 15) // Scrolls
+							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.SCROLL) // Scrolls
 							{
 								GUI.menu_actions.Clear();
 								GUI.menu_actions.Add(4);
@@ -3623,7 +3623,7 @@ namespace Descension
 								GUI.menu_actions.Add(8);
 								GUI.menu_actions.Add(9);
 							}
-							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 17)
+							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.USABLE)
 							{
 								GUI.menu_actions.Clear();
 								GUI.menu_actions.Add(5);
@@ -3632,7 +3632,7 @@ namespace Descension
 								GUI.menu_actions.Add(8);
 								GUI.menu_actions.Add(9);
 							}
-							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 20 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 21 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 18)
+							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.COMPONENT || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.OTHER || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.QUEST)
 							{
 								GUI.menu_actions.Clear();
 								GUI.menu_actions.Add(6);
@@ -3640,13 +3640,13 @@ namespace Descension
 								GUI.menu_actions.Add(8);
 								GUI.menu_actions.Add(9);
 							}
-							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 1 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 3 ||
-									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 9 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 8 ||
-									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 6 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 7 ||
-									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 4 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 5 ||
-									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 11 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 12 ||
-									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 2 || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 0 ||
-									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == 10) // Weapons & Armor
+							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_AMMO || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARMOR ||
+									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_BELT || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_CLOAK ||
+									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_FOOTGEAR || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_GLOVES ||
+									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_HELMET || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_LEGGINGS ||
+									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_NECK || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_RING ||
+									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_SHIELD || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_WEAPON ||
+									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARM) // Weapons & Armor
 							{
 								GUI.menu_actions.Clear();
 								GUI.menu_actions.Add(0);
@@ -3682,7 +3682,7 @@ namespace Descension
                             GUI.menu_x = mouse_current.X - Graphics.item_menu.Width;
                             GUI.menu_y = mouse_current.Y;
 
-                            if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 13) // Food
+                            if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD) // Food
                             {
                                 GUI.menu_actions.Clear();
                                 GUI.menu_actions.Add(2);
@@ -3691,7 +3691,7 @@ namespace Descension
                                 GUI.menu_actions.Add(8);
                                 GUI.menu_actions.Add(9);
                             }
-                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 14) // Potions
+                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.POTION) // Potions
                             {
                                 GUI.menu_actions.Clear();
                                 GUI.menu_actions.Add(3);
@@ -3701,7 +3701,7 @@ namespace Descension
                                 GUI.menu_actions.Add(8);
                                 GUI.menu_actions.Add(9);
                             }
-                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 15) // Scrolls
+                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.SCROLL) // Scrolls
                             {
                                 GUI.menu_actions.Clear();
                                 GUI.menu_actions.Add(4);
@@ -3710,7 +3710,7 @@ namespace Descension
                                 GUI.menu_actions.Add(8);
                                 GUI.menu_actions.Add(9);
                             }
-                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 17)
+                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.USABLE)
                             {
                                 GUI.menu_actions.Clear();
                                 GUI.menu_actions.Add(5);
@@ -3719,7 +3719,7 @@ namespace Descension
                                 GUI.menu_actions.Add(8);
                                 GUI.menu_actions.Add(9);
                             }
-                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 20 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 21 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 18)
+                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.COMPONENT || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.OTHER || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.QUEST)
                             {
                                 GUI.menu_actions.Clear();
                                 GUI.menu_actions.Add(6);
@@ -3727,13 +3727,13 @@ namespace Descension
                                 GUI.menu_actions.Add(8);
                                 GUI.menu_actions.Add(9);
                             }
-                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 1 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 3 ||
-                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 9 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 8 ||
-                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 6 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 7 ||
-                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 4 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 5 ||
-                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 11 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 12 ||
-                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 2 || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 0 ||
-                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == 10) // Weapons & Armor
+                            else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_AMMO || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARMOR ||
+                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_BELT || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_CLOAK ||
+                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_FOOTGEAR || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_GLOVES ||
+                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_HELMET || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_LEGGINGS ||
+                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_NECK || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_RING ||
+                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_SHIELD || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_WEAPON ||
+                                    InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARM) // Weapons & Armor
                             {
                                 GUI.menu_actions.Clear();
                                 GUI.menu_actions.Add(0);
@@ -3786,7 +3786,7 @@ namespace Descension
 			{
 				// The log offset stays between 0 and 500 minus the rows shown. For example, with
 				// 10 rows shown the largest offset is 490.
-				if (change > 0 && MessageWindow.Offset() < 500 - MessageWindow.NumMessagesDisplayed())
+				if (change > 0 && MessageWindow.Offset() < Global.MAX_NUM_MESSAGES - MessageWindow.NumMessagesDisplayed())
 				{
 					MessageWindow.Offset(MessageWindow.Offset() + 1);
 				}
@@ -3803,7 +3803,7 @@ namespace Descension
 				}
 				else if (Keyboard.GetState().IsKeyDown(Keys.PageDown))
 				{
-					MessageWindow.Offset(500 - MessageWindow.NumMessagesDisplayed());
+					MessageWindow.Offset(Global.MAX_NUM_MESSAGES - MessageWindow.NumMessagesDisplayed());
 				}
 			}
 			else if (mouse_current.X > 0 && mouse_current.X < Global.GAME_SCREEN_WIDTH)
