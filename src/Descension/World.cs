@@ -15,10 +15,10 @@ namespace Descension
         /// The world is a 768 x 768 grid. Every Color array below is indexed row-major as x + y *
         /// 768, so (10, 2) is index 1546.
         /// </summary>
-        public static TCODHeightMap world_height_map = new TCODHeightMap(768, 768);
-        public static Color[] world_data = new Color[768 * 768];
-        public static Color[] layer_data = new Color[768 * 768];
-        public static Color[] moisture_data = new Color[768 * 768];
+        public static TCODHeightMap world_height_map = new TCODHeightMap(Global.WORLD_WIDTH, Global.WORLD_HEIGHT);
+        public static Color[] world_data = new Color[Global.WORLD_WIDTH * Global.WORLD_HEIGHT];
+        public static Color[] layer_data = new Color[Global.WORLD_WIDTH * Global.WORLD_HEIGHT];
+        public static Color[] moisture_data = new Color[Global.WORLD_WIDTH * Global.WORLD_HEIGHT];
 
         public static Microsoft.Xna.Framework.Point[] towns = new Microsoft.Xna.Framework.Point[25];
         public static int num_towns = 0;
@@ -46,14 +46,14 @@ namespace Descension
 
         public static void Initialize()
         {
-            for (int y = 0; y < 768; y++)
-                for (int x = 0; x < 768; x++)
+            for (int y = 0; y < Global.WORLD_HEIGHT; y++)
+                for (int x = 0; x < Global.WORLD_WIDTH; x++)
                 {
-                    world_data[x + y * 768] = new Color();
-                    layer_data[x + y * 768] = new Color();
+                    world_data[x + y * Global.WORLD_WIDTH] = new Color();
+                    layer_data[x + y * Global.WORLD_WIDTH] = new Color();
                     // Moisture starts as opaque blue. Its alpha channel is what
                     // GenerateMoistureData reads as the moisture level.
-                    moisture_data[x + y * 768] = new Color(0, 0, 255, 255);
+                    moisture_data[x + y * Global.WORLD_WIDTH] = new Color(0, 0, 255, 255);
                 }
             player = new Player();
         }
@@ -306,21 +306,21 @@ namespace Descension
 
         private static void GenerateBaseTerrain()
         {
-            for (int y = 0; y < 768; y++)
-                for (int x = 0; x < 768; x++)
+            for (int y = 0; y < Global.WORLD_HEIGHT; y++)
+                for (int x = 0; x < Global.WORLD_WIDTH; x++)
                 {
                     // Land and shallow water are split at coast_height first, and the water bands
                     // then overwrite that result. Heights 1.4-1.75 stay shallow water, 1-1.4
                     // become water and anything below 1 becomes deep water.
                     if (world_height_map.getValue(x, y) > coast_height)
-                        world_data[x + y * 768] = Global.COLOR_GRASS;
+                        world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_GRASS;
                     else
-                        world_data[x + y * 768] = Global.COLOR_SHALLOW_WATER;
+                        world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_SHALLOW_WATER;
 
                     if (world_height_map.getValue(x, y) < 1.4f && world_height_map.getValue(x, y) >= 1)
-                        world_data[x + y * 768] = Global.COLOR_WATER;
+                        world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_WATER;
                     else if (world_height_map.getValue(x, y) < 1f)
-                        world_data[x + y * 768] = Global.COLOR_DEEP_WATER;
+                        world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_DEEP_WATER;
                 }
         }
 
@@ -334,10 +334,10 @@ namespace Descension
                 // Both loops start at 1 because each cell reads its western neighbour at x - 1.
                 // Row 0 and column 0 never get their alpha cleared, so they keep the opaque blue
                 // set in Initialize.
-                for (int y = 1; y < 768; y++)
-                    for (int x = 1; x < 768; x++)
+                for (int y = 1; y < Global.WORLD_HEIGHT; y++)
+                    for (int x = 1; x < Global.WORLD_WIDTH; x++)
                     {
-                        moisture_data[x + y * 768].A = 0;
+                        moisture_data[x + y * Global.WORLD_WIDTH].A = 0;
 
                         if (world_height_map.getValue(x, y) > coast_height)
                         {
@@ -350,17 +350,17 @@ namespace Descension
                             if (slope >= 0.2f)
                             {
                                 moisture.A = 150;
-                                moisture_data[x + y * 768] = moisture;
+                                moisture_data[x + y * Global.WORLD_WIDTH] = moisture;
                             }
                             else if (slope >= 0f && slope < 0.2f)
                             {
                                 moisture.A = 255;
-                                moisture_data[x + y * 768] = moisture;
+                                moisture_data[x + y * Global.WORLD_WIDTH] = moisture;
                             }
                             else if (slope < 0f && slope >= -0.2f)
                             {
                                 moisture.A = 75;
-                                moisture_data[x + y * 768] = moisture;
+                                moisture_data[x + y * Global.WORLD_WIDTH] = moisture;
                             }
 
                             if (world_height_map.getValue(x, y) > coast_height)
@@ -369,30 +369,30 @@ namespace Descension
                                 // overwrites an earlier one. Wet cells (alpha 200 or more) turn to
                                 // snow above row 150 and to dark grass from row 575 down, and damp
                                 // cells above row 150 also turn to snow.
-                                if (moisture_data[x + y * 768].A >= 200 && y < 150)
-                                    world_data[x + y * 768] = Global.COLOR_SNOW;
-                                else if (moisture_data[x + y * 768].A >= 200 && y >= 575)
-                                    world_data[x + y * 768] = Global.COLOR_DARK_GRASS;
-                                else if (moisture_data[x + y * 768].A > 0 && moisture_data[x + y * 768].A < 200 && y < 150)
-                                    world_data[x + y * 768] = Global.COLOR_SNOW;
+                                if (moisture_data[x + y * Global.WORLD_WIDTH].A >= 200 && y < 150)
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_SNOW;
+                                else if (moisture_data[x + y * Global.WORLD_WIDTH].A >= 200 && y >= 575)
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_DARK_GRASS;
+                                else if (moisture_data[x + y * Global.WORLD_WIDTH].A > 0 && moisture_data[x + y * Global.WORLD_WIDTH].A < 200 && y < 150)
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_SNOW;
 
                                 // Latitude bands come next and override the moisture result: rows
                                 // 0-74 are always tundra and rows 651 and below are always dark
                                 // grass.
                                 if (y < 75)
-                                    world_data[x + y * 768] = Global.COLOR_TUNDRA;
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_TUNDRA;
                                 else if (y > 650)
-                                    world_data[x + y * 768] = Global.COLOR_DARK_GRASS;
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_DARK_GRASS;
 
                                 // Dry cells (alpha 0) are handled last. The dry-grass branch is
                                 // tested before the sand branch, so dry cells in rows 350-399 get
                                 // dry grass and sand only appears for x > 300 in rows 400-549.
-                                if (moisture_data[x + y * 768].A == 0 && y < 150)
-                                    world_data[x + y * 768] = Global.COLOR_SNOW;
-                                else if (moisture_data[x + y * 768].A == 0 && (y >= 150 && y < 400))
-                                    world_data[x + y * 768] = Global.COLOR_DRY_GRASS;
-                                else if (moisture_data[x + y * 768].A == 0 && (x > 300 && y >= 350 && y < 550))
-                                    world_data[x + y * 768] = Global.COLOR_SAND;
+                                if (moisture_data[x + y * Global.WORLD_WIDTH].A == 0 && y < 150)
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_SNOW;
+                                else if (moisture_data[x + y * Global.WORLD_WIDTH].A == 0 && (y >= 150 && y < 400))
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
+                                else if (moisture_data[x + y * Global.WORLD_WIDTH].A == 0 && (x > 300 && y >= 350 && y < 550))
+                                    world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_SAND;
                             }
                         }
                     }
@@ -411,21 +411,21 @@ namespace Descension
                 for (y = 349; y < 551; y++)
                     for (x = 300; x < 767; x++)
                     {
-                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] == Global.COLOR_SAND)
+                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] == Global.COLOR_SAND)
                         {
                             int sand = 0;
 
-                            if (world_data[(x + 1) + y * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[(x - 1) + y * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[x + (y + 1) * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[x + (y - 1) * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[(x + 1) + (y - 1) * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[(x - 1) + (y - 1) * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[(x + 1) + (y + 1) * 768] == Global.COLOR_SAND) sand++;
-                            if (world_data[(x - 1) + (y + 1) * 768] == Global.COLOR_SAND) sand++;
+                            if (world_data[(x + 1) + y * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[(x - 1) + y * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[x + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[x + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
+                            if (world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_SAND) sand++;
 
                             if (!(sand > 3))
-                                world_data[x + y * 768] = Global.COLOR_GRASS;
+                                world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_GRASS;
                         }
                     }
 
@@ -437,35 +437,35 @@ namespace Descension
                 for (y = 1; y < 767; y++)
                     for (x = 1; x < 767; x++)
                     {
-                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] == Global.COLOR_SAND)
+                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] == Global.COLOR_SAND)
                         {
                             if (Global.Random(0, 100) > 60)
                             {
                                 // Only cells above coast_height are painted, so spreading never
                                 // turns water into land colours.
                                 if (world_height_map.getValue(x + 1, y) > coast_height)
-                                    world_data[(x + 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y) > coast_height)
-                                    world_data[(x - 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y + 1) > coast_height)
-                                    world_data[x + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y - 1) > coast_height)
-                                    world_data[x + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y + 1) > coast_height)
-                                    world_data[(x + 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y + 1) > coast_height)
-                                    world_data[(x - 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y - 1) > coast_height)
-                                    world_data[(x - 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y - 1) > coast_height)
-                                    world_data[(x + 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
                             }
                         }
                     }
@@ -475,31 +475,31 @@ namespace Descension
             for (y = 1; y < 767; y++)
                 for (x = 1; x < 767; x++)
                 {
-                    if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] == Global.COLOR_SAND)
+                    if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] == Global.COLOR_SAND)
                     {
-                        if (world_data[(x + 1) + y * 768] == Global.COLOR_GRASS)
-                            world_data[(x + 1) + y * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x + 1) + y * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x + 1) + y * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x - 1) + y * 768] == Global.COLOR_GRASS)
-                            world_data[(x - 1) + y * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x - 1) + y * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x - 1) + y * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[x + (y + 1) * 768] == Global.COLOR_GRASS)
-                            world_data[x + (y + 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[x + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[x + (y + 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[x + (y - 1) * 768] == Global.COLOR_GRASS)
-                            world_data[x + (y - 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[x + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[x + (y - 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x + 1) + (y - 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x + 1) + (y - 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x - 1) + (y - 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x - 1) + (y - 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x + 1) + (y + 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x + 1) + (y + 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x - 1) + (y + 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x - 1) + (y + 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
                     }
                 }
 
@@ -510,33 +510,33 @@ namespace Descension
                 for (x = 1; x < 767; x++)
                     for (y = 1; y < 767; y++)
                     {
-                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] != Global.COLOR_SAND)
+                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] != Global.COLOR_SAND)
                         {
                             if (Global.Random(0, 100) > 60)
                             {
                                 if (world_height_map.getValue(x + 1, y) > coast_height)
-                                    world_data[(x + 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y) > coast_height)
-                                    world_data[(x - 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y + 1) > coast_height)
-                                    world_data[x + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y - 1) > coast_height)
-                                    world_data[x + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y + 1) > coast_height)
-                                    world_data[(x + 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y + 1) > coast_height)
-                                    world_data[(x - 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y - 1) > coast_height)
-                                    world_data[(x - 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y - 1) > coast_height)
-                                    world_data[(x + 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
                             }
                         }
                     }
@@ -548,33 +548,33 @@ namespace Descension
                 for (x = 1; x < 767; x++)
                     for (y = 766; y > 2; y--)
                     {
-                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] == Global.COLOR_DRY_GRASS)
+                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] == Global.COLOR_DRY_GRASS)
                         {
                             if (Global.Random(0, 100) > 60)
                             {
                                 if (world_height_map.getValue(x + 1, y) > coast_height)
-                                    world_data[(x + 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y) > coast_height)
-                                    world_data[(x - 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y + 1) > coast_height)
-                                    world_data[x + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y - 1) > coast_height)
-                                    world_data[x + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y + 1) > coast_height)
-                                    world_data[(x + 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y + 1) > coast_height)
-                                    world_data[(x - 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y - 1) > coast_height)
-                                    world_data[(x - 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y - 1) > coast_height)
-                                    world_data[(x + 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
                             }
                         }
                     }
@@ -585,33 +585,33 @@ namespace Descension
                 for (x = 1; x < 767; x++)
                     for (y = 766; y > 2; y--)
                     {
-                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] == Global.COLOR_SAND)
+                        if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] == Global.COLOR_SAND)
                         {
                             if (Global.Random(0, 100) > 60)
                             {
                                 if (world_height_map.getValue(x + 1, y) > coast_height)
-                                    world_data[(x + 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y) > coast_height)
-                                    world_data[(x - 1) + y * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + y * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y + 1) > coast_height)
-                                    world_data[x + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x, y - 1) > coast_height)
-                                    world_data[x + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[x + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y + 1) > coast_height)
-                                    world_data[(x + 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y + 1) > coast_height)
-                                    world_data[(x - 1) + (y + 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x - 1, y - 1) > coast_height)
-                                    world_data[(x - 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
 
                                 if (world_height_map.getValue(x + 1, y - 1) > coast_height)
-                                    world_data[(x + 1) + (y - 1) * 768] = world_data[x + y * 768];
+                                    world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] = world_data[x + y * Global.WORLD_WIDTH];
                             }
                         }
                     }
@@ -620,31 +620,31 @@ namespace Descension
             for (y = 1; y < 767; y++)
                 for (x = 1; x < 767; x++)
                 {
-                    if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * 768] == Global.COLOR_SAND)
+                    if (world_height_map.getValue(x, y) > coast_height && world_data[x + y * Global.WORLD_WIDTH] == Global.COLOR_SAND)
                     {
-                        if (world_data[(x + 1) + y * 768] == Global.COLOR_GRASS)
-                            world_data[(x + 1) + y * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x + 1) + y * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x + 1) + y * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x - 1) + y * 768] == Global.COLOR_GRASS)
-                            world_data[(x - 1) + y * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x - 1) + y * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x - 1) + y * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[x + (y + 1) * 768] == Global.COLOR_GRASS)
-                            world_data[x + (y + 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[x + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[x + (y + 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[x + (y - 1) * 768] == Global.COLOR_GRASS)
-                            world_data[x + (y - 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[x + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[x + (y - 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x + 1) + (y - 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x + 1) + (y - 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x + 1) + (y - 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x - 1) + (y - 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x - 1) + (y - 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x - 1) + (y - 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x + 1) + (y + 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x + 1) + (y + 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x + 1) + (y + 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
 
-                        if (world_data[(x - 1) + (y + 1) * 768] == Global.COLOR_GRASS)
-                            world_data[(x - 1) + (y + 1) * 768] = Global.COLOR_DRY_GRASS;
+                        if (world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] == Global.COLOR_GRASS)
+                            world_data[(x - 1) + (y + 1) * Global.WORLD_WIDTH] = Global.COLOR_DRY_GRASS;
                     }
                 }
 
@@ -654,7 +654,7 @@ namespace Descension
                 for (y = 1; y < 767; y++)
                 {
                     if (world_height_map.getValue(x, y) > coast_height && world_height_map.getValue(x, y) < coast_height + 0.2f)
-                        world_data[x + y * 768] = Global.COLOR_BEACH;
+                        world_data[x + y * Global.WORLD_WIDTH] = Global.COLOR_BEACH;
                 }
         }
 
@@ -712,41 +712,41 @@ namespace Descension
                                         // dead tree or cactus, dry grass gets sparse trees, grass
                                         // medium, dark grass dense and snow only snow trees. Palms
                                         // grow on beaches only below row 500.
-                                        if (world_data[(x + cx) + ((y + cy) * 768)] == Global.COLOR_SAND)
+                                        if (world_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] == Global.COLOR_SAND)
                                         {
                                             if (Global.Random(0, 100) > 95)
                                             {
                                                 if (Global.Random(0, 100) > 65)
-                                                    layer_data[(x + cx) + ((y + cy) * 768)] = Global.COLOR_DEAD_TREE;
+                                                    layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = Global.COLOR_DEAD_TREE;
                                                 else
-                                                    layer_data[(x + cx) + ((y + cy) * 768)] = Global.COLOR_CACTUS;
+                                                    layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = Global.COLOR_CACTUS;
                                             }
                                         }
-                                        else if (world_data[(x + cx) + ((y + cy) * 768)] == Global.COLOR_DRY_GRASS)
+                                        else if (world_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] == Global.COLOR_DRY_GRASS)
                                         {
                                             if (Global.Random(0, 100) > 90)
-                                                layer_data[(x + cx) + ((y + cy) * 768)] = TreeColor;
+                                                layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = TreeColor;
                                         }
-                                        else if (world_data[(x + cx) + ((y + cy) * 768)] == Global.COLOR_GRASS)
+                                        else if (world_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] == Global.COLOR_GRASS)
                                         {
                                             if (Global.Random(0, 100) > 65)
-                                                layer_data[(x + cx) + ((y + cy) * 768)] = TreeColor;
+                                                layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = TreeColor;
                                         }
-                                        else if (world_data[(x + cx) + ((y + cy) * 768)] == Global.COLOR_DARK_GRASS)
+                                        else if (world_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] == Global.COLOR_DARK_GRASS)
                                         {
                                             if (Global.Random(0, 100) > 35)
-                                                layer_data[(x + cx) + ((y + cy) * 768)] = TreeColor;
+                                                layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = TreeColor;
                                         }
-                                        else if (world_data[(x + cx) + ((y + cy) * 768)] == Global.COLOR_BEACH)
+                                        else if (world_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] == Global.COLOR_BEACH)
                                         {
                                             if ((y + cy) > 500)
                                                 if (Global.Random(0, 100) > 90)
-                                                    layer_data[(x + cx) + ((y + cy) * 768)] = Global.COLOR_PALM_TREE;
+                                                    layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = Global.COLOR_PALM_TREE;
                                         }
-                                        else if (world_data[(x + cx) + ((y + cy) * 768)] == Global.COLOR_SNOW)
+                                        else if (world_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] == Global.COLOR_SNOW)
                                         {
                                             if (Global.Random(0, 100) > 50)
-                                                layer_data[(x + cx) + ((y + cy) * 768)] = Global.COLOR_SNOW_TREE;
+                                                layer_data[(x + cx) + ((y + cy) * Global.WORLD_WIDTH)] = Global.COLOR_SNOW_TREE;
                                         }
                                     }
                                 }
@@ -757,17 +757,17 @@ namespace Descension
                 // The mountain shading is written after the forests, so it overwrites any tree on
                 // ground of height 6 or more. Heights 6-9 give gray, 9-11 dark gray, 11-13 light
                 // gray and 13 or more white.
-                for (int y = 1; y < 768; y++)
-                    for (int x = 1; x < 768; x++)
+                for (int y = 1; y < Global.WORLD_HEIGHT; y++)
+                    for (int x = 1; x < Global.WORLD_WIDTH; x++)
                     {
                         if (world_height_map.getValue(x, y) >= 6f && world_height_map.getValue(x, y) < 9f)
-                            layer_data[x + y * 768] = Color.Gray;
+                            layer_data[x + y * Global.WORLD_WIDTH] = Color.Gray;
                         else if (world_height_map.getValue(x, y) >= 9 && world_height_map.getValue(x, y) < 11)
-                            layer_data[x + y * 768] = Color.DarkGray;
+                            layer_data[x + y * Global.WORLD_WIDTH] = Color.DarkGray;
                         else if (world_height_map.getValue(x, y) >= 11 && world_height_map.getValue(x, y) < 13)
-                            layer_data[x + y * 768] = Color.LightGray;
+                            layer_data[x + y * Global.WORLD_WIDTH] = Color.LightGray;
                         else if (world_height_map.getValue(x, y) >= 13)
-                            layer_data[x + y * 768] = Color.White;
+                            layer_data[x + y * Global.WORLD_WIDTH] = Color.White;
 
                     }
 

@@ -20,7 +20,7 @@ namespace Descension
         /// Tile definitions indexed by tile number. Tile numbers stored in tiles and layer must be
         /// below 1000.
         /// </summary>
-        static Tile[] tile_info = new Tile[1000];
+        static Tile[] tile_info = new Tile[Global.TILE_LIST_SIZE];
         /// <summary>
         /// Base ground tile per cell, indexed [x, y]. Every cell holds a valid tile number.
         /// </summary>
@@ -697,51 +697,51 @@ namespace Descension
                 {
                     // World data is a flat array 768 cells wide, three regions of 256. Example:
                     // region (1, 2), cell (10, 5) is index 10 + 256 + (5 + 512) * 768 = 397322.
-                    if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_GRASS)
+                    if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_GRASS)
                     {
                         // The tiles of a group sit at consecutive indices starting at the named
                         // tile. Adding a random offset within GroupSize picks a visual variant of
                         // the same terrain.
                         tiles[x, y] = d["grass"] + Global.Random(0, tile_info[d["grass"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_SHALLOW_WATER)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_SHALLOW_WATER)
                     {
                         // Water cells get beach as the ground, with the water itself placed in the
                         // overlay layer.
                         tiles[x, y] = d["beach"] + Global.Random(0, tile_info[d["beach"]].GroupSize - 1);
                         layer[x, y] = d["shallow water 1"] + Global.Random(0, tile_info[d["shallow water 1"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_WATER)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_WATER)
                     {
                         tiles[x, y] = d["beach"] + Global.Random(0, tile_info[d["beach"]].GroupSize - 1);
                         layer[x, y] = d["water 1"] + Global.Random(0, tile_info[d["water 1"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_DEEP_WATER)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_DEEP_WATER)
                     {
                         tiles[x, y] = d["beach"] + Global.Random(0, tile_info[d["beach"]].GroupSize - 1);
                         layer[x, y] = d["deep water 1"] + Global.Random(0, tile_info[d["deep water 1"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_BEACH)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_BEACH)
                     {
                         tiles[x, y] = d["beach"] + Global.Random(0, tile_info[d["beach"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_SAND)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_SAND)
                     {
                         tiles[x, y] = d["sand"] + Global.Random(0, tile_info[d["sand"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_DRY_GRASS)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_DRY_GRASS)
                     {
                         tiles[x, y] = d["dry grass"] + Global.Random(0, tile_info[d["dry grass"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_DARK_GRASS)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_DARK_GRASS)
                     {
                         tiles[x, y] = d["dark grass"] + Global.Random(0, tile_info[d["dark grass"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_TUNDRA)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_TUNDRA)
                     {
                         tiles[x, y] = d["tundra"] + Global.Random(0, tile_info[d["tundra"]].GroupSize - 1);
                     }
-                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_SNOW)
+                    else if (World.world_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_SNOW)
                     {
                         tiles[x, y] = d["snow"] + Global.Random(0, tile_info[d["snow"]].GroupSize - 1);
                     }
@@ -753,15 +753,15 @@ namespace Descension
             {
                 for (int x = 0; x < 256; x++)
                 {
-                    if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_SNOW_TREE)
+                    if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_SNOW_TREE)
                     {
                         layer[x, y] = d["tree snow"] + Global.Random(0, tile_info[d["tree snow"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_EV_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_EV_TREE)
                     {
                         layer[x, y] = d["tree evergreen"] + Global.Random(0, tile_info[d["tree evergreen"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_TEMP_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_TEMP_TREE)
                     {
                         // Temperate and tropical tree cells mix two tree kinds at roughly even
                         // odds.
@@ -770,47 +770,47 @@ namespace Descension
                         else
                             layer[x, y] = d["tree dec"] + Global.Random(0, tile_info[d["tree dec"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_TROP_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_TROP_TREE)
                     {
                         if (Global.Random(0, 100) > 50)
                             layer[x, y] = d["tree jungle"] + Global.Random(0, tile_info[d["tree jungle"]].GroupSize - 1);
                         else
                             layer[x, y] = d["tree dec"] + Global.Random(0, tile_info[d["tree dec"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_DEC_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_DEC_TREE)
                     {
                         layer[x, y] = d["tree dec"] + Global.Random(0, tile_info[d["tree dec"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_JUNG_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_JUNG_TREE)
                     {
                         layer[x, y] = d["tree jungle"] + Global.Random(0, tile_info[d["tree jungle"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_PALM_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_PALM_TREE)
                     {
                         layer[x, y] = d["tree palm"] + Global.Random(0, tile_info[d["tree palm"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_CACTUS)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_CACTUS)
                     {
                         layer[x, y] = d["tree cactus"] + Global.Random(0, tile_info[d["tree cactus"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Global.COLOR_DEAD_TREE)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Global.COLOR_DEAD_TREE)
                     {
                         layer[x, y] = d["tree dead"] + Global.Random(0, tile_info[d["tree dead"]].GroupSize - 1);
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Color.Gray)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Color.Gray)
                     {
                         // Mountains and volcanoes use a single tile, not a random group variant.
                         layer[x, y] = d["mountain low"];
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Color.DarkGray)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Color.DarkGray)
                     {
                         layer[x, y] = d["mountain medium"];
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Color.LightGray)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Color.LightGray)
                     {
                         layer[x, y] = d["mountain high"];
                     }
-                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * 768)] == Color.White)
+                    else if (World.layer_data[x + (region_x * 256) + ((y + (region_y * 256)) * Global.WORLD_WIDTH)] == Color.White)
                     {
                         layer[x, y] = d["volcano"];
                     }
@@ -1313,7 +1313,7 @@ namespace Descension
                             // Type 0 items take their tint from weapon materials, and all others
                             // from armor materials. Material must be a valid index in the chosen
                             // list.
-                            if (InventoryController.item_list[ground_items.ElementAt(i).BaseItem].Type == 0)
+                            if (InventoryController.item_list[ground_items.ElementAt(i).BaseItem].Type == Global.TYPE_WEAPON)
                                 c = InventoryController.weapon_materials[ground_items.ElementAt(i).Material].MatColor;
                             else
                                 c = InventoryController.armor_materials[ground_items.ElementAt(i).Material].MatColor;
@@ -1531,7 +1531,7 @@ namespace Descension
         /// </summary>
         public static void LoadTileInfo()
         {
-            for (int i = 0; i < 1000; i++)
+            for (int i = 0; i < Global.TILE_LIST_SIZE; i++)
             {
                 tile_info[i] = new Tile();
             }
@@ -1540,7 +1540,7 @@ namespace Descension
             {
                 using (System.IO.TextReader tr = new System.IO.StreamReader("Data/tiles.txt"))
                 {
-                    for (int i = 0; i < 1000; i++)
+                    for (int i = 0; i < Global.TILE_LIST_SIZE; i++)
                     {
                         tile_info[i].Name = tr.ReadLine();
                         tile_info[i].DictionaryName = tr.ReadLine();
@@ -1578,7 +1578,7 @@ namespace Descension
                 ErrorLog.AddError(new Message(DateTime.Now, "TileList.Load(): " + e.Message), e);
             }
 
-            for (int i = 0; i < 1000; i++)
+            for (int i = 0; i < Global.TILE_LIST_SIZE; i++)
             {
                 // Tiles without a dictionary name get no key. Two tiles sharing a name make Add
                 // throw.
