@@ -588,9 +588,9 @@ namespace Descension
         {
             material_choices.Clear();
 
-            for (int y = 0; y < 5; y++)
+            for (int y = 0; y < Global.INVENTORY_HEIGHT; y++)
             {
-                for (int x = 0; x < 7; x++)
+                for (int x = 0; x < Global.INVENTORY_WIDTH; x++)
                 {
                     if (World.player.InventoryItem(x, y).BaseItem != 0 && InventoryController.item_list[selected_recipe.ItemCreated].Type != (int)Global.ITEM_TYPE.Loot &&
                     InventoryController.item_list[selected_recipe.ItemCreated].MaterialType == (int)Global.ITEM_MATERIAL_TYPE.Metallic || InventoryController.item_list[selected_recipe.ItemCreated].MaterialType == (int)Global.ITEM_MATERIAL_TYPE.Mixed)
@@ -837,9 +837,9 @@ namespace Descension
                         // for all of it, scanning column by column (k outer, l inner). Stacks
                         // smaller than Number[i] are passed over, so the cost is never split
                         // across stacks.
-                        for (int k = 0; k < 7; k++)
+                        for (int k = 0; k < Global.INVENTORY_WIDTH; k++)
                         {
-                            for (int l = 0; l < 5; l++)
+                            for (int l = 0; l < Global.INVENTORY_HEIGHT; l++)
                             {
                                 if (!removed && World.player.InventoryItem(k, l).BaseItem == recipe.Component[i] && World.player.InventoryItem(k, l).StackSize >= recipe.Number[i])
                                 {
@@ -913,7 +913,7 @@ namespace Descension
                     if (Global.Random(1, 100) < World.player.Skill[recipe.SkillUsed])
                     {
                         // Only created items whose Type is 3 can take an armor prefix or suffix.
-                        if (InventoryController.item_list[recipe.ItemCreated].Type == 3)
+                        if (InventoryController.item_list[recipe.ItemCreated].Type == Global.TYPE_ARMOR)
                         {
                             c_pre = ItemGenerator.armor_pre_enchants_uncommon[Global.Random(0, ItemGenerator.armor_pre_enchants_uncommon.Count - 1)];
                         }
@@ -921,7 +921,7 @@ namespace Descension
 
                     if (Global.Random(1, 100) < World.player.Skill[recipe.SkillUsed])
                     {
-                        if (InventoryController.item_list[recipe.ItemCreated].Type == 3)
+                        if (InventoryController.item_list[recipe.ItemCreated].Type == Global.TYPE_ARMOR)
                         {
                             c_post = ItemGenerator.armor_post_enchants_uncommon[Global.Random(0, ItemGenerator.armor_post_enchants_uncommon.Count - 1)];
                         }

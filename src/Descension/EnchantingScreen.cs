@@ -613,7 +613,7 @@ namespace Descension
 
             if (selected_category == PLUS_ENCHANT)
             {
-                for (int i = 0; i < 42; i++)
+                for (int i = 0; i < Global.ENCHANTS_PLUS_SIZE; i++)
                 {
                     // A slot counts as empty when its name is either Global.EMPTY_STRING or a
                     // blank string. The loop bounds are fixed at 42 and 100, so the source arrays
@@ -626,7 +626,7 @@ namespace Descension
             }
             else if (selected_category == PRE_ENCHANT)
             {
-                for (int i = 0; i < 100; i++)
+                for (int i = 0; i < Global.ENCHANTS_PRE_SIZE; i++)
                 {
                     if (InventoryController.enchants_pre[i].Name != Global.EMPTY_STRING && InventoryController.enchants_pre[i].Name != "")
                     {
@@ -636,7 +636,7 @@ namespace Descension
             }
             else if (selected_category == POST_ENCHANT)
             {
-                for (int i = 0; i < 100; i++)
+                for (int i = 0; i < Global.ENCHANTS_POST_SIZE; i++)
                 {
                     if (InventoryController.enchants_post[i].Name != Global.EMPTY_STRING && InventoryController.enchants_post[i].Name != "")
                     {
@@ -716,9 +716,9 @@ namespace Descension
 
             // Backpack items come first in enchantable_items, in row order of the 7x5 grid. The
             // screen grid index of an item depends on this order.
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < Global.INVENTORY_HEIGHT; j++)
             {
-                for (int x = 0; x < 7; x++)
+                for (int x = 0; x < Global.INVENTORY_WIDTH; x++)
                 {
                     // BaseItem 0 is treated as an empty slot and skipped.
                     if (World.player.InventoryItem(x, j).BaseItem > 0)
@@ -868,9 +868,9 @@ namespace Descension
             }
 
             //Check Equipped Items
-            for (int j = 0; j < 2; j++)
+            for (int j = 0; j < Global.EQUIPPED_ITEMS_HEIGHT; j++)
             {
-                for (int x = 0; x < 7; x++)
+                for (int x = 0; x < Global.EQUIPPED_ITEMS_WIDTH; x++)
                 {
                     if (World.player.EquippedItem(x, j).BaseItem > 0)
                     {
@@ -1160,9 +1160,9 @@ namespace Descension
                     // This matches the "has components" check done through
                     // InventoryController.HasItems.
                     bool removed = false;
-                    for (int x = 0; x < 7; x++)
+                    for (int x = 0; x < Global.INVENTORY_WIDTH; x++)
                     {
-                        for (int j = 0; j < 5; j++)
+                        for (int j = 0; j < Global.INVENTORY_HEIGHT; j++)
                         {
                             // The stack must hold at least the required count to be drawn from.
                             // The first matching stack that qualifies pays the full Number[i].

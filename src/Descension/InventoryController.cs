@@ -20,22 +20,22 @@ namespace Descension
         /// <summary>
         /// The size 500 must match the loops in Initialize and LoadItems.
         /// </summary>
-        public static ItemBase[] item_list = new ItemBase[500];
+        public static ItemBase[] item_list = new ItemBase[Global.ITEM_LIST_SIZE];
 
         // Enchant Lists
-        public static Enchant[] enchants_plus = new Enchant[42];
+        public static Enchant[] enchants_plus = new Enchant[Global.ENCHANTS_PLUS_SIZE];
         /// <summary>
         /// enchants_plus is 42 long, and the pre and post tables are 100 each. The calls in
         /// Initialize pass these same sizes.
         /// </summary>
-        public static Enchant[] enchants_pre = new Enchant[100];
-        public static Enchant[] enchants_post = new Enchant[100];
+        public static Enchant[] enchants_pre = new Enchant[Global.ENCHANTS_PRE_SIZE];
+        public static Enchant[] enchants_post = new Enchant[Global.ENCHANTS_POST_SIZE];
         /// <summary>
         /// Both material tables hold 50 entries, and index 50 is out of range for the loaders and
         /// the name maps.
         /// </summary>
-        public static Material[] weapon_materials = new Material[50];
-        public static Material[] armor_materials = new Material[50];
+        public static Material[] weapon_materials = new Material[Global.MATERIAL_LIST_SIZE];
+        public static Material[] armor_materials = new Material[Global.MATERIAL_LIST_SIZE];
 
         // dictionaries for material and enchants. used to find consistent Ids.
         public static Dictionary<string, int> weapon_material_d = new Dictionary<string, int>();
@@ -55,26 +55,26 @@ namespace Descension
         {
             // Every table entry is created before loading, because the loaders fill fields of
             // existing objects and never allocate them.
-            for (int i = 0; i < 500; ++i)
+            for (int i = 0; i < Global.ITEM_LIST_SIZE; ++i)
             {
                 item_list[i] = new ItemBase();
                 item_list[i].Clear();
             }
 
-            for (int i = 0; i < 42; ++i)
+            for (int i = 0; i < Global.ENCHANTS_PLUS_SIZE; ++i)
             {
                 enchants_plus[i] = new Enchant();
             }
-            for (int i = 0; i < 100; ++i)
+            for (int i = 0; i < Global.ENCHANTS_PRE_SIZE; ++i)
             {
                 enchants_pre[i] = new Enchant();
             }
-            for (int i = 0; i < 100; ++i)
+            for (int i = 0; i < Global.ENCHANTS_POST_SIZE; ++i)
             {
                 enchants_post[i] = new Enchant();
             }
 
-            for (int i = 0; i < 50; ++i)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; ++i)
             {
                 weapon_materials[i] = new Material();
                 armor_materials[i] = new Material();
@@ -83,15 +83,15 @@ namespace Descension
             // Items load before enchants and materials, but none of the loaders depends on the
             // others.
             LoadItems();
-            LoadEnchantList(enchants_plus, 42, "Data/plus_enchants.txt");
-            LoadEnchantList(enchants_pre, 100, "Data/pre_enchants.txt");
-            LoadEnchantList(enchants_post, 100, "Data/post_enchants.txt");
+            LoadEnchantList(enchants_plus, Global.ENCHANTS_PLUS_SIZE, "Data/plus_enchants.txt");
+            LoadEnchantList(enchants_pre, Global.ENCHANTS_PRE_SIZE, "Data/pre_enchants.txt");
+            LoadEnchantList(enchants_post, Global.ENCHANTS_POST_SIZE, "Data/post_enchants.txt");
             LoadWeaponMaterials();
             LoadArmorMaterials();
 
             // Runs after loading so that names are present. Materials with an empty name are
             // skipped, and a duplicate name throws from Dictionary.Add.
-            for (int i = 0; i < 50; ++i)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; ++i)
             {
                 if (weapon_materials[i].Name != Global.EMPTY_STRING)
                     weapon_material_d.Add(weapon_materials[i].Name, i);
@@ -237,7 +237,7 @@ namespace Descension
                 Point same_slot = FindSameInventorySlot(item);
                 
                 // if type gold add gold and remove from ground items, else create new item and put it into player inventory
-                if (item_list[item.BaseItem].Type == 19)
+                if (item_list[item.BaseItem].Type == (int)Global.ITEM_TYPE.CURRENCY)
                 {
                     World.player.Gold += item.StackSize;
                     MessageWindow.AddMessage(item_list[item.BaseItem].Name + " picked up.", Global.RarityColors[item.Rarity]);
@@ -286,7 +286,7 @@ namespace Descension
                 Point same_slot = FindSameStorageInventorySlot(item);
 
                 // if type gold add gold and remove from ground items, else create new item and put it into player inventory
-                if (item_list[item.BaseItem].Type == 19)
+                if (item_list[item.BaseItem].Type == (int)Global.ITEM_TYPE.CURRENCY)
                 {
                     World.player.Gold += item.StackSize;
                     MessageWindow.AddMessage(item_list[item.BaseItem].Name + " picked up.", Global.RarityColors[item.Rarity]);
@@ -494,7 +494,7 @@ namespace Descension
                 }
                 
             }
-            else if (slot_type < 12)
+            else if (slot_type < Global.TYPE_RING)
             {
                 if (World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem == 0)
                 {
@@ -614,7 +614,7 @@ namespace Descension
                 }
 
             }
-            else if (slot_type < 12)
+            else if (slot_type < Global.TYPE_RING)
             {
                 if (World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem == 0)
                 {
@@ -740,7 +740,7 @@ namespace Descension
                 }
 
             }
-            else if (slot_type < 12)
+            else if (slot_type < Global.TYPE_RING)
             {
                 // Unlike EquipItem, the weapon slot here does not reset CurrentAbility.
                 if (World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem == 0)
@@ -920,9 +920,9 @@ namespace Descension
         public static void CheckEquippedItems() // stack size 0, empty items, unequipping items
         {
             // The equip grid is 7 wide and 2 high.
-            for (int h = 0; h < 2; ++h)
+            for (int h = 0; h < Global.EQUIPPED_ITEMS_HEIGHT; ++h)
             {
-                for (int w = 0; w < 7; ++w)
+                for (int w = 0; w < Global.EQUIPPED_ITEMS_WIDTH; ++w)
                 {
                     if (World.player.EquippedItem(w, h).StackSize == 0)
                     {
@@ -949,9 +949,9 @@ namespace Descension
         public static void CheckInventory() // stack size 0, empty items
         {
             // The player inventory is 7 wide and 5 high. Only zero-stack slots are cleared.
-            for (int h = 0; h < 5; ++h)
+            for (int h = 0; h < Global.INVENTORY_HEIGHT; ++h)
             {
-                for (int w = 0; w < 7; ++w)
+                for (int w = 0; w < Global.INVENTORY_WIDTH; ++w)
                 {
                     if (World.player.InventoryItem(w, h).StackSize == 0)
                     {
@@ -963,9 +963,9 @@ namespace Descension
         public static void CheckStorageInventory() // stack size 0, empty items
         {
             // The storage grid is 7 wide and 7 high.
-            for (int h = 0; h < 7; ++h)
+            for (int h = 0; h < Global.STORAGE_CONTAINER_HEIGHT; ++h)
             {
-                for (int w = 0; w < 7; ++w)
+                for (int w = 0; w < Global.STORAGE_CONTAINER_WIDTH; ++w)
                 {
                     if (StorageContainer.InventoryItem(w, h).StackSize == 0)
                     {
@@ -986,9 +986,9 @@ namespace Descension
             Point same_slot = new Point(-1, -1);
 
             // checks if the item is stackable and if it is, then returns the position of it if it already exists in the player inventory, else returns -1
-            for (int h = 0; h < 5; ++h) 
+            for (int h = 0; h < Global.INVENTORY_HEIGHT; ++h) 
             {
-                for (int w = 0; w < 7; ++w) 
+                for (int w = 0; w < Global.INVENTORY_WIDTH; ++w) 
                 {
                     // A match requires a stackable base item and equal base item, material and
                     // enchants. Rarity is ignored, so stacks of different rarity merge.
@@ -1011,9 +1011,9 @@ namespace Descension
             Point same_slot = new Point(-1, -1);
 
             // checks if the item is stackable and if it is, then returns the position of it if it already exists in the storage inventory, else returns -1
-            for (int h = 0; h < 7; ++h) 
+            for (int h = 0; h < Global.STORAGE_CONTAINER_HEIGHT; ++h) 
             {
-                for (int w = 0; w < 7; ++w) 
+                for (int w = 0; w < Global.STORAGE_CONTAINER_WIDTH; ++w) 
                 {
                     if (item_list[item.BaseItem].Stackable && StorageContainer.InventoryItem(w, h).BaseItem == item.BaseItem && StorageContainer.InventoryItem(w, h).Material == item.Material && StorageContainer.InventoryItem(w, h).PlusEnc == item.PlusEnc && StorageContainer.InventoryItem(w, h).PostEnc == item.PostEnc && StorageContainer.InventoryItem(w, h).PreEnc == item.PreEnc) 
                     {
@@ -1030,9 +1030,9 @@ namespace Descension
         public static bool HasItems(int base_item, int num_items) 
         {
             bool has = false;
-            for (int h = 0; h < 5; ++h) 
+            for (int h = 0; h < Global.INVENTORY_HEIGHT; ++h) 
             {
-                for (int w = 0; w < 7; ++w) 
+                for (int w = 0; w < Global.INVENTORY_WIDTH; ++w) 
                 {
                     // One single stack must hold num_items. Counts spread across several slots are
                     // not added together.
@@ -1054,13 +1054,13 @@ namespace Descension
         {
             bool has = false;
 
-            for (int h = 0; h < 5; ++h)
+            for (int h = 0; h < Global.INVENTORY_HEIGHT; ++h)
             {
-                for (int w = 0; w < 7; ++w)
+                for (int w = 0; w < Global.INVENTORY_WIDTH; ++w)
                 {
                     // Only Type 20 items are counted. The first qualifying stack that is large
                     // enough stops the search.
-                    if (item_list[World.player.InventoryItem(w,h).BaseItem].Type == 20)
+                    if (item_list[World.player.InventoryItem(w,h).BaseItem].Type == (int)Global.ITEM_TYPE.COMPONENT)
                     {
                         if (mat_type == 2)
                         {
@@ -1120,9 +1120,9 @@ namespace Descension
             Point slot = new Point(-1, -1);
 
             // find and return the first slot in the player inventory that is empty
-            for (int h = 0; h < 5; ++h)
+            for (int h = 0; h < Global.INVENTORY_HEIGHT; ++h)
             { 
-                for (int w = 0; w < 7; ++w)
+                for (int w = 0; w < Global.INVENTORY_WIDTH; ++w)
                 { 
                     // An empty slot is one with BaseItem 0, regardless of its stack size.
                     if (World.player.InventoryItem(w, h).BaseItem == 0)
@@ -1142,9 +1142,9 @@ namespace Descension
             Point slot = new Point(-1, -1);
 
             // find and return the first slot in the storage inventory that is empty
-            for (int h = 0; h < 7; ++h)
+            for (int h = 0; h < Global.STORAGE_CONTAINER_HEIGHT; ++h)
             {
-                for (int w = 0; w < 7; ++w)
+                for (int w = 0; w < Global.STORAGE_CONTAINER_WIDTH; ++w)
                 {
                     if (StorageContainer.InventoryItem(w, h).BaseItem == 0)
                     {
@@ -1486,7 +1486,7 @@ namespace Descension
 
                 // Exactly 500 records are read, matching the size of item_list. A short file
                 // throws, and the items not yet read keep their cleared values.
-                for (int i = 0; i < 500; ++i)
+                for (int i = 0; i < Global.ITEM_LIST_SIZE; ++i)
                 {
                     item_list[i].Name = load.ReadLine();
                     item_list[i].Info = load.ReadLine();
@@ -1582,7 +1582,7 @@ namespace Descension
 
                 // Material records are 16 lines: 5 fields, alpha, red, green and blue bytes, 6
                 // stat mods and a separator. Exactly 50 records are read.
-                for (int i = 0; i < 50; ++i)
+                for (int i = 0; i < Global.MATERIAL_LIST_SIZE; ++i)
                 {
                     weapon_materials[i].Name = load.ReadLine();
                     weapon_materials[i].Type = Convert.ToInt32(load.ReadLine());
@@ -1617,7 +1617,7 @@ namespace Descension
                 Rectangle image_rect = new Rectangle(0, 0, 32, 32);
                 Color temp = new Color();
 
-                for (int i = 0; i < 50; ++i)
+                for (int i = 0; i < Global.MATERIAL_LIST_SIZE; ++i)
                 {
                     // Same 16-line layout as the weapon materials file.
                     armor_materials[i].Name = load.ReadLine();

@@ -95,7 +95,7 @@ namespace Descension
             value = InventoryController.item_list[base_item].Value + InventoryController.enchants_plus[plus_enc].Value + InventoryController.enchants_pre[pre_enc].Value + InventoryController.enchants_post[post_enc].Value;
             // Base types 0 and 1 take their material from the weapon table; all other types use
             // the armor table.
-            if (InventoryController.item_list[base_item].Type == 0 || InventoryController.item_list[base_item].Type == 1)
+            if (InventoryController.item_list[base_item].Type == Global.TYPE_WEAPON || InventoryController.item_list[base_item].Type == Global.TYPE_AMMO)
             {
                 value += InventoryController.weapon_materials[material].Value;
             }
@@ -105,7 +105,7 @@ namespace Descension
             }
 
             // Ammo is hugely cheaper -- cheapest items deemed worth 1
-            if (InventoryController.item_list[base_item].Type == 1 || InventoryController.item_list[base_item].Skill == 9)
+            if (InventoryController.item_list[base_item].Type == Global.TYPE_AMMO || InventoryController.item_list[base_item].Skill == 9)
             {
                 // Integer division, so a total of 25 becomes 2 and anything under 10 becomes 0
                 // before the floor below.
@@ -122,7 +122,7 @@ namespace Descension
         public void CalcRarity()
         {
             rarity = 0;
-            if (InventoryController.item_list[base_item].Type == 0 || InventoryController.item_list[base_item].Type == 1)
+            if (InventoryController.item_list[base_item].Type == Global.TYPE_WEAPON || InventoryController.item_list[base_item].Type == Global.TYPE_AMMO)
             {
                 if (InventoryController.weapon_materials[material].Rarity > rarity) rarity = InventoryController.weapon_materials[material].Rarity;
             }
@@ -177,7 +177,7 @@ namespace Descension
         public string GetItemName(bool cut)
         {
             string temp_name = "";
-            if (InventoryController.item_list[BaseItem].Type == 0 || InventoryController.item_list[BaseItem].Type == 1)
+            if (InventoryController.item_list[BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[BaseItem].Type == Global.TYPE_AMMO)
             {
                 // Plus enchantments 0 and 11 are left out of the name; every other plus
                 // enchantment is put first.
@@ -190,7 +190,7 @@ namespace Descension
                     temp_name = InventoryController.enchants_plus[PlusEnc].Name + InventoryController.enchants_pre[PreEnc].Name + InventoryController.weapon_materials[Material].Name + InventoryController.item_list[BaseItem].Name + InventoryController.enchants_post[PostEnc].Name;
                 }
             }
-            else if (InventoryController.item_list[BaseItem].Type == 2)
+            else if (InventoryController.item_list[BaseItem].Type == Global.TYPE_SHIELD)
             {
                 if (PlusEnc == 0 || PlusEnc == 11)
                 {

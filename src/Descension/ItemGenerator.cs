@@ -740,7 +740,7 @@ namespace Descension
                 // Item types 0 and 1 take their material name from weapon_materials, matching the
                 // pools GetRandomMaterial used for them. Every other type uses armor_materials,
                 // including jewelry and other items whose Material is 0.
-                if (InventoryController.item_list[temp_item.BaseItem].Type == 0 || InventoryController.item_list[temp_item.BaseItem].Type == 1)
+                if (InventoryController.item_list[temp_item.BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[temp_item.BaseItem].Type == Global.TYPE_AMMO)
                 {
                     // The names are concatenated with no separators, so any spacing must come from
                     // the stored names themselves.
@@ -750,7 +750,7 @@ namespace Descension
                         InventoryController.item_list[temp_item.BaseItem].Name +
                         InventoryController.enchants_post[temp_item.PostEnc].Name;
                 }
-                else if (InventoryController.item_list[temp_item.BaseItem].Type == 2)
+                else if (InventoryController.item_list[temp_item.BaseItem].Type == Global.TYPE_SHIELD)
                 {
                     temp_string = temp_string + InventoryController.enchants_plus[temp_item.PlusEnc].Name +
                     InventoryController.enchants_pre[temp_item.PreEnc].Name;
@@ -789,7 +789,7 @@ namespace Descension
         public static void InitializeEnchantTables()
         {
             //initialize uncommon and rare enchant lists
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Global.ENCHANTS_PRE_SIZE; i++)
             {
                 // Melee and ranged pools both accept the shared Weapon and MeleeAndRangedWeapon
                 // types. Wand pools accept only Wand and Weapon.
@@ -872,7 +872,7 @@ namespace Descension
             // Neck and ring pools also accept the Jewelry type, which the other slots do not. Each
             // slot gets its own scan of the same 100 entries, so one enchant can appear in both
             // pools.
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Global.ENCHANTS_PRE_SIZE; i++)
             {
                 if ((InventoryController.enchants_pre[i].Type == EnchantType.Weapon || InventoryController.enchants_pre[i].Type == EnchantType.Neck || InventoryController.enchants_pre[i].Type == EnchantType.Jewelry || InventoryController.enchants_pre[i].Type == EnchantType.ShieldAndArmor) && InventoryController.enchants_pre[i].Rarity == 1)
                 { ItemGenerator.neck_pre_enchants_uncommon.Add(i); }
@@ -880,7 +880,7 @@ namespace Descension
                 if ((InventoryController.enchants_pre[i].Type == EnchantType.Weapon || InventoryController.enchants_pre[i].Type == EnchantType.Neck || InventoryController.enchants_pre[i].Type == EnchantType.Jewelry || InventoryController.enchants_pre[i].Type == EnchantType.ShieldAndArmor) && (InventoryController.enchants_pre[i].Rarity == 1 || InventoryController.enchants_pre[i].Rarity == 2))
                 { ItemGenerator.neck_pre_enchants_rare.Add(i); }
             }
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Global.ENCHANTS_PRE_SIZE; i++)
             {
                 if ((InventoryController.enchants_pre[i].Type == EnchantType.Weapon || InventoryController.enchants_pre[i].Type == EnchantType.Ring || InventoryController.enchants_pre[i].Type == EnchantType.Jewelry || InventoryController.enchants_pre[i].Type == EnchantType.ShieldAndArmor) && InventoryController.enchants_pre[i].Rarity == 1)
                 { ItemGenerator.ring_pre_enchants_uncommon.Add(i); }
@@ -891,7 +891,7 @@ namespace Descension
 
             // The post-enchant pools use the same type and rarity rules as the pre-enchant pools
             // above, applied to enchants_post.
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Global.ENCHANTS_POST_SIZE; i++)
             {
                 if ((InventoryController.enchants_post[i].Type == EnchantType.MeleeWeapon || InventoryController.enchants_post[i].Type == EnchantType.Weapon || InventoryController.enchants_post[i].Type == EnchantType.MeleeAndRangedWeapon) && InventoryController.enchants_post[i].Rarity == 1)
                 { ItemGenerator.melee_weapon_post_enchants_uncommon.Add(i); }
@@ -967,7 +967,7 @@ namespace Descension
                 { ItemGenerator.cloak_post_enchants_rare.Add(i); }
             }
 
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Global.ENCHANTS_POST_SIZE; i++)
             {
                 if ((InventoryController.enchants_post[i].Type == EnchantType.Weapon || InventoryController.enchants_post[i].Type == EnchantType.Neck || InventoryController.enchants_post[i].Type == EnchantType.Jewelry || InventoryController.enchants_post[i].Type == EnchantType.ShieldAndArmor) && InventoryController.enchants_post[i].Rarity == 1)
                 { ItemGenerator.neck_post_enchants_uncommon.Add(i); }
@@ -975,7 +975,7 @@ namespace Descension
                 if ((InventoryController.enchants_post[i].Type == EnchantType.Weapon || InventoryController.enchants_post[i].Type == EnchantType.Neck || InventoryController.enchants_post[i].Type == EnchantType.Jewelry || InventoryController.enchants_post[i].Type == EnchantType.ShieldAndArmor) && (InventoryController.enchants_post[i].Rarity == 1 || InventoryController.enchants_post[i].Rarity == 2))
                 { ItemGenerator.neck_post_enchants_rare.Add(i); }
             }
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Global.ENCHANTS_POST_SIZE; i++)
             {
                 if ((InventoryController.enchants_post[i].Type == EnchantType.Weapon || InventoryController.enchants_post[i].Type == EnchantType.Ring || InventoryController.enchants_post[i].Type == EnchantType.Jewelry || InventoryController.enchants_post[i].Type == EnchantType.ShieldAndArmor) && InventoryController.enchants_post[i].Rarity == 1)
                 { ItemGenerator.ring_post_enchants_uncommon.Add(i); }
@@ -993,129 +993,129 @@ namespace Descension
         /// </summary>
         public static void InitializeMaterialTables()
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 1 && InventoryController.weapon_materials[i].Rarity == 0)
                 { ItemGenerator.weapon_stone_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 2 && InventoryController.weapon_materials[i].Rarity == 0)
                 { ItemGenerator.weapon_metal_common.Add(i); }
             }
             // The ore pool is every stone or metal material, not a separate type code. An entry of
             // type 1 or 2 is therefore in two pools at once.
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if ((InventoryController.weapon_materials[i].Type == 1 || InventoryController.weapon_materials[i].Type == 2) && InventoryController.weapon_materials[i].Rarity == 0)
                 { ItemGenerator.weapon_ore_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 4 && InventoryController.weapon_materials[i].Rarity == 0)
                 { ItemGenerator.weapon_wood_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 5 && InventoryController.weapon_materials[i].Rarity == 0)
                 { ItemGenerator.weapon_leather_common.Add(i); }
             }
             // The hard pool combines stone, metal and wood, and GetRandomMaterial reaches it
             // through material type 8.
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if ((InventoryController.weapon_materials[i].Type == 1 || InventoryController.weapon_materials[i].Type == 2 || InventoryController.weapon_materials[i].Type == 4) && InventoryController.weapon_materials[i].Rarity == 0)
                 { ItemGenerator.weapon_hard_common.Add(i); }
             }
 
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 1 && (InventoryController.weapon_materials[i].Rarity == 0 || InventoryController.weapon_materials[i].Rarity == 1))
                 { ItemGenerator.weapon_stone_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 2 && (InventoryController.weapon_materials[i].Rarity == 0 || InventoryController.weapon_materials[i].Rarity == 1))
                 { ItemGenerator.weapon_metal_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if ((InventoryController.weapon_materials[i].Type == 1 || InventoryController.weapon_materials[i].Type == 2) && (InventoryController.weapon_materials[i].Rarity == 0 || InventoryController.weapon_materials[i].Rarity == 1))
                 { ItemGenerator.weapon_ore_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 4 && (InventoryController.weapon_materials[i].Rarity == 0 || InventoryController.weapon_materials[i].Rarity == 1))
                 { ItemGenerator.weapon_wood_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.weapon_materials[i].Type == 5 && (InventoryController.weapon_materials[i].Rarity == 0 || InventoryController.weapon_materials[i].Rarity == 1))
                 { ItemGenerator.weapon_leather_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if ((InventoryController.weapon_materials[i].Type == 1 || InventoryController.weapon_materials[i].Type == 2 || InventoryController.weapon_materials[i].Type == 4) && (InventoryController.weapon_materials[i].Rarity == 0 || InventoryController.weapon_materials[i].Rarity == 1))
                 { ItemGenerator.weapon_hard_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 1 && InventoryController.armor_materials[i].Rarity == 0)
                 { ItemGenerator.armor_stone_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 2 && InventoryController.armor_materials[i].Rarity == 0)
                 { ItemGenerator.armor_metal_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if ((InventoryController.armor_materials[i].Type == 1 || InventoryController.armor_materials[i].Type == 2) && InventoryController.armor_materials[i].Rarity == 0)
                 { ItemGenerator.armor_ore_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 4 && InventoryController.armor_materials[i].Rarity == 0)
                 { ItemGenerator.armor_wood_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 5 && InventoryController.armor_materials[i].Rarity == 0)
                 { ItemGenerator.armor_leather_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 6 && InventoryController.armor_materials[i].Rarity == 0)
                 { ItemGenerator.armor_cloth_common.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 1 && (InventoryController.armor_materials[i].Rarity == 0 || InventoryController.armor_materials[i].Rarity == 1))
                 { ItemGenerator.armor_stone_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 2 && (InventoryController.armor_materials[i].Rarity == 0 || InventoryController.armor_materials[i].Rarity == 1))
                 { ItemGenerator.armor_metal_uncommon.Add(i); }
             }
             // Armor ore pools are filled here, but GetRandomMaterial only reads armor leather,
             // wood, metal and cloth pools.
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if ((InventoryController.armor_materials[i].Type == 1 || InventoryController.armor_materials[i].Type == 2) && (InventoryController.armor_materials[i].Rarity == 0 || InventoryController.armor_materials[i].Rarity == 1))
                 { ItemGenerator.armor_ore_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 4 && (InventoryController.armor_materials[i].Rarity == 0 || InventoryController.armor_materials[i].Rarity == 1))
                 { ItemGenerator.armor_wood_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 5 && (InventoryController.armor_materials[i].Rarity == 0 || InventoryController.armor_materials[i].Rarity == 1))
                 { ItemGenerator.armor_leather_uncommon.Add(i); }
             }
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < Global.MATERIAL_LIST_SIZE; i++)
             {
                 if (InventoryController.armor_materials[i].Type == 6 && (InventoryController.armor_materials[i].Rarity == 0 || InventoryController.armor_materials[i].Rarity == 1))
                 { ItemGenerator.armor_cloth_uncommon.Add(i); }
@@ -1131,7 +1131,7 @@ namespace Descension
             // Item types 0 and 1 draw from the weapon material pools; the returned index is later
             // looked up in weapon_materials. Types 2 to 10 draw from the armor pools and are
             // looked up in armor_materials.
-            if (item_type == 0 || item_type == 1)
+            if (item_type == Global.TYPE_WEAPON || item_type == Global.TYPE_AMMO)
             {
                 if (material_type == 4) //wood
                 {
@@ -1166,8 +1166,8 @@ namespace Descension
                     else if (World.player.Level >= 6 && World.player.Level < 12) new_material = ItemGenerator.weapon_hard_uncommon.ElementAt(Global.Random(0, ItemGenerator.weapon_hard_uncommon.Count - 1));
                 }
             }
-            else if (item_type == 2 || item_type == 3 || item_type == 4 || item_type == 5 || item_type == 6 ||
-                item_type == 7 || item_type == 8 || item_type == 9 || item_type == 10)
+            else if (item_type == Global.TYPE_SHIELD || item_type == Global.TYPE_ARMOR || item_type == Global.TYPE_HELMET || item_type == Global.TYPE_LEGGINGS || item_type == Global.TYPE_FOOTGEAR ||
+                item_type == Global.TYPE_GLOVES || item_type == Global.TYPE_CLOAK || item_type == Global.TYPE_BELT || item_type == Global.TYPE_ARM)
             {
                 if (material_type == 5) //leather
                 {
@@ -1206,7 +1206,7 @@ namespace Descension
 
             // The type argument is the base item's Type from item_list. For type 0, the base
             // item's Ranged and Wand flags then pick among the melee, wand and ranged pools.
-            if (type == 0) //melee weapons/ranged weapons
+            if (type == Global.TYPE_WEAPON) //melee weapons/ranged weapons
             {
                 // Each pool draw passes Count - 1 as the upper bound, so the pools filled by
                 // InitializeEnchantTables need entries for the types and rarities that can be
@@ -1236,7 +1236,7 @@ namespace Descension
                     }
                 }
             }
-            else if (type == 1) //ammo
+            else if (type == Global.TYPE_AMMO) //ammo
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1244,7 +1244,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = ammo_pre_enchants_rare.ElementAt(Global.Random(0, ammo_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 2) //shield
+            else if (type == Global.TYPE_SHIELD) //shield
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1252,7 +1252,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = shield_pre_enchants_rare.ElementAt(Global.Random(0, shield_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 3) //body armor
+            else if (type == Global.TYPE_ARMOR) //body armor
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1260,7 +1260,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = armor_pre_enchants_rare.ElementAt(Global.Random(0, armor_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 4) //helmet
+            else if (type == Global.TYPE_HELMET) //helmet
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1268,7 +1268,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = helmet_pre_enchants_rare.ElementAt(Global.Random(0, helmet_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 5) //leggings
+            else if (type == Global.TYPE_LEGGINGS) //leggings
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1276,7 +1276,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = leggings_pre_enchants_rare.ElementAt(Global.Random(0, leggings_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 6) //footgear
+            else if (type == Global.TYPE_FOOTGEAR) //footgear
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1284,7 +1284,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = footgear_pre_enchants_rare.ElementAt(Global.Random(0, footgear_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 7) //gloves
+            else if (type == Global.TYPE_GLOVES) //gloves
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1292,7 +1292,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = gloves_pre_enchants_rare.ElementAt(Global.Random(0, gloves_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 8) //cloaks
+            else if (type == Global.TYPE_CLOAK) //cloaks
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1300,7 +1300,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = cloak_pre_enchants_rare.ElementAt(Global.Random(0, cloak_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 10) //bracers
+            else if (type == Global.TYPE_ARM) //bracers
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1308,7 +1308,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = gloves_pre_enchants_rare.ElementAt(Global.Random(0, gloves_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 9) //belt
+            else if (type == Global.TYPE_BELT) //belt
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1316,7 +1316,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = belt_pre_enchants_rare.ElementAt(Global.Random(0, belt_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 11) //necks
+            else if (type == Global.TYPE_NECK) //necks
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1324,7 +1324,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) pre_enchant = neck_pre_enchants_rare.ElementAt(Global.Random(0, neck_pre_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 12) //rings
+            else if (type == Global.TYPE_RING) //rings
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1348,7 +1348,7 @@ namespace Descension
             else if (World.player.Level >= 5)
                 enchant_rng = 90 - power_mod;
 
-            if (type == 0) //melee weapons/ranged weapons
+            if (type == Global.TYPE_WEAPON) //melee weapons/ranged weapons
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1372,7 +1372,7 @@ namespace Descension
                     }
                 }
             }
-            else if (type == 1) //ammo
+            else if (type == Global.TYPE_AMMO) //ammo
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1380,7 +1380,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = ammo_post_enchants_rare.ElementAt(Global.Random(0, ammo_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 2) //shield
+            else if (type == Global.TYPE_SHIELD) //shield
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1388,7 +1388,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = shield_post_enchants_rare.ElementAt(Global.Random(0, shield_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 3) //body armor
+            else if (type == Global.TYPE_ARMOR) //body armor
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1396,7 +1396,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = armor_post_enchants_rare.ElementAt(Global.Random(0, armor_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 4) //helmet
+            else if (type == Global.TYPE_HELMET) //helmet
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1404,7 +1404,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = helmet_post_enchants_rare.ElementAt(Global.Random(0, helmet_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 5) //leggings
+            else if (type == Global.TYPE_LEGGINGS) //leggings
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1412,7 +1412,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = leggings_post_enchants_rare.ElementAt(Global.Random(0, leggings_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 6) //footgear
+            else if (type == Global.TYPE_FOOTGEAR) //footgear
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1420,7 +1420,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = footgear_post_enchants_rare.ElementAt(Global.Random(0, footgear_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 7) //gloves
+            else if (type == Global.TYPE_GLOVES) //gloves
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1428,7 +1428,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = gloves_post_enchants_rare.ElementAt(Global.Random(0, gloves_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 8) //cloaks
+            else if (type == Global.TYPE_CLOAK) //cloaks
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1436,7 +1436,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = cloak_post_enchants_rare.ElementAt(Global.Random(0, cloak_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 10) //bracers
+            else if (type == Global.TYPE_ARM) //bracers
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1444,7 +1444,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = gloves_post_enchants_rare.ElementAt(Global.Random(0, gloves_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 9) //belt
+            else if (type == Global.TYPE_BELT) //belt
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1452,7 +1452,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = belt_post_enchants_rare.ElementAt(Global.Random(0, belt_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 11) //necks
+            else if (type == Global.TYPE_NECK) //necks
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1460,7 +1460,7 @@ namespace Descension
                     else if (World.player.Level >= 10 && World.player.Level < 20) post_enchant = neck_post_enchants_rare.ElementAt(Global.Random(0, neck_post_enchants_rare.Count - 1));
                 }
             }
-            else if (type == 12) //rings
+            else if (type == Global.TYPE_RING) //rings
             {
                 if (Global.Random(1, 100) > enchant_rng)
                 {
@@ -1551,7 +1551,7 @@ namespace Descension
             switch (item_type)
             {
                 //weapon
-                case 0:
+                case Global.TYPE_WEAPON:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(item_type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant;
@@ -1589,7 +1589,7 @@ namespace Descension
                     // plus and enchants.
                     ground_item.CalcRarity();
                     break;
-                case 1:
+                case Global.TYPE_AMMO:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(item_type, InventoryController.item_list[ground_item_id].MaterialType);
                     ground_item.PlusEnc = plus_enchant;
@@ -1600,7 +1600,7 @@ namespace Descension
                     ground_item.StackSize = Global.Random(10, 100);
                     ground_item.CalcRarity();
                     break;
-                case 2:
+                case Global.TYPE_SHIELD:
                     ground_item.BaseItem = ground_item_id;
                     // The material comes from the item's own Type and MaterialType. A combination
                     // that GetRandomMaterial does not handle, or a level of 12 or more, yields
@@ -1616,7 +1616,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 3:
+                case Global.TYPE_ARMOR:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1625,7 +1625,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 4:
+                case Global.TYPE_HELMET:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1634,7 +1634,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 5:
+                case Global.TYPE_LEGGINGS:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1643,7 +1643,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 6:
+                case Global.TYPE_FOOTGEAR:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1652,7 +1652,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 7:
+                case Global.TYPE_GLOVES:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1661,7 +1661,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 8:
+                case Global.TYPE_CLOAK:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1670,7 +1670,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 9:
+                case Global.TYPE_BELT:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1679,7 +1679,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 10:
+                case Global.TYPE_ARM:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = GetRandomMaterial(InventoryController.item_list[ground_item.BaseItem].Type, InventoryController.item_list[ground_item.BaseItem].MaterialType);
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1688,7 +1688,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 11:
+                case Global.TYPE_NECK:
                     ground_item.BaseItem = ground_item_id;
                     // Types 11 and 12 get no material but still roll a plus, a pre enchant and a
                     // post enchant from the neck and ring pools.
@@ -1699,7 +1699,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 12:
+                case Global.TYPE_RING:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     ground_item.PlusEnc = plus_enchant + 11;
@@ -1708,7 +1708,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 14:
+                case (int)Global.ITEM_TYPE.POTION:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     // Types 13, 14, 15 and 21 are plain single items with no material, plus or
@@ -1719,7 +1719,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 13:
+                case (int)Global.ITEM_TYPE.FOOD:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     ground_item.PlusEnc = 0;
@@ -1728,7 +1728,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 19:
+                case (int)Global.ITEM_TYPE.CURRENCY:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     ground_item.PlusEnc = 0;
@@ -1740,7 +1740,7 @@ namespace Descension
                     ground_item.StackSize = Global.Random(1,10) * (World.player.Level);
                     ground_item.CalcRarity();
                     break;
-                case 15:
+                case (int)Global.ITEM_TYPE.SCROLL:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     ground_item.PlusEnc = 0;
@@ -1749,7 +1749,7 @@ namespace Descension
                     ground_item.StackSize = 1;
                     ground_item.CalcRarity();
                     break;
-                case 20:
+                case (int)Global.ITEM_TYPE.COMPONENT:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     ground_item.PlusEnc = 0;
@@ -1759,7 +1759,7 @@ namespace Descension
                     ground_item.StackSize = Global.Random(1,3);
                     ground_item.CalcRarity();
                     break;
-                case 21:
+                case (int)Global.ITEM_TYPE.OTHER:
                     ground_item.BaseItem = ground_item_id;
                     ground_item.Material = 0;
                     ground_item.PlusEnc = 0;

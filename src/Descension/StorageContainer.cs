@@ -7,15 +7,15 @@ namespace Descension
     public static class StorageContainer
     {
         // The actual inventory List.
-        private static Item[,] inventory = new Item[7, 7];
+        private static Item[,] inventory = new Item[Global.STORAGE_CONTAINER_WIDTH, Global.STORAGE_CONTAINER_HEIGHT];
 
         // Prepares the player to start a new game.
         public static void Initialize()
         {
             // Every slot gets a placeholder item with base item 0, so later reads and the copy
             // below never meet a null slot.
-            for (int h = 0; h < 7; h++)
-                for (int w = 0; w < 7; w++)
+            for (int h = 0; h < Global.STORAGE_CONTAINER_HEIGHT; h++)
+                for (int w = 0; w < Global.STORAGE_CONTAINER_WIDTH; w++)
                     inventory[w, h] = new Item(0, 0, 0, 0, 0, 0, 0, -1, -1, false);
         }
 
@@ -51,9 +51,9 @@ namespace Descension
 
             Microsoft.Xna.Framework.Vector2 loc;
 
-            for (int h = 0; h < 7; h++)
+            for (int h = 0; h < Global.STORAGE_CONTAINER_HEIGHT; h++)
             {
-                for (int w = 0; w < 7; w++)
+                for (int w = 0; w < Global.STORAGE_CONTAINER_WIDTH; w++)
                 {
                         // Slots sit on a 37-pixel pitch with a 3-pixel inset; for example column 2
                         // starts at start_x + 77. A 32-pixel sprite leaves a 5-pixel gap between
@@ -67,7 +67,7 @@ namespace Descension
                         // from the armor materials, so the Material index must be valid for
                         // whichever table applies. This lookup runs for empty slots too, using
                         // index 0.
-                        if (InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == 0)
+                        if (InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == Global.TYPE_WEAPON)
                             c = InventoryController.weapon_materials[Descension.StorageContainer.InventoryItem(w, h).Material].MatColor;
                         else
                             c = InventoryController.armor_materials[Descension.StorageContainer.InventoryItem(w, h).Material].MatColor;
@@ -75,9 +75,9 @@ namespace Descension
                         // Types 4, 5 and 6 are checked against the race's Helmet, Leggings and
                         // Footgear flags. The marker is drawn before the border and icon, so it
                         // sits beneath them.
-                        if ((InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == 4 && !Descension.RaceList.races[World.player.Race].Helmet) ||
-                            (InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == 5 && !Descension.RaceList.races[World.player.Race].Leggings) ||
-                            (InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == 6 && !Descension.RaceList.races[World.player.Race].Footgear))
+                        if ((InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == Global.TYPE_HELMET && !Descension.RaceList.races[World.player.Race].Helmet) ||
+                            (InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == Global.TYPE_LEGGINGS && !Descension.RaceList.races[World.player.Race].Leggings) ||
+                            (InventoryController.item_list[Descension.StorageContainer.InventoryItem(w, h).BaseItem].Type == Global.TYPE_FOOTGEAR && !Descension.RaceList.races[World.player.Race].Footgear))
                         {
                             sb.Draw(Graphics.item_not_allowed, loc, new Microsoft.Xna.Framework.Rectangle(0, 0, 32, 32), Microsoft.Xna.Framework.Color.White);
                         }
