@@ -353,7 +353,7 @@ namespace Descension
                             // Item types 0 and 1 take the material from Args[3] minus 1, all
                             // others from Args[3] minus 23, so the file numbers materials in one
                             // shared range.
-                            if (InventoryController.item_list[item.BaseItem].Type == 0 || InventoryController.item_list[item.BaseItem].Type == 1)
+                            if (InventoryController.item_list[item.BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[item.BaseItem].Type == Global.TYPE_AMMO)
                             {
                                 item.Material = ability_list[ability].Effects[x].Args[3] - 1;
                             }

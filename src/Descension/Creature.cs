@@ -187,9 +187,9 @@ namespace Descension
             for (int i = 0; i < count; i++) spells.Add(Convert.ToInt32(tr.ReadLine()));
 
             // The slot objects are filled in place, so Value comes back as saved.
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < Global.EQUIPPED_ITEMS_HEIGHT; i++)
             {
-                for (int j = 0; j < 7; j++)
+                for (int j = 0; j < Global.EQUIPPED_ITEMS_WIDTH; j++)
                 {
                     Item it = EquippedItem(j, i);
                     it.BaseItem = Convert.ToInt32(tr.ReadLine());
@@ -270,9 +270,9 @@ namespace Descension
             tw.WriteLine(spells.Count);
             for (int i = 0; i < spells.Count; i++) tw.WriteLine(spells[i]);
 
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < Global.EQUIPPED_ITEMS_HEIGHT; i++)
             {
-                for (int j = 0; j < 7; j++)
+                for (int j = 0; j < Global.EQUIPPED_ITEMS_WIDTH; j++)
                 {
                     tw.WriteLine(EquippedItem(j, i).BaseItem);
                     tw.WriteLine(EquippedItem(j, i).Material);

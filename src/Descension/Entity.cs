@@ -18,19 +18,19 @@ namespace Descension
         {
             // Equipment is a 7 by 2 grid indexed [w, h]. Indexes outside 0-6 and 0-1 throw
             // IndexOutOfRangeException.
-            equipped_items = new Item[7, 2]; // item, slot 1 or 2
+            equipped_items = new Item[Global.EQUIPPED_ITEMS_WIDTH, Global.EQUIPPED_ITEMS_HEIGHT]; // item, slot 1 or 2
 
             // Every slot is filled with a blank Item so that the setters below can write fields
             // into an existing object and never meet null.
-            for (int j = 0; j < 2; j++)
-                for (int i = 0; i < 7; i++)
+            for (int j = 0; j < Global.EQUIPPED_ITEMS_HEIGHT; j++)
+                for (int i = 0; i < Global.EQUIPPED_ITEMS_WIDTH; i++)
                     equipped_items[i, j] = new Item(0, 0, 0, 0, 0, 0, 0, -1, -1, false);
 
             // The bag is a 7 by 5 grid indexed [w, h], filled with blank Items in the same way.
-            inventory = new Item[7, 5];
+            inventory = new Item[Global.INVENTORY_WIDTH, Global.INVENTORY_HEIGHT];
 
-            for (int j = 0; j < 5; j++)
-                for (int i = 0; i < 7; i++)
+            for (int j = 0; j < Global.INVENTORY_HEIGHT; j++)
+                for (int i = 0; i < Global.INVENTORY_WIDTH; i++)
                     inventory[i, j] = new Item(0, 0, 0, 0, 0, 0, 0, -1, -1, false);
         }
 
@@ -365,9 +365,9 @@ namespace Descension
         /// </summary>
         public void AddWornItemStats(int[] stats)
         {
-            for (int h = 0; h < 2; h++)
+            for (int h = 0; h < Global.EQUIPPED_ITEMS_HEIGHT; h++)
             {
-                for (int w = 0; w < 7; w++)
+                for (int w = 0; w < Global.EQUIPPED_ITEMS_WIDTH; w++)
                 {
                     Item item = EquippedItem(w, h);
                     if (item.BaseItem <= 0) continue;
@@ -390,7 +390,7 @@ namespace Descension
                         stats[12] += b.Stat[1] + mod[1];
                         stats[13] += b.Stat[2] + mod[2];
                     }
-                    else if (b.Type != 0 && b.Type != 1)
+                    else if (b.Type != Global.TYPE_WEAPON && b.Type != Global.TYPE_AMMO)
                     {
                         stats[14] += b.Stat[0] + InventoryController.armor_materials[item.Material].StatMod[0];
                         stats[15] += b.Stat[1];

@@ -146,9 +146,9 @@ namespace Descension
             CanFly = false;
 
             AddWornItemStats(StatBonus);
-            for (int h = 0; h < 2; h++)
+            for (int h = 0; h < Global.EQUIPPED_ITEMS_HEIGHT; h++)
             {
-                for (int w = 0; w < 7; w++)
+                for (int w = 0; w < Global.EQUIPPED_ITEMS_WIDTH; w++)
                 {
                     Item item = EquippedItem(w, h);
                     if (item.BaseItem <= 0) continue;
@@ -447,7 +447,7 @@ namespace Descension
             if (item.BaseItem <= 0) return;
 
             ItemBase b = InventoryController.item_list[item.BaseItem];
-            Color c = (b.Type == 0 || b.Type == 1) ? InventoryController.weapon_materials[item.Material].MatColor
+            Color c = (b.Type == Global.TYPE_WEAPON || b.Type == Global.TYPE_AMMO) ? InventoryController.weapon_materials[item.Material].MatColor
                                                    : InventoryController.armor_materials[item.Material].MatColor;
             sb.Draw(Graphics.items_small, pos, b.ImageSmall, c, 0f, Vector2.Zero, scale, SpriteEffects.None, 1f);
         }

@@ -17,7 +17,7 @@ namespace Descension
         /// Sixteen sprite-sheet entries, indexed by projectile type. Initialize must run before
         /// FireProjectile reads them.
         /// </summary>
-        public static Projectile[] projectile_info = new Projectile[16];
+        public static Projectile[] projectile_info = new Projectile[(int)Global.PROJECTILE_TYPE.NUM_PROJECTILE_TYPES];
         public static List<Projectile> projectiles = new List<Projectile>();
 
 
@@ -28,7 +28,7 @@ namespace Descension
         {
             // Every slot gets an object first, so the field assignments below never hit a null
             // entry.
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < (int)Global.PROJECTILE_TYPE.NUM_PROJECTILE_TYPES; i++)
             {
                 projectile_info[i] = new Projectile();
             }

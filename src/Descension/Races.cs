@@ -141,7 +141,7 @@ namespace Descension
 
     public static class RaceList
     {
-        public static Race[] races = new Race[47];
+        public static Race[] races = new Race[(int)Global.RACE.NUM_RACES];
 
         /// <summary>
         /// Reads a fixed 47 races in order, one value per line; any missing or extra line shifts
@@ -154,7 +154,7 @@ namespace Descension
                 // The path is relative, so it resolves against the process working directory.
                 TextReader tr = new StreamReader("Data/races.txt");
 
-                for (int r = 0; r < 47; r++)
+                for (int r = 0; r < (int)Global.RACE.NUM_RACES; r++)
                 {
                     races[r] = new Race();
                     // ReadLine returns null at end of file, so a short file gives a null name here

@@ -1020,7 +1020,7 @@ namespace Descension
                             // Item types 0 and 1 read their material from the file offset by 1;
                             // every other type is offset by 23. For example, Args[3] = 24 on a
                             // type 2 item gives material 1.
-                            if (InventoryController.item_list[item.BaseItem].Type == 0 || InventoryController.item_list[item.BaseItem].Type == 1)
+                            if (InventoryController.item_list[item.BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[item.BaseItem].Type == Global.TYPE_AMMO)
                             {
                                 item.Material = spell_list[World.player.CurrentSpell].Effects[i].Args[3] - 1;
                             }
