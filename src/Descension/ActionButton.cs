@@ -90,7 +90,7 @@ namespace Descension
             if (bar == 1)
             {
                 //Potions
-                if (InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type == 14)
+                if (InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type == (int)Global.ITEM_TYPE.POTION)
                 {
                     InventoryController.QuaffPotion(World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y), new Point(action_bar1[button].inv_x, action_bar1[button].inv_y), true);
                     InventoryController.CheckInventory();
@@ -102,7 +102,7 @@ namespace Descension
                     }
                 }
                 //Food
-                else if (InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type == 13)
+                else if (InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD)
                 {
                     InventoryController.EatFood(World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y), new Point(action_bar1[button].inv_x, action_bar1[button].inv_y), true);
                     InventoryController.CheckInventory();
@@ -112,8 +112,8 @@ namespace Descension
                     }
                 }
                 //Equippable Items
-                else if (InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type >= 0 
-                    && InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type <= 12)
+                else if (InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type >= Global.TYPE_WEAPON 
+                    && InventoryController.item_list[World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y).BaseItem].Type <= Global.TYPE_RING)
                 {
                     InventoryController.EquipItem(World.player.InventoryItem(action_bar1[button].inv_x, action_bar1[button].inv_y), new Point(action_bar1[button].inv_x, action_bar1[button].inv_y));
                     InventoryController.CheckInventory();
@@ -128,7 +128,7 @@ namespace Descension
             else if (bar == 2)
             {
                 //Potions
-                if (InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type == 14)
+                if (InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type == (int)Global.ITEM_TYPE.POTION)
                 {
                     InventoryController.QuaffPotion(World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y), new Point(action_bar2[button].inv_x, action_bar2[button].inv_y), true);
                     InventoryController.CheckInventory();
@@ -138,7 +138,7 @@ namespace Descension
                     }
                 }
                 //Food
-                else if (InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type == 13)
+                else if (InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD)
                 {
                     InventoryController.EatFood(World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y), new Point(action_bar2[button].inv_x, action_bar2[button].inv_y), true);
                     InventoryController.CheckInventory();
@@ -150,8 +150,8 @@ namespace Descension
                     }
                 }
                 //Equippable Items
-                else if (InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type >= 0 
-                    && InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type <= 12)
+                else if (InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type >= Global.TYPE_WEAPON 
+                    && InventoryController.item_list[World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y).BaseItem].Type <= Global.TYPE_RING)
                 {
                     InventoryController.EquipItem(World.player.InventoryItem(action_bar2[button].inv_x, action_bar2[button].inv_y), new Point(action_bar2[button].inv_x, action_bar2[button].inv_y));
                     InventoryController.CheckInventory();

@@ -94,11 +94,11 @@ namespace Descension
                 // and effects in the right.
                 temp_lines = lines;
                 // Equipped Items
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < Global.EQUIPPED_ITEMS_HEIGHT; i++)
                 {
                     // Every slot j from 0 to 6 is read for each of the two i values, giving
                     // fourteen slots in all.
-                    for (int j = 0; j < 7; j++)
+                    for (int j = 0; j < Global.EQUIPPED_ITEMS_WIDTH; j++)
                     {
                         // Only slots whose BaseItem is above zero are listed, so empty slots take
                         // up no row and the list closes up.

@@ -95,7 +95,7 @@ namespace Descension
                                 Global.INVENTORY_SLOT_OFFHAND, 1);
                         }
                     }
-                    else if (InventoryController.item_list[World.player.InventoryItem(slot_x, slot_y).BaseItem].Type < 12 && World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem > 0)
+                    else if (InventoryController.item_list[World.player.InventoryItem(slot_x, slot_y).BaseItem].Type < Global.TYPE_RING && World.player.EquippedItem(equip_slot.X, equip_slot.Y).BaseItem > 0)
                     {
                         DrawEquippedItem(sb, Global.INVENTORY_X - Graphics.item_tooltip.Width, Global.INVENTORY_Y - Graphics.item_tooltip.Height, equip_slot.X, equip_slot.Y);
                     }
@@ -414,7 +414,7 @@ namespace Descension
                     {
                         draw_x = Global.GROUND_INV_X;
                         draw_y = Global.GROUND_INV_Y + Global.ITEM_TILE_SIZE + 1;
-                        column = drawn - 5;
+                        column = drawn - Global.GROUND_INV_WIDTH;
                     }
 
                     // Items past the tenth on this tile are not drawn.
@@ -423,7 +423,7 @@ namespace Descension
                         sb.Draw(Graphics.inventory_border, new Vector2(draw_x + column * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), new Rectangle(0, 0, 32, 32), Global.RarityColors[Map.ground_items.ElementAt(i).Rarity]);
                         // Types 0 and 1 take their tint from weapon_materials, and every other
                         // type from armor_materials, both indexed by the item's Material.
-                        if (InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 0 || InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == 1)
+                        if (InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].Type == Global.TYPE_AMMO)
                         {
                             sb.Draw(Graphics.items_large, new Vector2(draw_x + column * (Global.ITEM_TILE_SIZE + 1) + Global.ITEM_TILE_OFFSET, draw_y + Global.ITEM_TILE_OFFSET), InventoryController.item_list[Map.ground_items.ElementAt(i).BaseItem].ImageLarge, InventoryController.weapon_materials[Map.ground_items.ElementAt(i).Material].MatColor);
                         }

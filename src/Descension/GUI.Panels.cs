@@ -72,9 +72,9 @@ namespace Descension
 			
 			// Cells are 37 px apart, a 32 px icon plus a gap, with a 3 px inset. For example,
 			// column 2, row 1 lands at x+77, y+40.
-			for (int j=0; j<5; j++)
+			for (int j=0; j<Global.INVENTORY_HEIGHT; j++)
 			{
-				for (int i=0; i<7; i++)
+				for (int i=0; i<Global.INVENTORY_WIDTH; i++)
 				{
 					Vector2 position;
 					position.X = x + 37 * i + 3;
@@ -84,14 +84,14 @@ namespace Descension
 					// Type 0 items take their colour from weapon_materials and every other type
 					// from armor_materials. Material must be a valid index into whichever table
 					// applies.
-					if(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 0)
+					if(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == Global.TYPE_WEAPON)
 						matcolor = InventoryController.weapon_materials[World.player.InventoryItem(i,j).Material].MatColor;
 					else
 						matcolor = InventoryController.armor_materials[World.player.InventoryItem(i,j).Material].MatColor;
 
 					// Item types 4, 5 and 6 are barred when the player's race lacks Helmet,
 					// Leggings or Footgear respectively.
-					bool can_use = !(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 4 && !RaceList.races[World.player.Race].Helmet) && !(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 5 && !RaceList.races[World.player.Race].Leggings) && !(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 6 && !RaceList.races[World.player.Race].Footgear);
+					bool can_use = !(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == Global.TYPE_HELMET && !RaceList.races[World.player.Race].Helmet) && !(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == Global.TYPE_LEGGINGS && !RaceList.races[World.player.Race].Leggings) && !(InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == Global.TYPE_FOOTGEAR && !RaceList.races[World.player.Race].Footgear);
 					if(!can_use)
 					{
 						// The marker is drawn before the item, so the icon is painted over it.
@@ -126,9 +126,9 @@ namespace Descension
 			
 			int temp_num = 0;
 			
-			for (int j=0; j<5; j++)
+			for (int j=0; j<Global.INVENTORY_HEIGHT; j++)
 			{
-				for (int i=0; i<7; i++)
+				for (int i=0; i<Global.INVENTORY_WIDTH; i++)
 				{
 					Vector2 position;
 					position.X = x + 37 * i + 3;
@@ -156,9 +156,9 @@ namespace Descension
 			
 			int temp_num = 0;
 			
-			for (int j=0; j<5; j++)
+			for (int j=0; j<Global.INVENTORY_HEIGHT; j++)
 			{
-				for (int i=0; i<7; i++)
+				for (int i=0; i<Global.INVENTORY_WIDTH; i++)
 				{
 					Vector2 position;
 					position.X = x + 37 * i + 3;
@@ -186,9 +186,9 @@ namespace Descension
 			int x = Global.EQUIPPED_ITEMS_X;
 			int y = Global.EQUIPPED_ITEMS_Y;
 			
-			for (int j=0; j<2; j++)
+			for (int j=0; j<Global.EQUIPPED_ITEMS_HEIGHT; j++)
 			{
-				for (int i=0; i<7; i++)
+				for (int i=0; i<Global.EQUIPPED_ITEMS_WIDTH; i++)
 				{
 					// On row 0, columns 4, 5 and 6 are checked against the race's Helmet, Leggings
 					// and Footgear flags, matching item types 4 to 6 in the inventory.
@@ -201,7 +201,7 @@ namespace Descension
 					if(World.player.EquippedItem(i,j).BaseItem > 0) 
 					{
 						Color matcolor;
-						if(InventoryController.item_list[World.player.EquippedItem(i,j).BaseItem].Type == 0)
+						if(InventoryController.item_list[World.player.EquippedItem(i,j).BaseItem].Type == Global.TYPE_WEAPON)
 							matcolor = InventoryController.weapon_materials[World.player.EquippedItem(i,j).Material].MatColor;
 						else
 							matcolor = InventoryController.armor_materials[World.player.EquippedItem(i,j).Material].MatColor;

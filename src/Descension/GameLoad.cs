@@ -59,7 +59,7 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in level table
-                for (int i = 0; i < 100; i++)
+                for (int i = 0; i < Global.MAX_NUM_PLAYER_LEVELS; i++)
                     World.player.LevelTable[i] = Convert.ToInt32(s.ReadLine());
 
                 // skip a line
@@ -120,12 +120,12 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in items
-                for (int row = 0; row < 2; row++)
+                for (int row = 0; row < Global.EQUIPPED_ITEMS_HEIGHT; row++)
                 {
                     // Columns form the outer loop and rows the inner loop, so slot order is
                     // (0,0),(1,0)..(6,0),(0,1). The 2 x 7 = 14 slots at 8 lines each take 112
                     // lines.
-                    for (int col = 0; col < 7; col++)
+                    for (int col = 0; col < Global.EQUIPPED_ITEMS_WIDTH; col++)
                     {
                         // Each slot's existing item object is overwritten field by field in the
                         // fixed eight-field order.
@@ -144,11 +144,11 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in Player Inventory
-                for (int row = 0; row < 5; row++)
+                for (int row = 0; row < Global.INVENTORY_HEIGHT; row++)
                 {
                     // The 5 x 7 = 35 slots at 8 lines each take 280 lines, using the same
                     // column-then-row order as equipment.
-                    for (int col = 0; col < 7; col++)
+                    for (int col = 0; col < Global.INVENTORY_WIDTH; col++)
                     {
                         World.player.InventoryItem(col, row).BaseItem = Convert.ToInt32(s.ReadLine());
                         World.player.InventoryItem(col, row).Material = Convert.ToInt32(s.ReadLine());
@@ -188,10 +188,10 @@ namespace Descension
                 s.ReadLine();
 
                 // Read in storage container items
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < Global.STORAGE_CONTAINER_HEIGHT; row++)
                 {
                     // The 7 x 7 = 49 storage slots at 8 lines each take 392 lines.
-                    for (int col = 0; col < 7; col++)
+                    for (int col = 0; col < Global.STORAGE_CONTAINER_WIDTH; col++)
                     {
                         StorageContainer.InventoryItem(col, row).BaseItem = Convert.ToInt32(s.ReadLine());
                         StorageContainer.InventoryItem(col, row).Material = Convert.ToInt32(s.ReadLine());

@@ -55,7 +55,7 @@ namespace Descension
                     write.WriteLine();
 
                     //level table
-                    for (int i = 0; i < 100; i++)
+                    for (int i = 0; i < Global.MAX_NUM_PLAYER_LEVELS; i++)
                         write.WriteLine(World.player.LevelTable[i]);
 
                     write.WriteLine();
@@ -107,9 +107,9 @@ namespace Descension
                     write.WriteLine();
 
                     //equipment
-                    for (int i = 0; i < 2; i++)
+                    for (int i = 0; i < Global.EQUIPPED_ITEMS_HEIGHT; i++)
                     {
-                        for (int j = 0; j < 7; j++)
+                        for (int j = 0; j < Global.EQUIPPED_ITEMS_WIDTH; j++)
                         {
                             write.WriteLine(World.player.EquippedItem(j, i).BaseItem);
                             write.WriteLine(World.player.EquippedItem(j, i).Material);
@@ -125,9 +125,9 @@ namespace Descension
                     write.WriteLine();
 
                     //inventory
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < Global.INVENTORY_HEIGHT; i++)
                     {
-                        for (int j = 0; j < 7; j++)
+                        for (int j = 0; j < Global.INVENTORY_WIDTH; j++)
                         {
                             write.WriteLine(World.player.InventoryItem(j, i).BaseItem);
                             write.WriteLine(World.player.InventoryItem(j, i).Material);
@@ -163,9 +163,9 @@ namespace Descension
                     write.WriteLine();
 
                     //storage container
-                    for (int i = 0; i < 7; i++)
+                    for (int i = 0; i < Global.STORAGE_CONTAINER_HEIGHT; i++)
                     {
-                        for (int j = 0; j < 7; j++)
+                        for (int j = 0; j < Global.STORAGE_CONTAINER_WIDTH; j++)
                         {
                             write.WriteLine(StorageContainer.InventoryItem(j, i).BaseItem);
                             write.WriteLine(StorageContainer.InventoryItem(j, i).Material);

@@ -10,8 +10,8 @@ namespace Descension
     /// </summary>
     public static class MessageWindow
     {
-        private static string[] messages = new string[500];
-        private static Color[] message_color = new Color[500];
+        private static string[] messages = new string[Global.MAX_NUM_MESSAGES];
+        private static Color[] message_color = new Color[Global.MAX_NUM_MESSAGES];
         private static int num_messages_displayed = 12;
         private static int max_message_length = 475;
         private static int offset;
@@ -42,7 +42,7 @@ namespace Descension
             if (Global.SCREEN_WIDTH == 1024)
                 max_message_length = 365;
 
-            for (int i = 0; i < 500; i++)
+            for (int i = 0; i < Global.MAX_NUM_MESSAGES; i++)
             {
                 messages[i] = "";
                 message_color[i] = Color.White;
@@ -85,8 +85,8 @@ namespace Descension
                     // This scrolls to follow the newest message. For example, with 12 messages the
                     // offset becomes 12 + 1 - 12 = 1. The offset is capped at 488,
                     // which keeps offset + 12 within the 500 slots.
-                    if (num_messages > num_messages_displayed - 1 && offset < 500 - num_messages_displayed)
-                        offset = Math.Min(num_messages + 1 - num_messages_displayed, 500 - num_messages_displayed);
+                    if (num_messages > num_messages_displayed - 1 && offset < Global.MAX_NUM_MESSAGES - num_messages_displayed)
+                        offset = Math.Min(num_messages + 1 - num_messages_displayed, Global.MAX_NUM_MESSAGES - num_messages_displayed);
                 }
             }
             catch (IndexOutOfRangeException e)
@@ -152,7 +152,7 @@ namespace Descension
             num_messages = 0;
             offset = 0;
 
-            for (int i = 0; i < 500; i++)
+            for (int i = 0; i < Global.MAX_NUM_MESSAGES; i++)
             {
                 messages[i] = "";
                 message_color[i] = Color.White;
