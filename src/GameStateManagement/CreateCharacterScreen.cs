@@ -133,16 +133,16 @@ namespace GameStateManagement
 			
 			// The equipped slots are emptied before the search so that only the items chosen below
 			// end up worn.
-			for(int i = 0; i < 2; i++)
-				for(int j = 0; j < 7; j++)	
+			for(int i = 0; i < Global.EQUIPPED_ITEMS_HEIGHT; i++)
+				for(int j = 0; j < Global.EQUIPPED_ITEMS_WIDTH; j++)	
 					World.player.EquippedItem(j,i).Clear();
 
 			// Setting i and j past their bounds ends both loops after the first match. Only the
 			// first weapon found, scanning row 0 before row 1, is equipped, and it is removed from
 			// the inventory.
 			for(int i = 0; i < 2; i++)
-				for(int j = 0; j < 7; j++)	
-					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == 0) //weapon
+				for(int j = 0; j < Global.INVENTORY_WIDTH; j++)	
+					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == Global.TYPE_WEAPON) //weapon
 					{
 						World.player.EquippedItem(0,0,World.player.InventoryItem(j,i));
 						World.player.InventoryItem(j,i).Clear();
@@ -152,8 +152,8 @@ namespace GameStateManagement
 			// The same first-match rule applies to body armour, head, feet and hands. Each type
 			// goes to the slot whose index equals its item Type.
 			for(int i = 0; i < 2; i++)
-				for(int j = 0; j < 7; j++)	
-					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == 3) //body
+				for(int j = 0; j < Global.INVENTORY_WIDTH; j++)	
+					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == Global.TYPE_ARMOR) //body
 					{
 						World.player.EquippedItem(3,0,World.player.InventoryItem(j,i));
 						World.player.InventoryItem(j,i).Clear();
@@ -161,7 +161,7 @@ namespace GameStateManagement
 						j=7;
 					}
 			for(int i = 0; i < 2; i++)
-				for(int j = 0; j < 7; j++)	
+				for(int j = 0; j < Global.INVENTORY_WIDTH; j++)	
 					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == 2) //head
 					{
 						World.player.EquippedItem(2,0,World.player.InventoryItem(j,i));
@@ -170,7 +170,7 @@ namespace GameStateManagement
 						j=7;
 					}
 			for(int i = 0; i < 2; i++)
-				for(int j = 0; j < 7; j++)	
+				for(int j = 0; j < Global.INVENTORY_WIDTH; j++)	
 					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == 5) //feet
 					{
 						World.player.EquippedItem(5,0,World.player.InventoryItem(j,i));
@@ -179,7 +179,7 @@ namespace GameStateManagement
 						j=7;
 					}
 			for(int i = 0; i < 2; i++)
-				for(int j = 0; j < 7; j++)	
+				for(int j = 0; j < Global.INVENTORY_WIDTH; j++)	
 					if(World.player.InventoryItem(j,i).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(j,i).BaseItem].Type == 6) //hands
 					{
 						World.player.EquippedItem(6,0,World.player.InventoryItem(j,i));
@@ -198,7 +198,7 @@ namespace GameStateManagement
 			// ExpMod is a percentage. A value of 120 gives a factor of 1.2, and a table entry of
 			// 1000 becomes 1200, truncated to an int. The table is scaled in place.
 			float exp_per_level = (float)RaceList.races[World.player.Race].ExpMod / 100;
-			for(int i = 0; i < 100; i++)
+			for(int i = 0; i < Global.MAX_NUM_PLAYER_LEVELS; i++)
 				World.player.LevelTable[i] = (int)(World.player.LevelTable[i] * exp_per_level);
 			
 			// Ability ids are granted by a fixed list of race indices. Keep these lists in step
@@ -865,8 +865,8 @@ namespace GameStateManagement
 			// As in OnStart, only the first item of each type is drawn, found by scanning row 0
 			// before row 1. Drawing weapon, body, head, feet, then hands sets the layer order.
 			for(int j = 0; j < 2; j++)
-				for(int i = 0; i < 7; i++)
-					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 0) //weapon
+				for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
+					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == Global.TYPE_WEAPON) //weapon
 					{
 						// Weapons are tinted from the weapon material table and armour from the
 						// armour table, since Material indexes a different list for each.
@@ -874,28 +874,28 @@ namespace GameStateManagement
 						j=2; i=7;
 					}
 			for(int j = 0; j < 2; j++)
-				for(int i = 0; i < 7; i++)
-					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 3) //body
+				for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
+					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == Global.TYPE_ARMOR) //body
 					{
 						sb.Draw(Graphics.items_small, new Vector2(draw_player_x, draw_player_y), InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].ImageSmall, InventoryController.armor_materials[World.player.InventoryItem(i,j).Material].MatColor * TransitionAlpha, 0f, Vector2.Zero, 2, SpriteEffects.None, 1f);
 						j=2; i=7;
 					}
 			for(int j = 0; j < 2; j++)
-				for(int i = 0; i < 7; i++)
+				for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
 					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 2) //head
 					{
 						sb.Draw(Graphics.items_small, new Vector2(draw_player_x, draw_player_y), InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].ImageSmall, InventoryController.armor_materials[World.player.InventoryItem(i,j).Material].MatColor * TransitionAlpha, 0f, Vector2.Zero, 2, SpriteEffects.None, 1f);
 						j=2; i=7;
 					}
 			for(int j = 0; j < 2; j++)
-				for(int i = 0; i < 7; i++)
+				for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
 					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 5) //feet
 					{
 						sb.Draw(Graphics.items_small, new Vector2(draw_player_x, draw_player_y), InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].ImageSmall, InventoryController.armor_materials[World.player.InventoryItem(i,j).Material].MatColor * TransitionAlpha, 0f, Vector2.Zero, 2, SpriteEffects.None, 1f);
 						j=2; i=7;
 					}
 			for(int j = 0; j < 2; j++)
-				for(int i = 0; i < 7; i++)
+				for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
 					if(World.player.InventoryItem(i,j).BaseItem > 0 && InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].Type == 6) //hands
 					{
 						sb.Draw(Graphics.items_small, new Vector2(draw_player_x, draw_player_y), InventoryController.item_list[World.player.InventoryItem(i,j).BaseItem].ImageSmall, InventoryController.armor_materials[World.player.InventoryItem(i,j).Material].MatColor * TransitionAlpha, 0f, Vector2.Zero, 2, SpriteEffects.None, 1f);
@@ -919,7 +919,7 @@ namespace GameStateManagement
 			sb.DrawString(Graphics.fontMediumBold, "Starting Equipment", new Vector2(draw_inv_x,draw_inv_y-25), Color.White * TransitionAlpha);
 			// The two inventory rows of 7 are listed one above the other, the second 256 pixels
 			// lower, each entry 37 pixels high.
-			for(int i = 0; i < 7; i++)
+			for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
 			{
 				item_pos.X = draw_inv_x;
 				item_pos.Y = draw_inv_y+37*i+3;
@@ -928,7 +928,7 @@ namespace GameStateManagement
 				{	
 					// Types 0 and 1 are tinted from the weapon materials and every other type from
 					// the armour materials.
-					if(InventoryController.item_list[World.player.InventoryItem(i,0).BaseItem].Type == 0 || InventoryController.item_list[World.player.InventoryItem(i,0).BaseItem].Type == 1) // weapon or ammo
+					if(InventoryController.item_list[World.player.InventoryItem(i,0).BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[World.player.InventoryItem(i,0).BaseItem].Type == Global.TYPE_AMMO) // weapon or ammo
 						item_color = InventoryController.weapon_materials[World.player.InventoryItem(i,0).Material].MatColor;
 					else																		// equipment
 						item_color = InventoryController.armor_materials[World.player.InventoryItem(i,0).Material].MatColor;
@@ -941,14 +941,14 @@ namespace GameStateManagement
 				}
 			}
 			
-			for(int i = 0; i < 7; i++)
+			for(int i = 0; i < Global.INVENTORY_WIDTH; i++)
 			{
 				item_pos.X = draw_inv_x;
 				item_pos.Y = draw_inv_y+256+37*i+3;
 				
 				if(World.player.InventoryItem(i,1).BaseItem > 0)
 				{	
-					if(InventoryController.item_list[World.player.InventoryItem(i,1).BaseItem].Type == 0 || InventoryController.item_list[World.player.InventoryItem(i,1).BaseItem].Type == 1) // weapon or ammo
+					if(InventoryController.item_list[World.player.InventoryItem(i,1).BaseItem].Type == Global.TYPE_WEAPON || InventoryController.item_list[World.player.InventoryItem(i,1).BaseItem].Type == Global.TYPE_AMMO) // weapon or ammo
 						item_color = InventoryController.weapon_materials[World.player.InventoryItem(i,1).Material].MatColor;
 					else																		// equipment
 						item_color = InventoryController.armor_materials[World.player.InventoryItem(i,1).Material].MatColor;
@@ -973,8 +973,8 @@ namespace GameStateManagement
 			
 			// All five inventory rows are cleared so that items from an earlier choice never
 			// linger.
-			for(int i = 0; i < 5; i++)
-				for(int j = 0; j < 7; j++)
+			for(int i = 0; i < Global.INVENTORY_HEIGHT; i++)
+				for(int j = 0; j < Global.INVENTORY_WIDTH; j++)
 					World.player.InventoryItem(j,i).Clear();
 			
 			// The four fixed items always fill row 0, slots 0 to 3, so skill items start at slot

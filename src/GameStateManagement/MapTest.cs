@@ -318,7 +318,7 @@ namespace GameStateManagement
             spriteBatch.Begin();
 
             // Source rectangle fixed at 768x768, matching WORLD_WIDTH and WORLD_HEIGHT.
-            spriteBatch.Draw(Graphics.world_image, new Vector2(0, 0), new Rectangle(0, 0, 768, 768),  Color.White);
+            spriteBatch.Draw(Graphics.world_image, new Vector2(0, 0), new Rectangle(0, 0, WORLD_WIDTH, WORLD_HEIGHT),  Color.White);
 
             spriteBatch.DrawString(Graphics.fontSmall, "X Pos: " + current_pos.X.ToString(), new Vector2(900, 5), Color.White);
             spriteBatch.DrawString(Graphics.fontSmall, "Y Pos: " + current_pos.Y.ToString(), new Vector2(900, 25), Color.White);
