@@ -23,8 +23,8 @@ namespace Descension
 		static GamePadState gamepad_current = new GamePadState();	// Current Gamepad State
 		static GamePadState gamepad_previous = new GamePadState();	// Previous Gamepad State
 			
-		public static int drag_start = 0;	// Start Position of Drag Action
-		public static int drag_end = 0;	// End Position of Drag Action
+		public static int drag_start = (int)Global.DRAG_TYPE.NONE;	// Start Position of Drag Action
+		public static int drag_end = (int)Global.DRAG_TYPE.NONE;	// End Position of Drag Action
 
         public static float Change	// Mouse Wheel Scroll Value Difference
         {
@@ -124,7 +124,7 @@ namespace Descension
 		{
             if (World.player.ThrowPotion)
             {
-                GUI.mouse_cursor_image = 3;
+                GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.POTION_CURSOR;
             }
             else
             {
@@ -154,23 +154,23 @@ namespace Descension
                 // pointer within distance 1.
                 if (!same_tile && Map.OnMap(MouseTileX, MouseTileY) && ((Map.TileInfo(Map.Tile[MouseTileX, MouseTileY]).Diggable || Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).Diggable) && distance <= 1))
                 {
-                    GUI.mouse_cursor_image = 5;
+                    GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.PICK_CURSOR;
                 }
                 else if (!same_tile && Map.OnMap(MouseTileX, MouseTileY) && ((Map.TileInfo(Map.Tile[MouseTileX, MouseTileY]).Gatherable || Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).Gatherable) && distance <= 1) && keyboard_current.IsKeyDown(Keys.LeftShift))
                 {
-                    GUI.mouse_cursor_image = 7;
+                    GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.GATHER_CURSOR;
                 }
                 else if (!same_tile && Map.OnMap(MouseTileX, MouseTileY) && ((Map.TileInfo(Map.Tile[MouseTileX, MouseTileY]).Cuttable || Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).Cuttable) && distance <= 1) && keyboard_current.IsKeyDown(Keys.LeftShift))
                 {
-                    GUI.mouse_cursor_image = 8;
+                    GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.CUT_CURSOR;
                 }
                 else if (Map.OnMap(MouseTileX, MouseTileY) && Map.Layer[MouseTileX, MouseTileY] == Map.d["forge"] && distance <= 1)
                 {
-                    GUI.mouse_cursor_image = 6;
+                    GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.HAMMER_CURSOR;
                 }
                 else if (Map.OnMap(MouseTileX, MouseTileY) && Map.Layer[MouseTileX, MouseTileY] == Map.d["enchanting table"] && distance <= 1)
                 {
-                    GUI.mouse_cursor_image = 6;
+                    GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.HAMMER_CURSOR;
 			    }
 			    else
 			    {
@@ -179,17 +179,17 @@ namespace Descension
                     if (World.player.CurrentSpell == -1 && World.player.CurrentAbility == -1)
                     {
                             if (!InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].Ranged)
-                                GUI.mouse_cursor_image = 0;
+                                GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.SWORD_CURSOR;
                             else if (InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].Ranged)
-                                GUI.mouse_cursor_image = 1;
+                                GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.ARROW_CURSOR;
                     }
                     else if (World.player.CurrentSpell > -1)
                     {
-                            GUI.mouse_cursor_image = 2;
+                            GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.SPELL_CURSOR;
                     }
                     else if (World.player.CurrentAbility > -1)
                     {
-                            GUI.mouse_cursor_image = 4;
+                            GUI.mouse_cursor_image = (int)Global.MOUSE_CURSOR.FIST_CURSOR;
                     }
 			      }
 
@@ -216,7 +216,7 @@ namespace Descension
 						// Transition types: 4 region to cave, 0 town to region, 2 region to town,
 						// 5 cave to region, and 6 cave to cave. Types 1 and 3 do nothing here but
 						// still move the player below.
-						if (World.transitions.ElementAt(i).type == 4)	// Region to Cave
+						if (World.transitions.ElementAt(i).type == (int)Global.TRANSITION_TYPE.REGION_TO_UNDERGROUND)	// Region to Cave
 						{
 							// The current map is saved before the next one is loaded, because the
 							// load replaces Map state. A region coordinate of -1 marks the player
@@ -229,7 +229,7 @@ namespace Descension
 							Map.current_region_x = -1;
 							Map.current_region_y = -1;
 						}
-						else if (World.transitions.ElementAt(i).type == 0)	// Town to Region
+						else if (World.transitions.ElementAt(i).type == (int)Global.TRANSITION_TYPE.TOWN_TO_REGION)	// Town to Region
 						{
 							Map.SaveTownData(Map.Name);
 							Map.LoadRegionData(World.transitions.ElementAt(i).transition_to_map);
@@ -238,7 +238,7 @@ namespace Descension
 							Map.current_region_x = World.transitions.ElementAt(i).to_region_x;
 							Map.current_region_y = World.transitions.ElementAt(i).to_region_y;
 						}
-						else if (World.transitions.ElementAt(i).type == 2)	// Region to Town
+						else if (World.transitions.ElementAt(i).type == (int)Global.TRANSITION_TYPE.REGION_TO_TOWN)	// Region to Town
 						{
 							Map.SaveRegionData(Map.current_region_x, Map.current_region_y);
 							Map.LoadTown(World.transitions.ElementAt(i).transition_to_map);
@@ -247,7 +247,7 @@ namespace Descension
 							Map.current_region_x = -1;
 							Map.current_region_y = -1;
 						}
-						else if (World.transitions.ElementAt(i).type == 5)	// Cave to Region
+						else if (World.transitions.ElementAt(i).type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_REGION)	// Cave to Region
 						{
 							Map.SaveCaveData(Map.Name);
 							Map.LoadRegionData(World.transitions.ElementAt(i).transition_to_map);
@@ -256,7 +256,7 @@ namespace Descension
 							Map.current_region_x = World.transitions.ElementAt(i).to_region_x;
 							Map.current_region_y = World.transitions.ElementAt(i).to_region_y;
 						}
-                        else if (World.transitions.ElementAt(i).type == 6)	// Cave to Cave
+                        else if (World.transitions.ElementAt(i).type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_UNDERGROUND)	// Cave to Cave
 						{
 							Map.SaveCaveData(Map.Name);
 							Map.LoadCaveData(World.transitions.ElementAt(i).transition_to_map);
@@ -1357,14 +1357,14 @@ namespace Descension
 			else if (keyboard_current.IsKeyDown(Keys.Tab) && keyboard_previous.IsKeyUp(Keys.Tab))
 			{
                 // Tab cycles the right-hand panel through modes 0 → 1 → 2 → 3 → 0.
-                if (GUI.draw_mode == 0)
-                    GUI.draw_mode = 1;
-                else if (GUI.draw_mode == 1)
-                    GUI.draw_mode = 2;
-                else if (GUI.draw_mode == 2)
-                    GUI.draw_mode = 3;
-                else if (GUI.draw_mode == 3)
-                    GUI.draw_mode = 0;
+                if (GUI.draw_mode == (int)Global.GUI_DRAW_MODE.STATS1)
+                    GUI.draw_mode = (int)Global.GUI_DRAW_MODE.STATS2;
+                else if (GUI.draw_mode == (int)Global.GUI_DRAW_MODE.STATS2)
+                    GUI.draw_mode = (int)Global.GUI_DRAW_MODE.SKILLS1;
+                else if (GUI.draw_mode == (int)Global.GUI_DRAW_MODE.SKILLS1)
+                    GUI.draw_mode = (int)Global.GUI_DRAW_MODE.SKILLS2;
+                else if (GUI.draw_mode == (int)Global.GUI_DRAW_MODE.SKILLS2)
+                    GUI.draw_mode = (int)Global.GUI_DRAW_MODE.STATS1;
 			}
 
 			// Press [SpaceBar] to Pick-Up/Purchase Item or Transition Levels
@@ -1449,30 +1449,30 @@ namespace Descension
 				// D0 is slot 9.
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[0].type == 2 && ActionBar.action_bar2[0].type > -1)
+					if (ActionBar.action_bar2[0].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[0].type > -1)
 					{
 						ActionBar.SetSpell(2, 0);
 					}
-					else if (ActionBar.action_bar2[0].type == 3 && ActionBar.action_bar2[0].type > -1)
+					else if (ActionBar.action_bar2[0].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[0].type > -1)
 					{
 						ActionBar.SetAbility(2, 0);
 					}
-					else if (ActionBar.action_bar2[0].type == 1 && ActionBar.action_bar2[0].type > -1)
+					else if (ActionBar.action_bar2[0].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[0].type > -1)
 					{
 						ActionBar.UseItem(2, 0);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[0].type == 2 && ActionBar.action_bar1[0].type > -1)
+					if (ActionBar.action_bar1[0].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[0].type > -1)
 					{
 						ActionBar.SetSpell(1, 0);
 					}
-					else if (ActionBar.action_bar1[0].type == 3 && ActionBar.action_bar1[0].type > -1)
+					else if (ActionBar.action_bar1[0].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[0].type > -1)
 					{
 						ActionBar.SetAbility(1, 0);
 					}
-					else if (ActionBar.action_bar1[0].type == 1 && ActionBar.action_bar1[0].type > -1)
+					else if (ActionBar.action_bar1[0].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[0].type > -1)
 					{
 						ActionBar.UseItem(1, 0);
 					}
@@ -1482,30 +1482,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[1].type == 2 && ActionBar.action_bar2[1].type > -1)
+					if (ActionBar.action_bar2[1].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[1].type > -1)
 					{
 						ActionBar.SetSpell(2, 1);
 					}
-					else if (ActionBar.action_bar2[1].type == 3 && ActionBar.action_bar2[1].type > -1)
+					else if (ActionBar.action_bar2[1].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[1].type > -1)
 					{
 						ActionBar.SetAbility(2, 1);
 					}
-					else if (ActionBar.action_bar2[1].type == 1 && ActionBar.action_bar2[1].type > -1)
+					else if (ActionBar.action_bar2[1].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[1].type > -1)
 					{
 						ActionBar.UseItem(2, 1);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[1].type == 2 && ActionBar.action_bar1[1].type > -1)
+					if (ActionBar.action_bar1[1].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[1].type > -1)
 					{
 						ActionBar.SetSpell(1, 1);
 					}
-					else if (ActionBar.action_bar1[1].type == 3 && ActionBar.action_bar1[1].type > -1)
+					else if (ActionBar.action_bar1[1].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[1].type > -1)
 					{
 						ActionBar.SetAbility(1, 1);
 					}
-					else if (ActionBar.action_bar1[1].type == 1 && ActionBar.action_bar1[1].type > -1)
+					else if (ActionBar.action_bar1[1].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[1].type > -1)
 					{
 						ActionBar.UseItem(1, 1);
 					}
@@ -1515,30 +1515,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[2].type == 2 && ActionBar.action_bar2[2].type > -1)
+					if (ActionBar.action_bar2[2].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[2].type > -1)
 					{
 						ActionBar.SetSpell(2, 2);
 					}
-					else if (ActionBar.action_bar2[2].type == 3 && ActionBar.action_bar2[2].type > -1)
+					else if (ActionBar.action_bar2[2].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[2].type > -1)
 					{
 						ActionBar.SetAbility(2, 2);
 					}
-					else if (ActionBar.action_bar2[2].type == 1 && ActionBar.action_bar2[2].type > -1)
+					else if (ActionBar.action_bar2[2].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[2].type > -1)
 					{
 						ActionBar.UseItem(2, 2);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[2].type == 2 && ActionBar.action_bar1[2].type > -1)
+					if (ActionBar.action_bar1[2].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[2].type > -1)
 					{
 						ActionBar.SetSpell(1, 2);
 					}
-					else if (ActionBar.action_bar1[2].type == 3 && ActionBar.action_bar1[2].type > -1)
+					else if (ActionBar.action_bar1[2].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[2].type > -1)
 					{
 						ActionBar.SetAbility(1, 2);
 					}
-					else if (ActionBar.action_bar1[2].type == 1 && ActionBar.action_bar1[2].type > -1)
+					else if (ActionBar.action_bar1[2].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[2].type > -1)
 					{
 						ActionBar.UseItem(1, 2);
 					}
@@ -1548,30 +1548,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[3].type == 2 && ActionBar.action_bar2[3].type > -1)
+					if (ActionBar.action_bar2[3].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[3].type > -1)
 					{
 						ActionBar.SetSpell(2, 3);
 					}
-					else if (ActionBar.action_bar2[3].type == 3 && ActionBar.action_bar2[3].type > -1)
+					else if (ActionBar.action_bar2[3].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[3].type > -1)
 					{
 						ActionBar.SetAbility(2, 3);
 					}
-					else if (ActionBar.action_bar2[3].type == 1 && ActionBar.action_bar2[3].type > -1)
+					else if (ActionBar.action_bar2[3].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[3].type > -1)
 					{
 						ActionBar.UseItem(2, 3);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[3].type == 2 && ActionBar.action_bar1[3].type > -1)
+					if (ActionBar.action_bar1[3].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[3].type > -1)
 					{
 						ActionBar.SetSpell(1, 3);
 					}
-					else if (ActionBar.action_bar1[3].type == 3 && ActionBar.action_bar1[3].type > -1)
+					else if (ActionBar.action_bar1[3].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[3].type > -1)
 					{
 						ActionBar.SetAbility(1, 3);
 					}
-					else if (ActionBar.action_bar1[3].type == 1 && ActionBar.action_bar1[3].type > -1)
+					else if (ActionBar.action_bar1[3].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[3].type > -1)
 					{
 						ActionBar.UseItem(1, 3);
 					}
@@ -1581,30 +1581,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[4].type == 2 && ActionBar.action_bar2[4].type > -1)
+					if (ActionBar.action_bar2[4].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[4].type > -1)
 					{
 						ActionBar.SetSpell(2, 4);
 					}
-					else if (ActionBar.action_bar2[4].type == 3 && ActionBar.action_bar2[4].type > -1)
+					else if (ActionBar.action_bar2[4].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[4].type > -1)
 					{
 						ActionBar.SetAbility(2, 4);
 					}
-					else if (ActionBar.action_bar2[4].type == 1 && ActionBar.action_bar2[4].type > -1)
+					else if (ActionBar.action_bar2[4].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[4].type > -1)
 					{
 						ActionBar.UseItem(2, 4);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[4].type == 2 && ActionBar.action_bar1[4].type > -1)
+					if (ActionBar.action_bar1[4].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[4].type > -1)
 					{
 						ActionBar.SetSpell(1, 4);
 					}
-					else if (ActionBar.action_bar1[4].type == 3 && ActionBar.action_bar1[4].type > -1)
+					else if (ActionBar.action_bar1[4].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[4].type > -1)
 					{
 						ActionBar.SetAbility(1, 4);
 					}
-					else if (ActionBar.action_bar1[4].type == 1 && ActionBar.action_bar1[4].type > -1)
+					else if (ActionBar.action_bar1[4].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[4].type > -1)
 					{
 						ActionBar.UseItem(1, 4);
 					}
@@ -1614,30 +1614,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[5].type == 2 && ActionBar.action_bar2[5].type > -1)
+					if (ActionBar.action_bar2[5].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[5].type > -1)
 					{
 						ActionBar.SetSpell(2, 5);
 					}
-					else if (ActionBar.action_bar2[5].type == 3 && ActionBar.action_bar2[5].type > -1)
+					else if (ActionBar.action_bar2[5].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[5].type > -1)
 					{
 						ActionBar.SetAbility(2, 5);
 					}
-					else if (ActionBar.action_bar2[5].type == 1 && ActionBar.action_bar2[5].type > -1)
+					else if (ActionBar.action_bar2[5].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[5].type > -1)
 					{
 						ActionBar.UseItem(2, 5);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[5].type == 2 && ActionBar.action_bar1[5].type > -1)
+					if (ActionBar.action_bar1[5].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[5].type > -1)
 					{
 						ActionBar.SetSpell(1, 5);
 					}
-					else if (ActionBar.action_bar1[5].type == 3 && ActionBar.action_bar1[5].type > -1)
+					else if (ActionBar.action_bar1[5].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[5].type > -1)
 					{
 						ActionBar.SetAbility(1, 5);
 					}
-					else if (ActionBar.action_bar1[5].type == 1 && ActionBar.action_bar1[5].type > -1)
+					else if (ActionBar.action_bar1[5].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[5].type > -1)
 					{
 						ActionBar.UseItem(1, 5);
 					}
@@ -1647,30 +1647,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[6].type == 2 && ActionBar.action_bar2[6].type > -1)
+					if (ActionBar.action_bar2[6].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[6].type > -1)
 					{
 						ActionBar.SetSpell(2, 6);
 					}
-					else if (ActionBar.action_bar2[6].type == 3 && ActionBar.action_bar2[6].type > -1)
+					else if (ActionBar.action_bar2[6].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[6].type > -1)
 					{
 						ActionBar.SetAbility(2, 6);
 					}
-					else if (ActionBar.action_bar2[6].type == 1 && ActionBar.action_bar2[6].type > -1)
+					else if (ActionBar.action_bar2[6].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[6].type > -1)
 					{
 						ActionBar.UseItem(2, 6);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[6].type == 2 && ActionBar.action_bar1[6].type > -1)
+					if (ActionBar.action_bar1[6].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[6].type > -1)
 					{
 						ActionBar.SetSpell(1, 6);
 					}
-					else if (ActionBar.action_bar1[6].type == 3 && ActionBar.action_bar1[6].type > -1)
+					else if (ActionBar.action_bar1[6].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[6].type > -1)
 					{
 						ActionBar.SetAbility(1, 6);
 					}
-					else if (ActionBar.action_bar1[6].type == 1 && ActionBar.action_bar1[6].type > -1)
+					else if (ActionBar.action_bar1[6].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[6].type > -1)
 					{
 						ActionBar.UseItem(1, 6);
 					}
@@ -1680,30 +1680,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[7].type == 2 && ActionBar.action_bar2[7].type > -1)
+					if (ActionBar.action_bar2[7].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[7].type > -1)
 					{
 						ActionBar.SetSpell(2, 7);
 					}
-					else if (ActionBar.action_bar2[7].type == 3 && ActionBar.action_bar2[7].type > -1)
+					else if (ActionBar.action_bar2[7].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[7].type > -1)
 					{
 						ActionBar.SetAbility(2, 7);
 					}
-					else if (ActionBar.action_bar2[7].type == 1 && ActionBar.action_bar2[7].type > -1)
+					else if (ActionBar.action_bar2[7].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[7].type > -1)
 					{
 						ActionBar.UseItem(2, 7);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[7].type == 2 && ActionBar.action_bar1[7].type > -1)
+					if (ActionBar.action_bar1[7].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[7].type > -1)
 					{
 						ActionBar.SetSpell(1, 7);
 					}
-					else if (ActionBar.action_bar1[7].type == 3 && ActionBar.action_bar1[7].type > -1)
+					else if (ActionBar.action_bar1[7].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[7].type > -1)
 					{
 						ActionBar.SetAbility(1, 7);
 					}
-					else if (ActionBar.action_bar1[7].type == 1 && ActionBar.action_bar1[7].type > -1)
+					else if (ActionBar.action_bar1[7].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[7].type > -1)
 					{
 						ActionBar.UseItem(1, 7);
 					}
@@ -1713,30 +1713,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[8].type == 2 && ActionBar.action_bar2[8].type > -1)
+					if (ActionBar.action_bar2[8].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[8].type > -1)
 					{
 						ActionBar.SetSpell(2, 8);
 					}
-					else if (ActionBar.action_bar2[8].type == 3 && ActionBar.action_bar2[8].type > -1)
+					else if (ActionBar.action_bar2[8].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[8].type > -1)
 					{
 						ActionBar.SetAbility(2, 8);
 					}
-					else if (ActionBar.action_bar2[8].type == 1 && ActionBar.action_bar2[8].type > -1)
+					else if (ActionBar.action_bar2[8].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[8].type > -1)
 					{
 						ActionBar.UseItem(2, 8);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[8].type == 2 && ActionBar.action_bar1[8].type > -1)
+					if (ActionBar.action_bar1[8].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[8].type > -1)
 					{
 						ActionBar.SetSpell(1, 8);
 					}
-					else if (ActionBar.action_bar1[8].type == 3 && ActionBar.action_bar1[8].type > -1)
+					else if (ActionBar.action_bar1[8].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[8].type > -1)
 					{
 						ActionBar.SetAbility(1, 8);
 					}
-					else if (ActionBar.action_bar1[8].type == 1 && ActionBar.action_bar1[8].type > -1)
+					else if (ActionBar.action_bar1[8].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[8].type > -1)
 					{
 						ActionBar.UseItem(1, 8);
 					}
@@ -1746,30 +1746,30 @@ namespace Descension
 			{
 				if (keyboard_current.IsKeyDown(Keys.LeftShift))
 				{
-					if (ActionBar.action_bar2[9].type == 2 && ActionBar.action_bar2[9].type > -1)
+					if (ActionBar.action_bar2[9].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[9].type > -1)
 					{
 						ActionBar.SetSpell(2, 9);
 					}
-					else if (ActionBar.action_bar2[9].type == 3 && ActionBar.action_bar2[9].type > -1)
+					else if (ActionBar.action_bar2[9].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[9].type > -1)
 					{
 						ActionBar.SetAbility(2, 9);
 					}
-					else if (ActionBar.action_bar2[9].type == 1 && ActionBar.action_bar2[9].type > -1)
+					else if (ActionBar.action_bar2[9].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[9].type > -1)
 					{
 						ActionBar.UseItem(2, 9);
 					}
 				}
 				else // Normal Bar
 				{
-					if (ActionBar.action_bar1[9].type == 2 && ActionBar.action_bar1[9].type > -1)
+					if (ActionBar.action_bar1[9].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[9].type > -1)
 					{
 						ActionBar.SetSpell(1, 9);
 					}
-					else if (ActionBar.action_bar1[9].type == 3 && ActionBar.action_bar1[9].type > -1)
+					else if (ActionBar.action_bar1[9].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[9].type > -1)
 					{
 						ActionBar.SetAbility(1, 9);
 					}
-					else if (ActionBar.action_bar1[9].type == 1 && ActionBar.action_bar1[9].type > -1)
+					else if (ActionBar.action_bar1[9].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[9].type > -1)
 					{
 						ActionBar.UseItem(1, 9);
 					}
@@ -1805,7 +1805,7 @@ namespace Descension
 							{
 								for (int i = 0; i < Map.npcs.Count; i++)
 								{
-                                    if (Map.npcs.ElementAt(i).Type == 0)
+                                    if (Map.npcs.ElementAt(i).Type == (int)Global.NPC_TYPE.SHOPKEEPER)
                                     {
                                         if (Global.Distance(Map.npcs.ElementAt(i).LocationX, Map.npcs.ElementAt(i).LocationY, World.player.LocationX, World.player.LocationY) <= 1)
                                         {
@@ -1854,7 +1854,7 @@ namespace Descension
 							{
 								for (int i = 0; i < Map.npcs.Count; i++)
 								{
-                                    if (Map.npcs.ElementAt(i).Type == 0)
+                                    if (Map.npcs.ElementAt(i).Type == (int)Global.NPC_TYPE.SHOPKEEPER)
                                     {
                                         if (Global.Distance(Map.npcs.ElementAt(i).LocationX, Map.npcs.ElementAt(i).LocationY, World.player.LocationX, World.player.LocationY) <= 1)
                                         {
@@ -1910,25 +1910,25 @@ namespace Descension
                     }
                     else if (MouseCurrent.X >= Global.STAT1_BUTTON_X && MouseCurrent.X <= Global.STAT1_BUTTON_X + Graphics.stat_button_selected.Width && MouseCurrent.Y >= Global.STAT1_BUTTON_Y && MouseCurrent.Y <= Global.STAT1_BUTTON_Y + Graphics.stat_button_selected.Height)
                     {
-                        GUI.draw_mode = 0;
+                        GUI.draw_mode = (int)Global.GUI_DRAW_MODE.STATS1;
                         Global.move_player = false;
                         return;
                     }
                     else if (MouseCurrent.X >= Global.STAT2_BUTTON_X && MouseCurrent.X <= Global.STAT2_BUTTON_X + Graphics.stat_button_selected.Width && MouseCurrent.Y >= Global.STAT2_BUTTON_Y && MouseCurrent.Y <= Global.STAT2_BUTTON_Y + Graphics.stat_button_selected.Height)
                     {
-                        GUI.draw_mode = 1;
+                        GUI.draw_mode = (int)Global.GUI_DRAW_MODE.STATS2;
                         Global.move_player = false;
                         return;
                     }
                     else if (MouseCurrent.X >= Global.SKILL1_BUTTON_X && MouseCurrent.X <= Global.SKILL1_BUTTON_X + Graphics.stat_button_selected.Width && MouseCurrent.Y >= Global.SKILL1_BUTTON_Y && MouseCurrent.Y <= Global.SKILL1_BUTTON_Y + Graphics.stat_button_selected.Height)
                     {
-                        GUI.draw_mode = 2;
+                        GUI.draw_mode = (int)Global.GUI_DRAW_MODE.SKILLS1;
                         Global.move_player = false;
                         return;
                     }
                     else if (MouseCurrent.X >= Global.SKILL2_BUTTON_X && MouseCurrent.X <= Global.SKILL2_BUTTON_X + Graphics.stat_button_selected.Width && MouseCurrent.Y >= Global.SKILL2_BUTTON_Y && MouseCurrent.Y <= Global.SKILL2_BUTTON_Y + Graphics.stat_button_selected.Height)
                     {
-                        GUI.draw_mode = 3;
+                        GUI.draw_mode = (int)Global.GUI_DRAW_MODE.SKILLS2;
                         Global.move_player = false;
                         return;
                     }
@@ -1978,7 +1978,7 @@ namespace Descension
 						// by testing the tile again here. The two must stay in step. Image 5 is
 						// dig, 7 gather, 8 cut, 6 forge or table, 0 and 1 attack or move, 2 spell,
 						// and 4 ability.
-						if (GUI.mouse_cursor_image == 5)
+						if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.PICK_CURSOR)
 						{
 							if (Map.InMap(MouseTileX, MouseTileY) && Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).Diggable && World.player.Skill[30] >= Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).SkillReq) // First Layer
 							{
@@ -2002,7 +2002,7 @@ namespace Descension
 							GUI.UpdateGroundInv();
 							TurnController.EndTurn();
 						}
-						else if (GUI.mouse_cursor_image == 7)
+						else if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.GATHER_CURSOR)
 						{
 							if (Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).Gatherable && World.player.Skill[31] >= Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).SkillReq) // First Layer
 							{
@@ -2022,7 +2022,7 @@ namespace Descension
 							GUI.UpdateGroundInv();
 							TurnController.EndTurn();
 						}
-						else if (GUI.mouse_cursor_image == 8)
+						else if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.CUT_CURSOR)
 						{
 							if (Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).Cuttable && World.player.Skill[32] >= Map.TileInfo(Map.Layer[MouseTileX, MouseTileY]).SkillReq) // First Layer
 							{
@@ -2040,11 +2040,11 @@ namespace Descension
 							GUI.UpdateGroundInv();
 							TurnController.EndTurn();
 						}
-						else if (GUI.mouse_cursor_image == 6)
+						else if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.HAMMER_CURSOR)
 						{
 							// No Action
 						}
-						else if (GUI.mouse_cursor_image == 0 || GUI.mouse_cursor_image == 1)
+						else if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.SWORD_CURSOR || GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.ARROW_CURSOR)
 						{
                             if (GUI.selection_cursor_mode == 0)
                             {
@@ -2064,7 +2064,7 @@ namespace Descension
                                     Global.move_player = true;
                             }
 						}
-						else if (GUI.mouse_cursor_image == 2)
+						else if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.SPELL_CURSOR)
 						{
                             if (World.player.CurrentSpell > -1 && GUI.selection_cursor_mode == 0)
                             {
@@ -2079,7 +2079,7 @@ namespace Descension
                                     Global.move_player = true;
                             }
 						}
-						else if (GUI.mouse_cursor_image == 4)
+						else if (GUI.mouse_cursor_image == (int)Global.MOUSE_CURSOR.FIST_CURSOR)
 						{
 							if (World.player.CurrentAbility > -1 && GUI.selection_cursor_mode == 0)
 							{
@@ -2131,7 +2131,7 @@ namespace Descension
 						{
 							// menu_inv_or_storage is 0 for an inventory menu and 1 for a storage
 							// menu. It was set when the right-click opened the menu.
-							if (GUI.menu_inv_or_storage == 0)
+							if (GUI.menu_inv_or_storage == Global.MENU_INVENTORY)
 							{
 								if (GUI.inventory_mode == Global.INV_MODE_ITEMS)
 								{
@@ -2139,7 +2139,7 @@ namespace Descension
 									// scribe, 5 for type-17 items, 6 drop, 7 destroy, 9 transfer,
 									// and 10 throw potion. Code 8 is listed in menus but has no
 									// handler here.
-									if (GUI.menu_actions[i] == 0)
+									if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Equip)
 									{
 										if (InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
 											InventoryController.item_list[World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
@@ -2157,7 +2157,7 @@ namespace Descension
 
 										return;
 									}
-									else if (GUI.menu_actions[i] == 6)
+									else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Drop)
 									{
 										InventoryController.DropItem(World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y), GUI.sel_inv_slot, true);
 
@@ -2167,7 +2167,7 @@ namespace Descension
 
 										return;
 									}
-									else if (GUI.menu_actions[i] == 7)
+									else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Destroy)
 									{
 										InventoryController.DestroyItem(GUI.sel_inv_slot, true);
 										InventoryController.CheckInventory();
@@ -2176,7 +2176,7 @@ namespace Descension
 
 										return;
 									}
-									else if (GUI.menu_actions[i] == 9)
+									else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Transfer)
 									{
 										// Transfer works only while the storage window is open.
 										// Without it the action does nothing and the loop goes on.
@@ -2205,7 +2205,7 @@ namespace Descension
 
 									else // Item Typing
 									{
-										if (GUI.menu_actions[i] == 1)
+										if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Unequip)
 										{
 											// Unequip uses sel_equip_slot, which the equipment
 											// right-click sets.
@@ -2216,7 +2216,7 @@ namespace Descension
 
 											return;
 										}
-										else if (GUI.menu_actions[i] == 2)
+										else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Eat)
 										{
 											InventoryController.EatFood(World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y), GUI.sel_inv_slot, true);
 											InventoryController.CheckInventory();
@@ -2225,7 +2225,7 @@ namespace Descension
 
 											return;
 										}
-										else if (GUI.menu_actions[i] == 3)
+										else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Quaff)
 										{
 											InventoryController.QuaffPotion(World.player.InventoryItem(GUI.sel_inv_slot.X, GUI.sel_inv_slot.Y), GUI.sel_inv_slot, true);
 											InventoryController.CheckInventory();
@@ -2234,7 +2234,7 @@ namespace Descension
 
 											return;
 										}
-										else if (GUI.menu_actions[i] == 10)
+										else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Throw)
 										{
 											// Throwing is only armed here. It takes effect on the
 											// next left click, which consumes the potion from
@@ -2246,7 +2246,7 @@ namespace Descension
 
 											return;
 										}
-										else if (GUI.menu_actions[i] == 4)
+										else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Scribe)
 										{
 											// A scroll costs a turn only when ScribeScroll reports
 											// success.
@@ -2262,9 +2262,9 @@ namespace Descension
 									}
 								}
 							}
-							else if (GUI.menu_inv_or_storage == 1)
+							else if (GUI.menu_inv_or_storage == Global.MENU_STORAGE)
 							{
-								if (GUI.menu_actions[i] == 0)
+								if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Equip)
 								{
 									if (InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
 										InventoryController.item_list[StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
@@ -2282,7 +2282,7 @@ namespace Descension
 
 									return;
 								}
-								else if (GUI.menu_actions[i] == 6)
+								else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Drop)
 								{
 									InventoryController.DropItem(StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y), GUI.sel_sto_slot, false);
 
@@ -2292,7 +2292,7 @@ namespace Descension
 
 									return;
 								}
-								else if (GUI.menu_actions[i] == 7)
+								else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Destroy)
 								{
 									InventoryController.DestroyItem(GUI.sel_sto_slot, false);
 									InventoryController.CheckStorageInventory();
@@ -2301,7 +2301,7 @@ namespace Descension
 
 									return;
 								}
-								else if (GUI.menu_actions[i] == 9)
+								else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Transfer)
 								{
 									Point tile = InventoryController.FindEmptyInventorySlot();
 
@@ -2323,7 +2323,7 @@ namespace Descension
 
 								else // Item Typing
 								{
-									if (GUI.menu_actions[i] == 2)
+									if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Eat)
 									{
 										InventoryController.EatFood(StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y), GUI.sel_sto_slot, false);
 										InventoryController.CheckStorageInventory();
@@ -2332,7 +2332,7 @@ namespace Descension
 
 										return;
 									}
-									else if (GUI.menu_actions[i] == 3)
+									else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Quaff)
 									{
 										InventoryController.QuaffPotion(StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y), GUI.sel_sto_slot, false);
 										InventoryController.CheckStorageInventory();
@@ -2341,7 +2341,7 @@ namespace Descension
 
 										return;
 									}
-									else if (GUI.menu_actions[i] == 4)
+									else if (GUI.menu_actions[i] == (int)Global.MENU_ACTIONS.Scribe)
 									{
 										if (InventoryController.ScribeScroll(StorageContainer.InventoryItem(GUI.sel_sto_slot.X, GUI.sel_sto_slot.Y), GUI.sel_sto_slot, false))
 										{
@@ -2441,7 +2441,7 @@ namespace Descension
 							GUI.drag_equip_slot.Y = (mouse_current.Y - Global.EQUIPPED_ITEMS_Y) / 37;
 							// drag_start is set before the occupancy test, so a press on an empty
 							// slot still overwrites drag_start even though no drag begins.
-							drag_start = 1;
+							drag_start = (int)Global.DRAG_TYPE.EQUIP;
 
 							if (World.player.EquippedItem(GUI.drag_equip_slot.X, GUI.drag_equip_slot.Y).BaseItem > 0)
 							{
@@ -2464,7 +2464,7 @@ namespace Descension
                         {
                             GUI.drag_sto_slot.X = (mouse_current.X - Global.STORAGE_CONTAINER_X) / 37;
                             GUI.drag_sto_slot.Y = (mouse_current.Y - Global.STORAGE_CONTAINER_Y) / 37;
-                            drag_start = 9;
+                            drag_start = (int)Global.DRAG_TYPE.STORAGE;
 
                             if (StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y).BaseItem > 0)
                             {
@@ -2487,7 +2487,7 @@ namespace Descension
 						{
 							GUI.drag_inv_slot.X = (mouse_current.X - Global.INVENTORY_X) / 37;
 							GUI.drag_inv_slot.Y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
-							drag_start = 2;
+							drag_start = (int)Global.DRAG_TYPE.INVENTORY;
 
 							if (World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem > 0)
 							{
@@ -2509,7 +2509,7 @@ namespace Descension
 						if (!GUI.draw_menu)
 						{
 							GUI.drag_spell_slot = (((mouse_current.Y - Global.INVENTORY_Y) / 37) * Global.INVENTORY_WIDTH) + ((mouse_current.X - Global.INVENTORY_X) / 37);
-							drag_start = 3;
+							drag_start = (int)Global.DRAG_TYPE.SPELL;
 
 							if (World.player.spells.Count > GUI.drag_spell_slot)
 							{
@@ -2531,7 +2531,7 @@ namespace Descension
 						if (!GUI.draw_menu)
 						{
 							GUI.drag_ability_slot = (((mouse_current.Y - Global.INVENTORY_Y) / 37) * Global.INVENTORY_WIDTH) + ((mouse_current.X - Global.INVENTORY_X) / 37);
-							drag_start = 4;
+							drag_start = (int)Global.DRAG_TYPE.ABILITY;
 
 							if (World.player.abilities.Count > GUI.drag_ability_slot)
 							{
@@ -2553,7 +2553,7 @@ namespace Descension
 					{
 						if (!GUI.draw_menu)
 						{
-							drag_start = 7;
+							drag_start = (int)Global.DRAG_TYPE.GROUND_INV;
 
 							int tile_x = (mouse_current.X - Global.GROUND_INV_X) / 37;
 							int tile_y = (mouse_current.Y - Global.GROUND_INV_Y) / 37;
@@ -2580,7 +2580,7 @@ namespace Descension
 					{
 						if (!GUI.draw_menu)
 						{
-							drag_start = 5;
+							drag_start = (int)Global.DRAG_TYPE.ACTION_BAR1;
 
 							int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 							// An index of -1 marks an empty action bar slot, so only filled slots
@@ -2604,7 +2604,7 @@ namespace Descension
 					{
 						if (!GUI.draw_menu)
 						{
-							drag_start = 6;
+							drag_start = (int)Global.DRAG_TYPE.ACTION_BAR2;
 
 							int tile_x = (mouse_current.X - (int)ActionBar.action_bar2_loc.X) / 37;
 							if (ActionBar.action_bar2[tile_x].index > -1)
@@ -2629,7 +2629,7 @@ namespace Descension
 					if (mouse_current.X > ActionBar.action_bar1_loc.X && mouse_current.X < ActionBar.action_bar1_loc.X + Graphics.action_bar.Width - 1 &&
 					    mouse_current.Y > ActionBar.action_bar1_loc.Y && mouse_current.Y < ActionBar.action_bar1_loc.Y + Graphics.action_bar.Height - 1) // Action Bar 1
 					{
-						drag_end = 5;
+						drag_end = (int)Global.DRAG_TYPE.ACTION_BAR1;
 
 						int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
@@ -2645,7 +2645,7 @@ namespace Descension
 
 							// An empty slot is type 0, index -1 and inventory position (-1,-1).
 							// Other code tests index == -1 and index > -1 against this.
-							ActionBar.action_bar1[GUI.drag_action_bar1_slot].type = 0;
+							ActionBar.action_bar1[GUI.drag_action_bar1_slot].type = (int)Global.ACTION_TYPE.NONE;
 							ActionBar.action_bar1[GUI.drag_action_bar1_slot].index = -1;
 							ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_x = -1;
 							ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_y = -1;
@@ -2671,7 +2671,7 @@ namespace Descension
 					else if (mouse_current.X > ActionBar.action_bar2_loc.X && mouse_current.X < ActionBar.action_bar2_loc.X + Graphics.action_bar.Width - 1 &&
 					         mouse_current.Y > ActionBar.action_bar2_loc.Y && mouse_current.Y < ActionBar.action_bar2_loc.Y + Graphics.action_bar.Height - 1) // Action Bar 2
 					{
-						drag_end = 6;
+						drag_end = (int)Global.DRAG_TYPE.ACTION_BAR2;
 
 						int tile_x = (mouse_current.X - (int)ActionBar.action_bar2_loc.X) / 37;
 
@@ -2682,7 +2682,7 @@ namespace Descension
 							ActionBar.action_bar2[tile_x].inv_x = ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_x;
 							ActionBar.action_bar2[tile_x].inv_y = ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_y;
 
-							ActionBar.action_bar1[GUI.drag_action_bar1_slot].type = 0;
+							ActionBar.action_bar1[GUI.drag_action_bar1_slot].type = (int)Global.ACTION_TYPE.NONE;
 							ActionBar.action_bar1[GUI.drag_action_bar1_slot].index = -1;
 							ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_x = -1;
 							ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_y = -1;
@@ -2709,9 +2709,9 @@ namespace Descension
 					{
 						// Releasing outside both bars removes the entry from action bar 1. The
 						// item, spell or ability itself is not touched.
-						drag_end = 8;
+						drag_end = (int)Global.DRAG_TYPE.GROUND;
 
-						ActionBar.action_bar1[GUI.drag_action_bar1_slot].type = 0;
+						ActionBar.action_bar1[GUI.drag_action_bar1_slot].type = (int)Global.ACTION_TYPE.NONE;
 						ActionBar.action_bar1[GUI.drag_action_bar1_slot].index = -1;
 						ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_x = -1;
 						ActionBar.action_bar1[GUI.drag_action_bar1_slot].inv_y = -1;
@@ -2727,7 +2727,7 @@ namespace Descension
 					if (mouse_current.X > ActionBar.action_bar1_loc.X && mouse_current.X < ActionBar.action_bar1_loc.X + Graphics.action_bar.Width - 1 &&
 						mouse_current.Y > ActionBar.action_bar1_loc.Y && mouse_current.Y < ActionBar.action_bar1_loc.Y + Graphics.action_bar.Height - 1) // Action Bar 1
 					{
-						drag_end = 5;
+						drag_end = (int)Global.DRAG_TYPE.ACTION_BAR1;
 
 						int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
@@ -2738,7 +2738,7 @@ namespace Descension
 							ActionBar.action_bar1[tile_x].inv_x = ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_x;
 							ActionBar.action_bar1[tile_x].inv_y = ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_y;
 
-							ActionBar.action_bar2[GUI.drag_action_bar2_slot].type = 0;
+							ActionBar.action_bar2[GUI.drag_action_bar2_slot].type = (int)Global.ACTION_TYPE.NONE;
 							ActionBar.action_bar2[GUI.drag_action_bar2_slot].index = -1;
 							ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_x = -1;
 							ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_y = -1;
@@ -2764,7 +2764,7 @@ namespace Descension
 					else if (mouse_current.X > ActionBar.action_bar2_loc.X && mouse_current.X < ActionBar.action_bar2_loc.X + Graphics.action_bar.Width - 1 &&
 							 mouse_current.Y > ActionBar.action_bar2_loc.Y && mouse_current.Y < ActionBar.action_bar2_loc.Y + Graphics.action_bar.Height - 1) // Action Bar 2
 					{
-						drag_end = 6;
+						drag_end = (int)Global.DRAG_TYPE.ACTION_BAR2;
 
 						int tile_x = (mouse_current.X - (int)ActionBar.action_bar2_loc.X) / 37;
 
@@ -2775,7 +2775,7 @@ namespace Descension
 							ActionBar.action_bar2[tile_x].inv_x = ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_x;
 							ActionBar.action_bar2[tile_x].inv_y = ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_y;
 
-							ActionBar.action_bar2[GUI.drag_action_bar2_slot].type = 0;
+							ActionBar.action_bar2[GUI.drag_action_bar2_slot].type = (int)Global.ACTION_TYPE.NONE;
 							ActionBar.action_bar2[GUI.drag_action_bar2_slot].index = -1;
 							ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_x = -1;
 							ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_y = -1;
@@ -2800,9 +2800,9 @@ namespace Descension
 					} 
 					else
 					{
-						drag_end = 8;
+						drag_end = (int)Global.DRAG_TYPE.GROUND;
 
-						ActionBar.action_bar2[GUI.drag_action_bar2_slot].type = 0;
+						ActionBar.action_bar2[GUI.drag_action_bar2_slot].type = (int)Global.ACTION_TYPE.NONE;
 						ActionBar.action_bar2[GUI.drag_action_bar2_slot].index = -1;
 						ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_x = -1;
 						ActionBar.action_bar2[GUI.drag_action_bar2_slot].inv_y = -1;
@@ -2820,7 +2820,7 @@ namespace Descension
                         if (mouse_current.X > Global.INVENTORY_X && mouse_current.X < Global.INVENTORY_X + Graphics.inventory.Width - 1 &&
                              mouse_current.Y > Global.INVENTORY_Y && mouse_current.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1)
                         {
-                            drag_end = 2;
+                            drag_end = (int)Global.DRAG_TYPE.INVENTORY;
 
                             Point tile = new Point();
                             tile.X = (mouse_current.X - Global.INVENTORY_X) / 37;
@@ -2843,7 +2843,7 @@ namespace Descension
                         {
                             if (GUI.draw_storage_window)
                             {
-                                drag_end = 9;
+                                drag_end = (int)Global.DRAG_TYPE.STORAGE;
 
                                 Point tile = new Point();
                                 tile.X = (mouse_current.X - Global.STORAGE_CONTAINER_X) / 37;
@@ -2862,7 +2862,7 @@ namespace Descension
                         }
 					    else if (mouse_current.X < Global.GAME_SCREEN_WIDTH)
 					    {
-						    drag_end = 8;
+						    drag_end = (int)Global.DRAG_TYPE.GROUND;
 
 						    if (World.player.EquippedItem(GUI.drag_equip_slot.X, GUI.drag_equip_slot.Y).BaseItem > 0)
 						    {
@@ -2916,7 +2916,7 @@ namespace Descension
                         {
                             if (GUI.draw_storage_window)
                             {
-                                drag_end = 2;
+                                drag_end = (int)Global.DRAG_TYPE.INVENTORY;
 
                                 Point tile = new Point();
                                 tile.X = (mouse_current.X - Global.INVENTORY_X) / 37;
@@ -2941,9 +2941,9 @@ namespace Descension
                         {
                             // drag_start == 9 confirms that the drag really began in the storage
                             // window. drag_sto_item alone could be stale.
-                            if (GUI.draw_storage_window && drag_start == 9)
+                            if (GUI.draw_storage_window && drag_start == (int)Global.DRAG_TYPE.STORAGE)
                             {
-                                drag_end = 1;
+                                drag_end = (int)Global.DRAG_TYPE.EQUIP;
 
                                 // Race restriction: item types 4, 5 and 6 are refused when the
                                 // player's race lacks Helmet, Leggings or Footgear. The same
@@ -2975,7 +2975,7 @@ namespace Descension
                         {
                             if (GUI.draw_storage_window)
                             {
-                                drag_end = 8;
+                                drag_end = (int)Global.DRAG_TYPE.GROUND;
 
                                 // Move item from storage container into game window
                                 InventoryController.DropItem(StorageContainer.InventoryItem(GUI.drag_sto_slot.X, GUI.drag_sto_slot.Y), GUI.drag_sto_slot, false);
@@ -3003,7 +3003,7 @@ namespace Descension
 					    if (mouse_current.X > Global.INVENTORY_X && mouse_current.X < Global.INVENTORY_X + Graphics.inventory.Width - 1 &&
 						    mouse_current.Y > Global.INVENTORY_Y && mouse_current.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1) // Items Inv Window
 					    {
-						    drag_end = 2;
+						    drag_end = (int)Global.DRAG_TYPE.INVENTORY;
 
 						    Point tile = new Point();
 						    tile.X = (mouse_current.X - Global.INVENTORY_X) / 37;
@@ -3027,7 +3027,7 @@ namespace Descension
                         {
                             if (GUI.draw_storage_window)
                             {
-                                drag_end = 9;
+                                drag_end = (int)Global.DRAG_TYPE.STORAGE;
 
                                 Point tile = new Point();
                                 tile.X = (mouse_current.X - Global.STORAGE_CONTAINER_X) / 37;
@@ -3052,9 +3052,9 @@ namespace Descension
 					    {
 						    // Equipping from the inventory is accepted only for drags that started
 						    // in the inventory window (drag_start 2).
-						    if (drag_start == 2)
+						    if (drag_start == (int)Global.DRAG_TYPE.INVENTORY)
 						    {
-							    drag_end = 1;
+							    drag_end = (int)Global.DRAG_TYPE.EQUIP;
 
 							    if (InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == Global.TYPE_HELMET && RaceList.races[World.player.Race].Helmet == false ||
 											    InventoryController.item_list[World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem].Type == Global.TYPE_LEGGINGS && RaceList.races[World.player.Race].Leggings == false ||
@@ -3078,14 +3078,14 @@ namespace Descension
 					    else if (mouse_current.X > ActionBar.action_bar1_loc.X && mouse_current.X < ActionBar.action_bar1_loc.X + Graphics.action_bar.Width &&
 						    mouse_current.Y > ActionBar.action_bar1_loc.Y && mouse_current.Y < ActionBar.action_bar1_loc.Y + Graphics.action_bar.Height) // Action Bar 1
 					    {
-						    drag_end = 5;
+						    drag_end = (int)Global.DRAG_TYPE.ACTION_BAR1;
 
 						    int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
 						    // Putting an item on a bar records its inventory cell in inv_x/inv_y
 						    // along with the base item, so the shortcut refers to that cell rather
 						    // than to a copy of the item.
-						    ActionBar.action_bar1[tile_x].type = 1;
+						    ActionBar.action_bar1[tile_x].type = (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM;
 						    ActionBar.action_bar1[tile_x].index = World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem;
 						    ActionBar.action_bar1[tile_x].inv_x = GUI.drag_inv_slot.X;
 						    ActionBar.action_bar1[tile_x].inv_y = GUI.drag_inv_slot.Y;
@@ -3095,11 +3095,11 @@ namespace Descension
 					    else if (mouse_current.X > ActionBar.action_bar2_loc.X && mouse_current.X < ActionBar.action_bar2_loc.X + Graphics.action_bar.Width &&
 							     mouse_current.Y > ActionBar.action_bar2_loc.Y && mouse_current.Y < ActionBar.action_bar2_loc.Y + Graphics.action_bar.Height) // Action Bar 2
 					    {
-						    drag_end = 6;
+						    drag_end = (int)Global.DRAG_TYPE.ACTION_BAR2;
 
 						    int tile_x = (mouse_current.X - (int)ActionBar.action_bar2_loc.X) / 37;
 
-						    ActionBar.action_bar2[tile_x].type = 1;
+						    ActionBar.action_bar2[tile_x].type = (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM;
 						    ActionBar.action_bar2[tile_x].index = World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y).BaseItem;
 						    ActionBar.action_bar2[tile_x].inv_x = GUI.drag_inv_slot.X;
 						    ActionBar.action_bar2[tile_x].inv_y = GUI.drag_inv_slot.Y;
@@ -3108,7 +3108,7 @@ namespace Descension
 					    }
 					    else if (mouse_current.X < Global.GAME_SCREEN_WIDTH) // Application Window
 					    {
-						    drag_end = 8;
+						    drag_end = (int)Global.DRAG_TYPE.GROUND;
 
 						    InventoryController.DropItem(World.player.InventoryItem(GUI.drag_inv_slot.X, GUI.drag_inv_slot.Y), GUI.drag_inv_slot, true);
 						    InventoryController.CheckInventory();
@@ -3128,7 +3128,7 @@ namespace Descension
 					    if (mouse_current.X > Global.INVENTORY_X && mouse_current.X < Global.INVENTORY_X + Graphics.inventory.Width - 1 &&
 						    mouse_current.Y > Global.INVENTORY_Y && mouse_current.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1) // Items Inv Window
 					    {
-						    drag_end = 2;
+						    drag_end = (int)Global.DRAG_TYPE.INVENTORY;
 						    Point tile = new Point();
 						    tile.X = (mouse_current.X - Global.INVENTORY_X) / 37;
 						    tile.Y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
@@ -3165,7 +3165,7 @@ namespace Descension
                         {
                             if (GUI.draw_storage_window)
                             {
-                                drag_end = 9;
+                                drag_end = (int)Global.DRAG_TYPE.STORAGE;
                                 Point tile = new Point();
                                 tile.X = (mouse_current.X - Global.STORAGE_CONTAINER_X) / 37;
                                 tile.Y = (mouse_current.Y - Global.STORAGE_CONTAINER_Y) / 37;
@@ -3187,7 +3187,7 @@ namespace Descension
 					    else if (mouse_current.X > Global.EQUIPPED_ITEMS_X && mouse_current.X < Global.EQUIPPED_ITEMS_X + Graphics.equipped_items.Width - 1 &&
 						     mouse_current.Y > Global.EQUIPPED_ITEMS_Y && mouse_current.Y < Global.EQUIPPED_ITEMS_Y + Graphics.equipped_items.Height - 1) // Equipped Inv Window
 					    {
-						    drag_end = 1;
+						    drag_end = (int)Global.DRAG_TYPE.EQUIP;
 
 						    bool buy = false;
 						    // A copy is built with position (-1,-1) so the item can be equipped
@@ -3260,11 +3260,11 @@ namespace Descension
 						    if (mouse_current.X >= ActionBar.action_bar1_loc.X && mouse_current.X <= ActionBar.action_bar1_loc.X + Graphics.action_bar.Width &&
 							    mouse_current.Y >= ActionBar.action_bar1_loc.Y && mouse_current.Y <= ActionBar.action_bar1_loc.Y + Graphics.action_bar.Height) // Action Bar 1
 						    {
-							    drag_end = 5;
+							    drag_end = (int)Global.DRAG_TYPE.ACTION_BAR1;
 
 							    int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
-                                ActionBar.action_bar1[tile_x].type = 2;
+                                ActionBar.action_bar1[tile_x].type = (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL;
                                 ActionBar.action_bar1[tile_x].index = World.player.spells[GUI.drag_spell_slot];
 							    ActionBar.action_bar1[tile_x].inv_x = -1;
 							    ActionBar.action_bar1[tile_x].inv_y = -1;
@@ -3272,11 +3272,11 @@ namespace Descension
 						    else if (mouse_current.X >= ActionBar.action_bar2_loc.X && mouse_current.X <= ActionBar.action_bar2_loc.X + Graphics.action_bar.Width &&
 							    mouse_current.Y >= ActionBar.action_bar2_loc.Y && mouse_current.Y <= ActionBar.action_bar2_loc.Y + Graphics.action_bar.Height) // Action Bar 2
 						    {
-							    drag_end = 6;
+							    drag_end = (int)Global.DRAG_TYPE.ACTION_BAR2;
 
 							    int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
-                                ActionBar.action_bar2[tile_x].type = 2;
+                                ActionBar.action_bar2[tile_x].type = (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL;
                                 ActionBar.action_bar2[tile_x].index = World.player.spells[GUI.drag_spell_slot];
 							    ActionBar.action_bar2[tile_x].inv_x = -1;
 							    ActionBar.action_bar2[tile_x].inv_y = -1;
@@ -3284,7 +3284,7 @@ namespace Descension
 						    else if (mouse_current.X >= Global.INVENTORY_X && mouse_current.X <= Global.INVENTORY_X + Graphics.inventory.Width &&
 							    mouse_current.Y >= Global.INVENTORY_Y && mouse_current.Y <= Global.INVENTORY_Y + Graphics.inventory.Height) // Items Inv Window
 						    {
-							    drag_end = 3;
+							    drag_end = (int)Global.DRAG_TYPE.SPELL;
 
 							    int tile_x = (mouse_current.X - Global.INVENTORY_X) / 37;
 							    int tile_y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
@@ -3313,7 +3313,7 @@ namespace Descension
 						    if (mouse_current.X >= ActionBar.action_bar1_loc.X && mouse_current.X <= ActionBar.action_bar1_loc.X + Graphics.action_bar.Width &&
 							    mouse_current.Y >= ActionBar.action_bar1_loc.Y && mouse_current.Y <= ActionBar.action_bar1_loc.Y + Graphics.action_bar.Height) // Action Bar 1
 						    {
-							    drag_end = 5;
+							    drag_end = (int)Global.DRAG_TYPE.ACTION_BAR1;
 
 							    // Passive abilities cannot be placed on an action bar. The drop is
 							    // ignored for them.
@@ -3321,7 +3321,7 @@ namespace Descension
 							    {
 								    int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
-                                    ActionBar.action_bar1[tile_x].type = 3;
+                                    ActionBar.action_bar1[tile_x].type = (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY;
                                     ActionBar.action_bar1[tile_x].index = World.player.abilities[GUI.drag_ability_slot];
 								    ActionBar.action_bar1[tile_x].inv_x = -1;
 								    ActionBar.action_bar1[tile_x].inv_y = -1;
@@ -3330,13 +3330,13 @@ namespace Descension
 						    else if (mouse_current.X >= ActionBar.action_bar2_loc.X && mouse_current.X <= ActionBar.action_bar2_loc.X + Graphics.action_bar.Width &&
 							    mouse_current.Y >= ActionBar.action_bar2_loc.Y && mouse_current.Y <= ActionBar.action_bar2_loc.Y + Graphics.action_bar.Height) // Action Bar 2
 						    {
-							    drag_end = 6;
+							    drag_end = (int)Global.DRAG_TYPE.ACTION_BAR2;
 
 							    if (AbilityController.ability_list[World.player.abilities[GUI.drag_ability_slot]].Passive == false)
 							    {
 								    int tile_x = (mouse_current.X - (int)ActionBar.action_bar1_loc.X) / 37;
 
-                                    ActionBar.action_bar2[tile_x].type = 3;
+                                    ActionBar.action_bar2[tile_x].type = (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY;
                                     ActionBar.action_bar2[tile_x].index = World.player.abilities[GUI.drag_ability_slot];
 								    ActionBar.action_bar2[tile_x].inv_x = -1;
 								    ActionBar.action_bar2[tile_x].inv_y = -1;
@@ -3345,7 +3345,7 @@ namespace Descension
 						    else if (mouse_current.X >= Global.INVENTORY_X && mouse_current.X <= Global.INVENTORY_X + Graphics.inventory.Width &&
 							    mouse_current.Y >= Global.INVENTORY_Y && mouse_current.Y <= Global.INVENTORY_Y + Graphics.inventory.Height) // Items Inv Window
 						    {
-							    drag_end = 4;
+							    drag_end = (int)Global.DRAG_TYPE.ABILITY;
 
 							    int tile_x = (mouse_current.X - Global.INVENTORY_X) / 37;
 							    int tile_y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
@@ -3386,7 +3386,7 @@ namespace Descension
 
 						// Bar entry types: 1 item, 2 spell, 3 ability. The "> -1" part of each
 						// test is always true once the equality holds.
-						if (ActionBar.action_bar1[slot].type == 2 && ActionBar.action_bar1[slot].type > -1)
+						if (ActionBar.action_bar1[slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar1[slot].type > -1)
 						{
 							World.player.CurrentSpell = ActionBar.action_bar1[slot].index;
 							World.player.CurrentAbility = -1;
@@ -3396,7 +3396,7 @@ namespace Descension
 
 							return;
 						}
-						else if (ActionBar.action_bar1[slot].type == 3 && ActionBar.action_bar1[slot].type > -1)
+						else if (ActionBar.action_bar1[slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar1[slot].type > -1)
 						{
 							// Abilities tied to skill 38 are armed with no weapon check. Those
 							// tied to skills 3 to 11 need the main-hand item's Skill to match.
@@ -3439,7 +3439,7 @@ namespace Descension
 								return;
 							}
 						}
-						else if (ActionBar.action_bar1[slot].type == 1 && ActionBar.action_bar1[slot].type > -1)
+						else if (ActionBar.action_bar1[slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar1[slot].type > -1)
 						{
 							ActionBar.UseItem(1, slot);
 
@@ -3456,7 +3456,7 @@ namespace Descension
 					{
 						int slot = (mouse_current.X - (int)ActionBar.action_bar2_loc.X) / 37;
 
-						if (ActionBar.action_bar2[slot].type == 2 && ActionBar.action_bar2[slot].type > -1)
+						if (ActionBar.action_bar2[slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL && ActionBar.action_bar2[slot].type > -1)
 						{
 							World.player.CurrentSpell = ActionBar.action_bar2[slot].index;
 							ActionBar.active_bar = 2;
@@ -3465,7 +3465,7 @@ namespace Descension
 
 							return;
 						}
-						else if (ActionBar.action_bar2[slot].type == 3 && ActionBar.action_bar2[slot].type > -1)
+						else if (ActionBar.action_bar2[slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY && ActionBar.action_bar2[slot].type > -1)
 						{
 							if (AbilityController.ability_list[ActionBar.action_bar2[slot].index].Skill == 38)
 							{
@@ -3506,7 +3506,7 @@ namespace Descension
 								return;
 							}
 						}
-						else if (ActionBar.action_bar2[slot].type == 1 && ActionBar.action_bar2[slot].type > -1)
+						else if (ActionBar.action_bar2[slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && ActionBar.action_bar2[slot].type > -1)
 						{
 							ActionBar.UseItem(2, slot);
 
@@ -3579,7 +3579,7 @@ namespace Descension
 					if (mouse_current.X > Global.INVENTORY_X && mouse_current.X < Global.INVENTORY_X + Graphics.inventory.Width - 1 &&
 						mouse_current.Y > Global.INVENTORY_Y && mouse_current.Y < Global.INVENTORY_Y + Graphics.inventory.Height - 1)
 					{
-						GUI.menu_inv_or_storage = 0;
+						GUI.menu_inv_or_storage = Global.MENU_INVENTORY;
 
 						int tile_x = (mouse_current.X - Global.INVENTORY_X) / 37;
 						int tile_y = (mouse_current.Y - Global.INVENTORY_Y) / 37;
@@ -3598,47 +3598,47 @@ namespace Descension
 							if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD) // Food
 							{
 								GUI.menu_actions.Clear();
-								GUI.menu_actions.Add(2);
-								GUI.menu_actions.Add(6);
-								GUI.menu_actions.Add(7);
-								GUI.menu_actions.Add(8);
-								GUI.menu_actions.Add(9);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Eat);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 							}
 							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.POTION) // Potions
 							{
 								GUI.menu_actions.Clear();
-								GUI.menu_actions.Add(3);
-								GUI.menu_actions.Add(10);
-								GUI.menu_actions.Add(6);
-								GUI.menu_actions.Add(7);
-								GUI.menu_actions.Add(8);
-								GUI.menu_actions.Add(9);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Quaff);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Throw);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 							}
 							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.SCROLL) // Scrolls
 							{
 								GUI.menu_actions.Clear();
-								GUI.menu_actions.Add(4);
-								GUI.menu_actions.Add(6);
-								GUI.menu_actions.Add(7);
-								GUI.menu_actions.Add(8);
-								GUI.menu_actions.Add(9);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Scribe);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 							}
 							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.USABLE)
 							{
 								GUI.menu_actions.Clear();
-								GUI.menu_actions.Add(5);
-								GUI.menu_actions.Add(6);
-								GUI.menu_actions.Add(7);
-								GUI.menu_actions.Add(8);
-								GUI.menu_actions.Add(9);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Use);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 							}
 							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.COMPONENT || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.OTHER || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.QUEST)
 							{
 								GUI.menu_actions.Clear();
-								GUI.menu_actions.Add(6);
-								GUI.menu_actions.Add(7);
-								GUI.menu_actions.Add(8);
-								GUI.menu_actions.Add(9);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 							}
 							else if (InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_AMMO || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARMOR ||
 									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_BELT || InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_CLOAK ||
@@ -3649,11 +3649,11 @@ namespace Descension
 									InventoryController.item_list[World.player.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARM) // Weapons & Armor
 							{
 								GUI.menu_actions.Clear();
-								GUI.menu_actions.Add(0);
-								GUI.menu_actions.Add(6);
-								GUI.menu_actions.Add(7);
-								GUI.menu_actions.Add(8);
-								GUI.menu_actions.Add(9);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Equip);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+								GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 							}
 
 							// The selected slot is saved so that the later left-click on a menu
@@ -3672,7 +3672,7 @@ namespace Descension
                     if (mouse_current.X > Global.STORAGE_CONTAINER_X && mouse_current.X < Global.STORAGE_CONTAINER_X + Graphics.storage_container.Width - 1 &&
                         mouse_current.Y > Global.STORAGE_CONTAINER_Y && mouse_current.Y < Global.STORAGE_CONTAINER_Y + Graphics.storage_container.Height - 1)
                     {
-                        GUI.menu_inv_or_storage = 1;
+                        GUI.menu_inv_or_storage = Global.MENU_STORAGE;
 
                         int tile_x = (mouse_current.X - Global.STORAGE_CONTAINER_X) / 37;
                         int tile_y = (mouse_current.Y - Global.STORAGE_CONTAINER_Y) / 37;
@@ -3685,47 +3685,47 @@ namespace Descension
                             if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.FOOD) // Food
                             {
                                 GUI.menu_actions.Clear();
-                                GUI.menu_actions.Add(2);
-                                GUI.menu_actions.Add(6);
-                                GUI.menu_actions.Add(7);
-                                GUI.menu_actions.Add(8);
-                                GUI.menu_actions.Add(9);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Eat);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
                             }
                             else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.POTION) // Potions
                             {
                                 GUI.menu_actions.Clear();
-                                GUI.menu_actions.Add(3);
-                                GUI.menu_actions.Add(10);
-                                GUI.menu_actions.Add(6);
-                                GUI.menu_actions.Add(7);
-                                GUI.menu_actions.Add(8);
-                                GUI.menu_actions.Add(9);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Quaff);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Throw);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
                             }
                             else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.SCROLL) // Scrolls
                             {
                                 GUI.menu_actions.Clear();
-                                GUI.menu_actions.Add(4);
-                                GUI.menu_actions.Add(6);
-                                GUI.menu_actions.Add(7);
-                                GUI.menu_actions.Add(8);
-                                GUI.menu_actions.Add(9);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Scribe);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
                             }
                             else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.USABLE)
                             {
                                 GUI.menu_actions.Clear();
-                                GUI.menu_actions.Add(5);
-                                GUI.menu_actions.Add(6);
-                                GUI.menu_actions.Add(7);
-                                GUI.menu_actions.Add(8);
-                                GUI.menu_actions.Add(9);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Use);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
                             }
                             else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.COMPONENT || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.OTHER || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == (int)Global.ITEM_TYPE.QUEST)
                             {
                                 GUI.menu_actions.Clear();
-                                GUI.menu_actions.Add(6);
-                                GUI.menu_actions.Add(7);
-                                GUI.menu_actions.Add(8);
-                                GUI.menu_actions.Add(9);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
                             }
                             else if (InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_AMMO || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARMOR ||
                                     InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_BELT || InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_CLOAK ||
@@ -3736,11 +3736,11 @@ namespace Descension
                                     InventoryController.item_list[StorageContainer.InventoryItem(tile_x, tile_y).BaseItem].Type == Global.TYPE_ARM) // Weapons & Armor
                             {
                                 GUI.menu_actions.Clear();
-                                GUI.menu_actions.Add(0);
-                                GUI.menu_actions.Add(6);
-                                GUI.menu_actions.Add(7);
-                                GUI.menu_actions.Add(8);
-                                GUI.menu_actions.Add(9);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Equip);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Drop);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Destroy);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+                                GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
                             }
 
                             GUI.draw_menu = true;
@@ -3763,11 +3763,11 @@ namespace Descension
 						GUI.menu_y = mouse_current.Y;
 
 						// Equipped items only get unequip (1), 8 and 9, handled with the inventory's.
-						GUI.menu_inv_or_storage = 0;
+						GUI.menu_inv_or_storage = Global.MENU_INVENTORY;
 						GUI.menu_actions.Clear();
-						GUI.menu_actions.Add(1);
-						GUI.menu_actions.Add(8);
-						GUI.menu_actions.Add(9);
+						GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Unequip);
+						GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Inspect);
+						GUI.menu_actions.Add((int)Global.MENU_ACTIONS.Transfer);
 						GUI.draw_menu = true;
 						GUI.sel_equip_slot.X = tile_x;
 						GUI.sel_equip_slot.Y = tile_y;
