@@ -74,7 +74,7 @@ namespace Descension
                     else if (preset_type == 1) preset.type = Global.Random(0, 1);
                     else if (preset_type == 6) preset.type = Global.Random(0, 5);
                     else if (preset_type == 4) preset.type = Global.Random(0, 3);
-                    else if (preset_type == 3) preset.type = 6;
+                    else if (preset_type == 3) preset.type = (int)Global.CAVE_TYPE.DUNGEON;
                     else if (preset_type == 2) preset.type = Global.Random(2, 3);
                     else if (preset_type == 5) preset.type = Global.Random(4, 5);
                     else if (preset_type == 7)
@@ -87,7 +87,7 @@ namespace Descension
                     preset.liquid = "";
                     // Only watery types, 4 and 5, have liquid. One of five liquids is drawn at
                     // random, and magma replaces it when the preset type is 7.
-                    if (preset.type == 4 || preset.type == 5)
+                    if (preset.type == (int)Global.CAVE_TYPE.LARGE_WATERY_CAVE || preset.type == (int)Global.CAVE_TYPE.SMALL_WATERY_CAVE)
                     {
                         preset.has_liquid = true;
                         liquid_type = Global.Random(0, 4);
@@ -153,14 +153,14 @@ namespace Descension
              * 4:  Large Watery Cave
              * 5:  Small Watery Cave
              * 6:  Dungeon */
-            if (str == "LARGE_CAVE") type = 0;
-            else if (str == "SMALL_CAVE") type = 1;
-            else if (str == "LARGE_HIVE") type = 2;
-            else if (str == "SMALL_HIVE") type = 3;
-            else if (str == "LARGE_WATERY_CAVE") type = 4;
-            else if (str == "SMALL_WATERY_CAVE") type = 5;
-            else if (str == "DUNGEON") type = 6;
-            else type = 0;
+            if (str == "LARGE_CAVE") type = (int)Global.CAVE_TYPE.LARGE_CAVE;
+            else if (str == "SMALL_CAVE") type = (int)Global.CAVE_TYPE.SMALL_CAVE;
+            else if (str == "LARGE_HIVE") type = (int)Global.CAVE_TYPE.LARGE_HIVE;
+            else if (str == "SMALL_HIVE") type = (int)Global.CAVE_TYPE.SMALL_HIVE;
+            else if (str == "LARGE_WATERY_CAVE") type = (int)Global.CAVE_TYPE.LARGE_WATERY_CAVE;
+            else if (str == "SMALL_WATERY_CAVE") type = (int)Global.CAVE_TYPE.SMALL_WATERY_CAVE;
+            else if (str == "DUNGEON") type = (int)Global.CAVE_TYPE.DUNGEON;
+            else type = (int)Global.CAVE_TYPE.LARGE_CAVE;
 
             return type;
         }
@@ -464,14 +464,14 @@ namespace Descension
             map_themes[index] = new MapTheme();
             LevelTheme level_theme = new LevelTheme();
 
-            if(map_type == 0 || map_type == 1) map_name = GenerateCaveName();
-            else if(map_type == 2 || map_type == 3) map_name = GenerateHiveName();
-            else if(map_type == 4 || map_type == 5)
+            if(map_type == (int)Global.CAVE_TYPE.LARGE_CAVE || map_type == (int)Global.CAVE_TYPE.SMALL_CAVE) map_name = GenerateCaveName();
+            else if(map_type == (int)Global.CAVE_TYPE.LARGE_HIVE || map_type == (int)Global.CAVE_TYPE.SMALL_HIVE) map_name = GenerateHiveName();
+            else if(map_type == (int)Global.CAVE_TYPE.LARGE_WATERY_CAVE || map_type == (int)Global.CAVE_TYPE.SMALL_WATERY_CAVE)
             {
                 if(Global.Random(1,100) > 50) map_name = GenerateCaveName();
                 else map_name = GenerateHiveName();
             }
-            else if(map_type == 6) map_name = GenerateDungeonName();
+            else if(map_type == (int)Global.CAVE_TYPE.DUNGEON) map_name = GenerateDungeonName();
 
             // Every theme has exactly 4 levels. Each level is named "<theme name> level N", and
             // these names link levels through prev_map and next_map.
@@ -494,8 +494,8 @@ namespace Descension
                 level_theme.num_levels = num_levels;
                 // Dungeon themes (type 6) are marked underground_type 1 and every cave or hive
                 // variant 0.
-                if (map_type != 6) level_theme.underground_type = 0;
-                else level_theme.underground_type = 1;
+                if (map_type != (int)Global.CAVE_TYPE.DUNGEON) level_theme.underground_type = (int)Global.UNDERGROUND_TYPE.CAVE;
+                else level_theme.underground_type = (int)Global.UNDERGROUND_TYPE.DUNGEON;
 
                 if(level == 1)
                 {
@@ -504,31 +504,31 @@ namespace Descension
                     // last level ends with 7 and next_map "none". Since num_levels is fixed at 4,
                     // the single-level branch is never taken here.
                     level_theme.prev_map = "region02";
-                    level_theme.start_transition_type = 5;
+                    level_theme.start_transition_type = (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_REGION;
                     if(num_levels > 1)
                     {
                         level_theme.next_map = map_name + " level 2";
-                        level_theme.end_transition_type = 6;
+                        level_theme.end_transition_type = (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_UNDERGROUND;
                     }
                     else
                     {
                         level_theme.next_map = "none";
-                        level_theme.end_transition_type = 7;
+                        level_theme.end_transition_type = (int)Global.TRANSITION_TYPE.NONE;
                     }
                 }
                 else if(level == num_levels)
                 {
                     level_theme.prev_map = map_name + " level " + (level-1);
                     level_theme.next_map = "none";
-                    level_theme.start_transition_type = 6;
-                    level_theme.end_transition_type = 7;
+                    level_theme.start_transition_type = (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_UNDERGROUND;
+                    level_theme.end_transition_type = (int)Global.TRANSITION_TYPE.NONE;
                 }
                 else
                 {
                     level_theme.prev_map = map_name + " level " + (level-1);
                     level_theme.next_map = map_name + " level " + (level+1);
-                    level_theme.start_transition_type = 6;
-                    level_theme.end_transition_type = 6;
+                    level_theme.start_transition_type = (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_UNDERGROUND;
+                    level_theme.end_transition_type = (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_UNDERGROUND;
                 }
                 
                 map_themes[index].level_data.Add(level_theme);
@@ -724,7 +724,7 @@ namespace Descension
 
             float spawner_density = 0f;
 
-            if (cave_type != 6)
+            if (cave_type != (int)Global.CAVE_TYPE.DUNGEON)
             {
                 spawner_density = 0.01f;
                 // A cave is regenerated until at least a third of its area is open floor. For size
@@ -742,12 +742,12 @@ namespace Descension
                             World.transitions.RemoveAt(j2);
                         }
                     }
-                    if (cave_type == 0) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 45, 5, 0, 5, 0, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
-                    else if (cave_type == 1) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 40, 5, 2, 7, 4, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
-                    else if (cave_type == 2) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 40, 5, 2, 5, 5, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
-                    else if (cave_type == 3) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 45, 5, 2, 5, 5, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
-                    else if (cave_type == 4) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 45, 5, 0, 5, 0, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 75, 6);
-                    else if (cave_type == 5) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 40, 5, 2, 7, 4, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 50, 4);
+                    if (cave_type == (int)Global.CAVE_TYPE.LARGE_CAVE) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 45, 5, 0, 5, 0, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
+                    else if (cave_type == (int)Global.CAVE_TYPE.SMALL_CAVE) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 40, 5, 2, 7, 4, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
+                    else if (cave_type == (int)Global.CAVE_TYPE.LARGE_HIVE) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 40, 5, 2, 5, 5, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
+                    else if (cave_type == (int)Global.CAVE_TYPE.SMALL_HIVE) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 45, 5, 2, 5, 5, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 100, 5);
+                    else if (cave_type == (int)Global.CAVE_TYPE.LARGE_WATERY_CAVE) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 45, 5, 0, 5, 0, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 75, 6);
+                    else if (cave_type == (int)Global.CAVE_TYPE.SMALL_WATERY_CAVE) num_tiles_floor = GenerateCave(start_x, start_y, size_x, size_y, 40, 5, 2, 7, 4, map_themes[Map.current_theme].level_data[Map.current_level].has_liquid, 50, 4);
                 }
                 while (num_tiles_floor < (size_x * size_y) / 3);
             }
@@ -893,7 +893,7 @@ namespace Descension
                 {
                     Map.Tile[x, y] = Map.d[Map.wall_string];
                     Map.Layer[x, y] = -1;
-                    Map.Explored[x, y] = 255;
+                    Map.Explored[x, y] = Global.UNEXPLORED;
                 }
             }
 
@@ -967,7 +967,7 @@ namespace Descension
             // A start transition of type 5 means the first level of a theme, which leads back to
             // the overworld. The region coordinates (0, 2) are attached to that exit. Deeper
             // levels lead to another level and carry -1.
-            if (map_themes[Map.current_theme].level_data[Map.current_level].start_transition_type == 5)
+            if (map_themes[Map.current_theme].level_data[Map.current_level].start_transition_type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_REGION)
             {
                 prev_region_x = 0;
                 prev_region_y = 2;
@@ -1176,14 +1176,14 @@ namespace Descension
                     else
                         Map.Tile[i, j] = map1[j, i];
 
-                    Map.Explored[i, j] = 255;
+                    Map.Explored[i, j] = Global.UNEXPLORED;
                 }
             }
 
             int prev_region_x = 0;
             int prev_region_y = 0;
 
-            if (map_themes[Map.current_theme].level_data[Map.current_level].start_transition_type == 5)
+            if (map_themes[Map.current_theme].level_data[Map.current_level].start_transition_type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_REGION)
             {
                 prev_region_x = 0;
                 prev_region_y = 2;
@@ -1994,10 +1994,10 @@ namespace Descension
             }
 
             List<int> check = new List<int>();
-            check.Add(0);
-            check.Add(1);
-            check.Add(2);
-            check.Add(3);
+            check.Add((int)Global.SHOP_TYPE.GENERAL);
+            check.Add((int)Global.SHOP_TYPE.ARMORER);
+            check.Add((int)Global.SHOP_TYPE.WEAPONSMITH);
+            check.Add((int)Global.SHOP_TYPE.SAGE);
             int width_temp = 0;            
 
             // Each of the four shops draws a different room_info index, so every shop type from 0
@@ -2167,7 +2167,7 @@ namespace Descension
                     // Same variant randomization as RandomizeTiles, done after the town has been
                     // rotated into Map.Tile. Explored is set to 255 in the same pass.
                     Map.Tile[i2, j2] += Global.Random(0, Map.TileInfo(Map.Tile[i2, j2]).GroupSize - 1);
-                    Map.Explored[i2, j2] = 255;
+                    Map.Explored[i2, j2] = Global.UNEXPLORED;
                 }
             }
 
@@ -2177,7 +2177,7 @@ namespace Descension
                 // A type 2 transition leads from the region into this town. Its arrival point is
                 // set one tile inside the gate, after the same transform as the tiles. With
                 // direction 0 that is (sx2, sy + 1).
-                if (World.transitions.ElementAt(i2).type == 2 && World.transitions.ElementAt(i2).transition_to_map == Map.Name)
+                if (World.transitions.ElementAt(i2).type == (int)Global.TRANSITION_TYPE.REGION_TO_TOWN && World.transitions.ElementAt(i2).transition_to_map == Map.Name)
                 {
                     if (gate_pos_dir == 0)
                     {
@@ -2382,11 +2382,11 @@ namespace Descension
             layer_array[start_x + width / 2 - 1, start_y + height + 1] = -1;
 
             // NPC
-            if (type == 0)
+            if (type == (int)Global.SHOP_TYPE.GENERAL)
             {
                 // The last two arguments are sprite sheet coordinates for the NPC's 40x40 source
                 // rectangle.
-                PlaceNPC(Map.Name + " Shopkeeper", start_x + width / 2, start_y + 1, 0, 440, 720);
+                PlaceNPC(Map.Name + " Shopkeeper", start_x + width / 2, start_y + 1, (int)Global.NPC_TYPE.SHOPKEEPER, 440, 720);
                 layer_array[start_x + width / 2 - 1, start_y + height] = Map.d["shop sign general"];
 
                 Map.ground_items.Add(new Item(111, 0, 0, 0, 0, 0, 1, start_x + 1, start_y + 1, true));
@@ -2400,9 +2400,9 @@ namespace Descension
                 Map.ground_items.Add(new Item(155, 0, 0, 0, 0, 0, 1, start_x + width - 1, start_y + 3, true));
                 Map.ground_items.Add(new Item(156, 0, 0, 0, 0, 0, 1, start_x + width - 1, start_y + 4, true));
             }
-            else if(type == 1)
+            else if(type == (int)Global.SHOP_TYPE.ARMORER)
             {
-                PlaceNPC(Map.Name + " Armorer", start_x + width / 2, start_y + 1, 0, 600, 640);
+                PlaceNPC(Map.Name + " Armorer", start_x + width / 2, start_y + 1, (int)Global.NPC_TYPE.SHOPKEEPER, 600, 640);
                 layer_array[start_x + width / 2 - 1, start_y + height] = Map.d["shop sign armorer"];
 
                 Map.ground_items.Add(new Item(56, 0, 0, 0, 0, 0, 1, start_x + 1, start_y + 1, true));
@@ -2436,9 +2436,9 @@ namespace Descension
                 Map.ground_items.Add(new Item(102, InventoryController.armor_material_d["Leather "], 0, 0, 0, 0, 1, start_x + width - 1, start_y + 7, true));
                 Map.ground_items.Add(new Item(102, InventoryController.armor_material_d["Leather "], 12, 0, 0, 0, 1, start_x + width - 2, start_y + 7, true));
             }
-            else if(type == 2)
+            else if(type == (int)Global.SHOP_TYPE.WEAPONSMITH)
             {
-                PlaceNPC(Map.Name + " Weaponsmith", start_x + width / 2, start_y + 1, 0, 600, 640);
+                PlaceNPC(Map.Name + " Weaponsmith", start_x + width / 2, start_y + 1, (int)Global.NPC_TYPE.SHOPKEEPER, 600, 640);
                 layer_array[start_x + width / 2 - 1, start_y + height] = Map.d["shop sign weaponsmith"];
 
                 Map.ground_items.Add(new Item(1, InventoryController.weapon_material_d["Stone "], 0, 0, 0, 0, 1, start_x + 1, start_y + 1, true));
@@ -2479,9 +2479,9 @@ namespace Descension
                 Map.ground_items.Add(new Item(55, InventoryController.weapon_material_d["Bronze "], 0, 0, 0, 0, 25, start_x + width - 1, start_y + 10, true));
                 Map.ground_items.Add(new Item(55, InventoryController.weapon_material_d["Bronze "], 1, 0, 0, 0, 25, start_x + width - 2, start_y + 10, true));
             }
-            else if(type == 3)
+            else if(type == (int)Global.SHOP_TYPE.SAGE)
             {
-                PlaceNPC(Map.Name + " Sage", start_x + width / 2, start_y + 1, 0, 640, 640);
+                PlaceNPC(Map.Name + " Sage", start_x + width / 2, start_y + 1, (int)Global.NPC_TYPE.SHOPKEEPER, 640, 640);
                 layer_array[start_x + width / 2 - 1, start_y + height] = Map.d["shop sign magic"];
 
                 Map.ground_items.Add(new Item(133, 0, 0, 0, 0, 0, 1, start_x + 1, start_y + 1, true));
@@ -2562,9 +2562,9 @@ namespace Descension
             
             // The guards stand one row inside the wall, two tiles either side of the gate centre.
             // Their tiles' layers are cleared so no tree blocks them.
-            PlaceNPC(Map.Name + " Guard", x - 2, y + 1, 1, 680, 640);
+            PlaceNPC(Map.Name + " Guard", x - 2, y + 1, (int)Global.NPC_TYPE.GUARD, 680, 640);
             layer_array[x - 2, y + 1] = -1;
-            PlaceNPC(Map.Name + " Guard", x + 2, y + 1, 1, 680, 640);
+            PlaceNPC(Map.Name + " Guard", x + 2, y + 1, (int)Global.NPC_TYPE.GUARD, 680, 640);
             layer_array[x + 2, y + 1] = -1;
 
             int region_x = 0;
@@ -2573,7 +2573,7 @@ namespace Descension
             // Placing transitions
             for (int i = 0; i < World.transitions.Count; i++)
             {
-                if (World.transitions[i].type == 2 && World.transitions[i].transition_to_map == Map.Name)
+                if (World.transitions[i].type == (int)Global.TRANSITION_TYPE.REGION_TO_TOWN && World.transitions[i].transition_to_map == Map.Name)
                 {
                     region_map = World.transitions[i].map_name;
                     region_x = World.transitions[i].location_x;
@@ -2613,7 +2613,7 @@ namespace Descension
             t.transition_to_x = region_x;
             t.transition_to_y = region_y;
             // Type 0 marks a gate exit from the town to its region.
-            t.type = 0;
+            t.type = (int)Global.TRANSITION_TYPE.TOWN_TO_REGION;
             World.transitions.Add(t);
             
             t = new Transition();
@@ -2644,7 +2644,7 @@ namespace Descension
             }
             t.transition_to_x = region_x;
             t.transition_to_y = region_y;
-            t.type = 0;
+            t.type = (int)Global.TRANSITION_TYPE.TOWN_TO_REGION;
             World.transitions.Add(t);
 
             t = new Transition();
@@ -2677,7 +2677,7 @@ namespace Descension
             }
             t.transition_to_x = region_x;
             t.transition_to_y = region_y;
-            t.type = 0;
+            t.type = (int)Global.TRANSITION_TYPE.TOWN_TO_REGION;
             World.transitions.Add(t);
             
         }

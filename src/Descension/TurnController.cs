@@ -44,7 +44,7 @@ namespace Descension
                     {
                         x = Global.Random(1, 250);
                         y = Global.Random(1, 250);
-                        if (!Map.TileInfo(Map.Tile[x, y]).Solid && !Map.TileInfo(Map.Tile[x, y]).Liquid && Map.Explored[x, y] >= 200)
+                        if (!Map.TileInfo(Map.Tile[x, y]).Solid && !Map.TileInfo(Map.Tile[x, y]).Liquid && Map.Explored[x, y] >= Global.EXPLORED)
                         {
                             Map.monster_spawners.Add(new Spawner(x, y));
                             break;
@@ -84,7 +84,7 @@ namespace Descension
             World.player.InCombat = false;
             for (int i = 0; i < Map.monsters.Count; i++)
             {
-                if (!Map.monsters.ElementAt(i).Dead && Map.Explored[Map.monsters.ElementAt(i).LocationX, Map.monsters.ElementAt(i).LocationY] < 200)
+                if (!Map.monsters.ElementAt(i).Dead && Map.Explored[Map.monsters.ElementAt(i).LocationX, Map.monsters.ElementAt(i).LocationY] < Global.EXPLORED)
                 {
                     World.player.InCombat = true;
                     break;

@@ -179,7 +179,7 @@ namespace Descension
             // transitions of type 2 get a town.
             for (int i = 0; i < transitions.Count; i++)
             {
-                if (transitions[i].type == 2)
+                if (transitions[i].type == (int)Global.TRANSITION_TYPE.REGION_TO_TOWN)
                 {
                     int w = Global.Random(55, 90);
                     int h = Global.Random(50, 90);

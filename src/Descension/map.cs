@@ -228,7 +228,7 @@ namespace Descension
         {
             overworld = true;
             current_level = 0;
-            map_type = 2;
+            map_type = (int)Global.MAP_TYPE.OVERWORLD;
 
             // load a region
 
@@ -486,7 +486,7 @@ namespace Descension
         {
             // load a cave
             overworld = false;
-            map_type = 1;
+            map_type = (int)Global.MAP_TYPE.UNDERGROUND;
 
             string fname = "Data/Maps/Underground/" + cave + ".dat";
             System.IO.TextReader tr = new System.IO.StreamReader(fname);
@@ -586,7 +586,7 @@ namespace Descension
             // load a town
             overworld = false;
             current_level = 0;
-            map_type = 0;
+            map_type = (int)Global.MAP_TYPE.TOWN;
 
             string fname = "Data/Maps/Towns/" + town + ".dat";
             System.IO.TextReader tr = new System.IO.StreamReader(fname);
@@ -906,7 +906,7 @@ namespace Descension
 
                         // Themes whose first level has underground_type 0 get "entrance 2", and
                         // all others get "entrance 1".
-                        if (MapGenerator.map_themes[count_1].level_data[0].underground_type == 0)
+                        if (MapGenerator.map_themes[count_1].level_data[0].underground_type == (int)Global.UNDERGROUND_TYPE.CAVE)
                             layer[x, y] = d["entrance 2"];
                         else
                             layer[x, y] = d["entrance 1"];
@@ -924,7 +924,7 @@ namespace Descension
                         t.region_y = region_y;
                         t.to_region_x = -1;
                         t.to_region_y = -1;
-                        t.type = 4;
+                        t.type = (int)Global.TRANSITION_TYPE.REGION_TO_UNDERGROUND;
                         World.transitions.Add(t);
 
                         count_1++;
@@ -960,7 +960,7 @@ namespace Descension
                     // Every town transition enters its town at cell (128, 65).
                     t.transition_to_x = 128;
                     t.transition_to_y = 65;
-                    t.type = 2;
+                    t.type = (int)Global.TRANSITION_TYPE.REGION_TO_TOWN;
                     World.transitions.Add(t);
 
                     // The first inland town placed in region (0, 2) becomes the starting town.
@@ -1005,7 +1005,7 @@ namespace Descension
                     t.location_y = y;
                     t.transition_to_x = 128;
                     t.transition_to_y = 65;
-                    t.type = 2;
+                    t.type = (int)Global.TRANSITION_TYPE.REGION_TO_TOWN;
                     // towns_sofar already equals num_towns here, so this test does not pick a
                     // coastal town as the starting town.
                     World.transitions.Add(t); if (region_x == 0 && region_y == 2 && towns_sofar == 0)
@@ -1085,7 +1085,7 @@ namespace Descension
                 for (int x = 0; x < 256; x++)
                 {
                     // A freshly generated region starts fully fogged.
-                    explored[x, y] = 255;
+                    explored[x, y] = Global.UNEXPLORED;
                 }
             }
 
@@ -1265,7 +1265,7 @@ namespace Descension
 
                         // player light
 
-                        if (Explored[x_ind, y_ind] < 200)
+                        if (Explored[x_ind, y_ind] < Global.EXPLORED)
                         {
                             Color c = World.player.light_color;
                             // This recomputes x_ind and y_ind, so distance is measured from the
@@ -1307,7 +1307,7 @@ namespace Descension
                         (ground_items.ElementAt(i).X - World.player.LocationX + offset_x) * tile_width < 1366 &&
                         (ground_items.ElementAt(i).Y - World.player.LocationY + offset_y) * tile_height < 768)
                     {
-                        if (explored[ground_items.ElementAt(i).X, ground_items.ElementAt(i).Y] < 200)
+                        if (explored[ground_items.ElementAt(i).X, ground_items.ElementAt(i).Y] < Global.EXPLORED)
                         {
                             Color c;
                             // Type 0 items take their tint from weapon materials, and all others
@@ -1364,7 +1364,7 @@ namespace Descension
                         (monsters.ElementAt(i).LocationX - World.player.LocationX + offset_x) * tile_width < 1366 &&
                         (monsters.ElementAt(i).LocationY - World.player.LocationY + offset_y) * tile_height < 768)
                 {
-                    if (explored[monsters.ElementAt(i).LocationX, monsters.ElementAt(i).LocationY] < 200)
+                    if (explored[monsters.ElementAt(i).LocationX, monsters.ElementAt(i).LocationY] < Global.EXPLORED)
                     {
                         if (!monsters[i].Dead)
                         {
@@ -1446,7 +1446,7 @@ namespace Descension
                         (World.player.minions.ElementAt(i).LocationX - World.player.LocationX + offset_x) * tile_width < 1366 &&
                         (World.player.minions.ElementAt(i).LocationY - World.player.LocationY + offset_y) * tile_height < 768)
                 {
-                    if (explored[World.player.minions.ElementAt(i).LocationX, World.player.minions.ElementAt(i).LocationY] < 200)
+                    if (explored[World.player.minions.ElementAt(i).LocationX, World.player.minions.ElementAt(i).LocationY] < Global.EXPLORED)
                     {
                         sb.Draw(Graphics.creatures,
                             new Vector2((World.player.minions.ElementAt(i).LocationX - World.player.LocationX + offset_x) * tile_width - 2,
@@ -1486,7 +1486,7 @@ namespace Descension
                         (npcs.ElementAt(i).LocationX - World.player.LocationX + offset_x) * tile_width < 1366 &&
                         (npcs.ElementAt(i).LocationY - World.player.LocationY + offset_y) * tile_height < 768)
                 {
-                    if (explored[npcs.ElementAt(i).LocationX, npcs.ElementAt(i).LocationY] < 200)
+                    if (explored[npcs.ElementAt(i).LocationX, npcs.ElementAt(i).LocationY] < Global.EXPLORED)
                     {
                         sb.Draw(Graphics.creatures,
                             new Vector2((npcs.ElementAt(i).LocationX - World.player.LocationX + offset_x) * tile_width - 2,
@@ -1509,7 +1509,7 @@ namespace Descension
                         (traps[i].LocX - World.player.LocationX + offset_x) * tile_width < 1366 &&
                         (traps[i].LocY - World.player.LocationY + offset_y) * tile_height < 768)
                     {
-                        if (explored[traps[i].LocX, traps[i].LocY] < 200)
+                        if (explored[traps[i].LocX, traps[i].LocY] < Global.EXPLORED)
                         {
                             sb.Draw(Graphics.tiles,
                                 new Vector2((traps[i].LocX - World.player.LocationX + offset_x) * tile_width,
