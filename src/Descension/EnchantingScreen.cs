@@ -674,7 +674,7 @@ namespace Descension
                 // read, so Enchant must carry at least six entries in BonusType, Bonus and Amount.
                 if (enchantment.BonusType[i] > -1)
                 {
-                    if (enchantment.BonusType[i] == 0)
+                    if (enchantment.BonusType[i] == (int)Global.BONUS_TYPE.STAT)
                     {
                         bonus = Global.StatNamesLong[enchantment.Bonus[i]];
                         // A "+" is added only for positive amounts. Negative numbers already carry
@@ -685,7 +685,7 @@ namespace Descension
                             bonus = bonus + " ";
                         bonus = bonus + enchantment.Amount[i];
                     }
-                    else if (enchantment.BonusType[i] == 1)
+                    else if (enchantment.BonusType[i] == (int)Global.BONUS_TYPE.SKILL)
                     {
                         bonus = Global.SkillNames[enchantment.Bonus[i]];
                         if (enchantment.Amount[i] > 0)
@@ -694,7 +694,7 @@ namespace Descension
                             bonus = bonus + " ";
                         bonus = bonus + enchantment.Amount[i];
                     }
-                    else if (enchantment.BonusType[i] == 2)
+                    else if (enchantment.BonusType[i] == (int)Global.BONUS_TYPE.LIGHT)
                     {
                         // Light bonuses show only a name and no amount.
                         bonus = Global.LightNames[enchantment.Bonus[i]] + " Light";

@@ -134,7 +134,7 @@ namespace Descension
                 {
                     // NPC Type 0 is the only type treated as a buyer, and only within distance 1
                     // of the player.
-                    if (Map.npcs.ElementAt<NPC>(i).Type == 0)
+                    if (Map.npcs.ElementAt<NPC>(i).Type == (int)Global.NPC_TYPE.SHOPKEEPER)
                     {
                         if (Global.Distance(Map.npcs.ElementAt<NPC>(i).LocationX, Map.npcs.ElementAt<NPC>(i).LocationY, World.player.LocationX, World.player.LocationY) <= 1)
                         {
@@ -196,7 +196,7 @@ namespace Descension
             {
                 for (int i = 0; i < Map.npcs.Count; ++i)
                 {
-                    if (Map.npcs.ElementAt<NPC>(i).Type == 0)
+                    if (Map.npcs.ElementAt<NPC>(i).Type == (int)Global.NPC_TYPE.SHOPKEEPER)
                     {
                         if (Global.Distance(Map.npcs.ElementAt<NPC>(i).LocationX, Map.npcs.ElementAt<NPC>(i).LocationY, World.player.LocationX, World.player.LocationY) <= 1)
                         {
@@ -1321,7 +1321,7 @@ namespace Descension
                 new_effect.EffectIndex = 0;
                 new_effect.MinAmount = 0;
                 new_effect.MaxAmount = 0;
-                new_effect.EffectType = 45;
+                new_effect.EffectType = (int)Global.EFFECT.FLY;
                 new_effect.Duration = item_list[item.BaseItem].Stat[4];
                 // The effect starts on the next turn. Its length comes from the potion's Stat[4].
                 new_effect.FirstTurn = TurnController.TurnNumber + 1;
@@ -1335,7 +1335,7 @@ namespace Descension
                 // into the removed index from being skipped.
                 for (int i = 0; i < World.player.effects.Count; ++i)
                 {
-                    if (World.player.effects[i].EffectType == 39)
+                    if (World.player.effects[i].EffectType == (int)Global.EFFECT.POISON_DOT)
                     {
                         World.player.effects.RemoveAt(i);
                         --i;
@@ -1412,7 +1412,7 @@ namespace Descension
                     Effect new_effect = new Effect();
                     new_effect.Spell = -1;
                     new_effect.EffectIndex = 47;
-                    new_effect.EffectType = 47;
+                    new_effect.EffectType = (int)Global.EFFECT.HP_REGEN_MOD;
                     new_effect.MinAmount = item_list[item.BaseItem].Stat[0];
                     new_effect.MaxAmount = item_list[item.BaseItem].Stat[0];
                     new_effect.Duration = 26;
@@ -1425,7 +1425,7 @@ namespace Descension
                     Effect new_effect = new Effect();
                     new_effect.Spell = -1;
                     new_effect.EffectIndex = 48;
-                    new_effect.EffectType = 48;
+                    new_effect.EffectType = (int)Global.EFFECT.EN_REGEN_MOD;
                     new_effect.MinAmount = item_list[item.BaseItem].Stat[1];
                     new_effect.MaxAmount = item_list[item.BaseItem].Stat[1];
                     new_effect.Duration = 26;
