@@ -384,7 +384,7 @@ namespace Descension
                     // The values are taken when the fumble happens.
                     effect.MinAmount = -attacker.StatCur[13];
                     effect.MaxAmount = -attacker.StatCur[13];
-                    effect.EffectType = 13;
+                    effect.EffectType = (int)Global.EFFECT.MAX_DMG_MOD;
                     effect.Duration = duration;
                     // Fumble penalties start next turn. AddEffectAdditive lets repeated fumbles
                     // add up instead of replacing each other.
@@ -398,7 +398,7 @@ namespace Descension
                     effect.EffectIndex = 7;
                     effect.MinAmount = -attacker.StatCur[12];
                     effect.MaxAmount = -attacker.StatCur[12];
-                    effect.EffectType = 12;
+                    effect.EffectType = (int)Global.EFFECT.MIN_DMG_MOD;
                     effect.Duration = duration;
                     effect.FirstTurn = TurnController.TurnNumber + 1;
                     effect.DamageType = 0;
@@ -426,7 +426,7 @@ namespace Descension
                     effect.EffectIndex = 43;
                     effect.MinAmount = 0;
                     effect.MaxAmount = 0;
-                    effect.EffectType = 43;
+                    effect.EffectType = (int)Global.EFFECT.STUN;
                     effect.Duration = 1;
                     effect.FirstTurn = TurnController.TurnNumber + 1;
                     effect.DamageType = 0;
@@ -444,7 +444,7 @@ namespace Descension
                     // The hit-rate penalty is a flat 10, not a percentage of StatCur[10].
                     effect.MinAmount = -10;
                     effect.MaxAmount = -10;
-                    effect.EffectType = 10;
+                    effect.EffectType = (int)Global.EFFECT.HIT_MOD;
                     effect.Duration = Global.Random(2, 10);
                     effect.FirstTurn = TurnController.TurnNumber + 1;
                     effect.DamageType = 0;
@@ -475,7 +475,7 @@ namespace Descension
                     effect.EffectIndex = 43;
                     effect.MinAmount = 0;
                     effect.MaxAmount = 0;
-                    effect.EffectType = 43;
+                    effect.EffectType = (int)Global.EFFECT.STUN;
                     // Stun starts next turn and is added with AddEffect. The bleed in the next
                     // case works the same way.
                     effect.Duration = Global.Random(2, 6);
@@ -510,7 +510,7 @@ namespace Descension
                     effect.EffectIndex = 50;
                     effect.MinAmount = 1;
                     effect.MaxAmount = 3;
-                    effect.EffectType = 50;
+                    effect.EffectType = (int)Global.EFFECT.BLEED;
                     effect.Duration = Global.Random(5, 10);
                     effect.FirstTurn = TurnController.TurnNumber + 1;
                     effect.DamageType = 2;
@@ -565,7 +565,7 @@ namespace Descension
             //check for special effect that hits multiple targets
             if (World.player.EquippedItem(0, 0).BaseItem > 0)
             {
-                if (InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].EffectType == 18) //pierce-2
+                if (InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].EffectType == (int)Global.WEAPON_EFFECT.PIERCE_ATTACK_2) //pierce-2
                 {
                     if (Global.Random(1, 100) <= InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].TriggerChance)
                     {
@@ -661,7 +661,7 @@ namespace Descension
                     Effect effect;
                     int amount;
 
-                    if (effect_type == 4) //4...armor class modifier... Glowing burn, Rust, Cursed (effect_args: percentage, duration)
+                    if (effect_type == (int)Global.WEAPON_EFFECT.AC_DEBUFF) //4...armor class modifier... Glowing burn, Rust, Cursed (effect_args: percentage, duration)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -676,7 +676,7 @@ namespace Descension
                             amount = CalcAmount(InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].EffectArg[0], 0);
                             effect.MinAmount = -amount;
                             effect.MaxAmount = -amount;
-                            effect.EffectType = 14;
+                            effect.EffectType = (int)Global.EFFECT.AC_MOD;
                             // This effect, pierce, crush and hit-rate start on the current turn.
                             // Bleed, attack speed and stun start next turn.
                             effect.FirstTurn = TurnController.TurnNumber;
@@ -687,7 +687,7 @@ namespace Descension
                         }
 
                     }
-                    else if (effect_type == 1) //1...bleed
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.BLEED) //1...bleed
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -704,13 +704,13 @@ namespace Descension
                             if (effect.MinAmount < 1) effect.MinAmount = 1;
                             effect.MaxAmount = damage / effect.Duration;
                             if (effect.MaxAmount < 1) effect.MaxAmount = 1;
-                            effect.EffectType = 50;
+                            effect.EffectType = (int)Global.EFFECT.BLEED;
                             effect.FirstTurn = TurnController.TurnNumber + 1;
                             effect.DamageType = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].Stat[5];
                             defender.effects.Add(effect);
                         }
                     }
-                    else if (effect_type == 13) //13...pierce/lacerate... (effect_args: type (constant defines calc method), percetage, duration)
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.DAMAGE_DEBUFF) //13...pierce/lacerate... (effect_args: type (constant defines calc method), percetage, duration)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -725,7 +725,7 @@ namespace Descension
                             int amount1 = CalcAmount(InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0], defender.StatCur[12]);
                             effect.MinAmount = -amount1;
                             effect.MaxAmount = -amount1;
-                            effect.EffectType = 12;
+                            effect.EffectType = (int)Global.EFFECT.MIN_DMG_MOD;
                             effect.FirstTurn = TurnController.TurnNumber;
                             effect.DamageType = -1;
                             defender.effects.Add(effect);
@@ -737,7 +737,7 @@ namespace Descension
                             int amount2 = CalcAmount(InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0], defender.StatCur[13]);
                             effect.MinAmount = -amount2;
                             effect.MaxAmount = -amount2;
-                            effect.EffectType = 13;
+                            effect.EffectType = (int)Global.EFFECT.MAX_DMG_MOD;
                             effect.FirstTurn = TurnController.TurnNumber;
                             effect.DamageType = -1;
                             defender.effects.Add(effect);
@@ -746,7 +746,7 @@ namespace Descension
                         }
 
                     }
-                    else if (effect_type == 5) //5...crush... (effect_args: type (constant defines calc method), percetage, duration)
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.DR_DEBUFF) //5...crush... (effect_args: type (constant defines calc method), percetage, duration)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -758,7 +758,7 @@ namespace Descension
                             amount = CalcAmount(InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0], 0);
                             effect.MinAmount = -amount;
                             effect.MaxAmount = -amount;
-                            effect.EffectType = 15;
+                            effect.EffectType = (int)Global.EFFECT.DR_MOD;
                             effect.FirstTurn = TurnController.TurnNumber;
                             effect.DamageType = -1;
                             defender.effects.Add(effect);
@@ -767,7 +767,7 @@ namespace Descension
                         }
 
                     }
-                    else if (effect_type == 7) //7...hit rate effect...war paint (red), blindness(white), (effect_args: type (constant defines calc method), percetage, duration)
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.HR_DEBUFF) //7...hit rate effect...war paint (red), blindness(white), (effect_args: type (constant defines calc method), percetage, duration)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -779,7 +779,7 @@ namespace Descension
                             amount = CalcAmount(InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0], 0);
                             effect.MinAmount = -amount;
                             effect.MaxAmount = -amount;
-                            effect.EffectType = 10;
+                            effect.EffectType = (int)Global.EFFECT.HIT_MOD;
                             effect.FirstTurn = TurnController.TurnNumber;
                             effect.DamageType = -1;
                             defender.effects.Add(effect);
@@ -788,7 +788,7 @@ namespace Descension
                         }
 
                     }
-                    else if (effect_type == 2) //2...attack speed modifier
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.SPEED_BOOST) //2...attack speed modifier
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -798,7 +798,7 @@ namespace Descension
                             effect.Duration = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0]; ;
                             effect.MinAmount = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[1];
                             effect.MaxAmount = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[1];
-                            effect.EffectType = 11;
+                            effect.EffectType = (int)Global.EFFECT.AS_MOD;
                             effect.FirstTurn = TurnController.TurnNumber + 1;
                             effect.DamageType = -1;
                             // Attack speed goes on the attacker, not the defender.
@@ -807,7 +807,7 @@ namespace Descension
                             MessageWindow.AddMessage("Effect triggered -" + InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[1].ToString() + " AS.", Color.LightBlue);
                         }
                     }
-                    else if (effect_type == 20) //20...keled ... Chainsaw, Clockwork, Buzz saw, Sawed off Shot gun (no efffect args)
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.KILLING_BLOW) //20...keled ... Chainsaw, Clockwork, Buzz saw, Sawed off Shot gun (no efffect args)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -818,7 +818,7 @@ namespace Descension
                             MessageWindow.AddMessage("Effect triggered - killing blow", Color.LightBlue);
                         }
                     }
-                    else if (effect_type == 21) //21...knock back effect...Boot of driving, Berserker, Hammer of the hills. (effect_args: # of tiles to knock back)
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.KNOCKBACK) //21...knock back effect...Boot of driving, Berserker, Hammer of the hills. (effect_args: # of tiles to knock back)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -875,7 +875,7 @@ namespace Descension
                                     effect = new Effect();
                                     effect.Spell = -1;
                                     effect.EffectIndex = 0;
-                                    effect.EffectType = 43; //stun
+                                    effect.EffectType = (int)Global.EFFECT.STUN; //stun
                                     effect.MinAmount = 0;
                                     effect.MaxAmount = 0;
                                     effect.Duration = 1;
@@ -892,7 +892,7 @@ namespace Descension
                             }
                         }
                     }
-                    else if (effect_type == 6) //6...makes player take another turn ... quick (no effect args)
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.SKIP_TURN) //6...makes player take another turn ... quick (no effect args)
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -902,7 +902,7 @@ namespace Descension
                             MessageWindow.AddMessage("Effect triggered - skip turn.", Color.LightBlue);
                         }
                     }
-                    else if (effect_type == 8) //8... stun effect...mopery, stun gun, golf club, billyclub, rawhide whip
+                    else if (effect_type == (int)Global.WEAPON_EFFECT.STUN) //8... stun effect...mopery, stun gun, golf club, billyclub, rawhide whip
                     {
                         if (Global.Random(1, 100) <= trigger)
                         {
@@ -912,7 +912,7 @@ namespace Descension
                             effect.Duration = InventoryController.item_list[attacker.EquippedItem(0, 0).BaseItem].EffectArg[0];
                             effect.MinAmount = 0;
                             effect.MaxAmount = 0;
-                            effect.EffectType = 43;
+                            effect.EffectType = (int)Global.EFFECT.STUN;
                             effect.FirstTurn = TurnController.TurnNumber + 1;
                             effect.DamageType = -1;
                             defender.AddEffect(effect);

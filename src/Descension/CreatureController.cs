@@ -395,8 +395,8 @@ namespace Descension
                     // its disable active.
                     for (int n = 0; n < Map.monsters[i].effects.Count; n++)
                     {
-                        if (Map.monsters[i].effects[n].EffectType == 43) stunned = true;
-                        if (Map.monsters[i].effects[n].EffectType == 44) rooted = true;
+                        if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.STUN) stunned = true;
+                        if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.ROOT) rooted = true;
 
                         // Determine flags
                         if (stunned)
@@ -414,55 +414,55 @@ namespace Descension
                         if (Map.monsters[i].effects[n].FirstTurn != TurnController.TurnNumber)
                         {
                             // adjust stats
-                            if (Map.monsters[i].effects[n].EffectType == 35 || Map.monsters[i].effects[n].EffectType == 36 ||
-                                Map.monsters[i].effects[n].EffectType == 37 || Map.monsters[i].effects[n].EffectType == 38 ||
-                                Map.monsters[i].effects[n].EffectType == 39 || Map.monsters[i].effects[n].EffectType == 40 ||
-                                Map.monsters[i].effects[n].EffectType == 41 || Map.monsters[i].effects[n].EffectType == 34 ||
-                                Map.monsters[i].effects[n].EffectType == 50)
+                            if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.FIRE_DOT || Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.LIGHTNING_DOT ||
+                                Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.COLD_DOT || Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.ACID_DOT ||
+                                Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.POISON_DOT || Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.UNHOLY_DOT ||
+                                Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.HOLY_DOT || Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.MAGIC_DOT ||
+                                Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.BLEED)
                             {
                                 int hit = Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                                 Map.monsters[i].StatCur[8] -= hit;
                                 MessageWindow.AddMessage(Map.monsters[i].Name + " hit for " + hit + " " + Global.DamageTypeNames[Map.monsters[i].effects[n].DamageType] + " damage.", Global.DamageTypeColors[Map.monsters[i].effects[n].DamageType]);
                             }
-                            if (Map.monsters[i].effects[n].EffectType == 50)
+                            if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.BLEED)
                             {
                                 int hit = Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                                 Map.monsters[i].StatCur[8] -= hit;
                                 MessageWindow.AddMessage(Map.monsters[i].Name + " hit for " + hit + " " + Global.DamageTypeNames[Map.monsters[i].effects[n].DamageType] + " damage.", Global.DamageTypeColors[Map.monsters[i].effects[n].DamageType]);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 42)    // heal
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.HOT)    // heal
                             {
                                 Map.monsters[i].StatCur[8] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 11)    // accuracy
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.AS_MOD)    // accuracy
                             {
                                 Map.monsters[i].StatCur[11] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 17)    // evasion
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.BLK_MOD)    // evasion
                             {
                                 Map.monsters[i].StatCur[17] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }                           
-                            else if (Map.monsters[i].effects[n].EffectType == 49)    // dodge
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.CRIT)    // dodge
                             {
                                 Map.monsters[i].StatCur[36] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 15)    // damage 
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.DR_MOD)    // damage 
                             {
                                 Map.monsters[i].StatCur[15] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 9)    // crit chance 
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.EN_MOD)    // crit chance 
                             {
                                 Map.monsters[i].StatCur[9] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 48)    // crit multiplier 
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.EN_REGEN_MOD)    // crit multiplier 
                             {
                                 Map.monsters[i].StatCur[35] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 10)    // counter 
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.HIT_MOD)    // counter 
                             {
                                 Map.monsters[i].StatCur[10] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 14)    // armor
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.AC_MOD)    // armor
                             {
                                 int amount = Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                                 Map.monsters[i].StatCur[14] += amount;
@@ -477,59 +477,59 @@ namespace Descension
                                     Map.monsters[i].hit_locations[j].armor_class += amount;
                                 }
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 8)     // max health
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.HP_MOD)     // max health
                             {
                                 Map.monsters[i].StatCur[8] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 47)     // max mana
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.HP_REGEN_MOD)     // max mana
                             {
                                 Map.monsters[i].StatCur[34] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 13)     // speed
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.MAX_DMG_MOD)     // speed
                             {
                                 Map.monsters[i].StatCur[13] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 12)     // initiative
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.MIN_DMG_MOD)     // initiative
                             {
                                 Map.monsters[i].StatCur[12] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 7)     // XP bonus
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.VR_MOD)     // XP bonus
                             {
                                 Map.monsters[i].StatCur[7] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 22)    // character defense
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.AR_MOD)    // character defense
                             {
                                 Map.monsters[i].StatCur[22] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 18)     // character strength
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.ARR_MOD)     // character strength
                             {
                                 Map.monsters[i].StatCur[18] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 21)     // character magic
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.CR_MOD)     // character magic
                             {
                                 Map.monsters[i].StatCur[21] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 19)     // character dex
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.FR_MOD)     // character dex
                             {
                                 Map.monsters[i].StatCur[19] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 25)     // character wis
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.HR_MOD)     // character wis
                             {
                                 Map.monsters[i].StatCur[25] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 20)     // character con
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.LR_MOD)     // character con
                             {
                                 Map.monsters[i].StatCur[20] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 16)     // character armor
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.MAR_MOD)     // character armor
                             {
                                 Map.monsters[i].StatCur[16] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 23)     // character parry
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.PR_MOD)     // character parry
                             {
                                 Map.monsters[i].StatCur[23] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }
-                            else if (Map.monsters[i].effects[n].EffectType == 24)     // character shield
+                            else if (Map.monsters[i].effects[n].EffectType == (int)Global.EFFECT.UR_MOD)     // character shield
                             {
                                 Map.monsters[i].StatCur[24] += Global.Random(Map.monsters[i].effects[n].MinAmount, Map.monsters[i].effects[n].MaxAmount);
                             }

@@ -175,8 +175,8 @@ namespace Descension
             for (int n = 0; n < effects.Count; n++)
             {
                 int type = effects[n].EffectType;
-                if (type >= 0 && type <= 33) StatBonus[type] += effects[n].MinAmount;
-                else if (type >= 47 && type <= 49) StatBonus[type - 13] += effects[n].MinAmount;
+                if (type >= (int)Global.EFFECT.STR_MOD && type <= (int)Global.EFFECT.HOLY_DMG_MOD) StatBonus[type] += effects[n].MinAmount;
+                else if (type >= (int)Global.EFFECT.HP_REGEN_MOD && type <= (int)Global.EFFECT.CRIT) StatBonus[type - 13] += effects[n].MinAmount;
                 else if (type == (int)Global.EFFECT.FLY) CanFly = true;
             }
 
@@ -253,11 +253,11 @@ namespace Descension
                     Effect e = effects[n];
                     if (TurnController.TurnNumber < e.FirstTurn) continue;
 
-                    if ((e.EffectType >= 34 && e.EffectType <= 41) || e.EffectType == 50)
+                    if ((e.EffectType >= (int)Global.EFFECT.MAGIC_DOT && e.EffectType <= (int)Global.EFFECT.HOLY_DOT) || e.EffectType == (int)Global.EFFECT.BLEED)
                     {
                         // The eight DoTs follow the damage types from Arcane (3) on; bleeding
                         // counts as slashing.
-                        int damage_type = e.EffectType == 50 ? 1 : e.EffectType - 31;
+                        int damage_type = e.EffectType == (int)Global.EFFECT.BLEED ? 1 : e.EffectType - 31;
                         int hit = Global.Random(e.MinAmount, e.MaxAmount);
                         StatCur[8] -= hit;
                         MessageWindow.AddMessage("You take " + hit + " " + Global.DamageTypeNames[damage_type] + " damage.", Global.DamageTypeColors[damage_type]);
