@@ -20,7 +20,7 @@ namespace Descension
 
         public ActionButton()
         {
-            type = 0;
+            type = (int)Global.ACTION_TYPE.NONE;
             index = -1;
             inv_x = -1;
             inv_y = -1;
@@ -28,7 +28,7 @@ namespace Descension
 
         public void Clear()
         {
-            type = 0;
+            type = (int)Global.ACTION_TYPE.NONE;
             index = -1;
             inv_x = -1;
             inv_y = -1;
@@ -250,12 +250,12 @@ namespace Descension
                         sb.Draw(Graphics.inventory_border, new Vector2(action_bar1_loc.X + (active_button * 37) + 3, action_bar1_loc.Y + 3), Color.Yellow);
 
                     //Spells
-                    if (action_bar1[i].type == 2)
+                    if (action_bar1[i].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL)
                     {
                         sb.Draw(Graphics.spells, new Vector2(action_bar1_loc.X + (i * 37) + 3, action_bar1_loc.Y + 3), SpellController.spell_list[action_bar1[i].index].ImageLarge, Color.White);
                     }
                     //Items
-                    else if (action_bar1[i].type == 1 && action_bar1[i].inv_x > -1 && action_bar1[i].inv_y > -1)
+                    else if (action_bar1[i].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && action_bar1[i].inv_x > -1 && action_bar1[i].inv_y > -1)
                     {
                         sb.Draw(Graphics.items_large, new Vector2(action_bar1_loc.X + (i * 37) + 3, action_bar1_loc.Y + 3), InventoryController.item_list[World.player.InventoryItem(action_bar1[i].inv_x, action_bar1[i].inv_y).BaseItem].ImageLarge, Color.White);
                         // Drawn once in black 1 pixel down and right, then in silver, to give the
@@ -264,7 +264,7 @@ namespace Descension
                         sb.DrawString(Graphics.fontSmallBold, World.player.InventoryItem(action_bar1[i].inv_x, action_bar1[i].inv_y).StackSize.ToString(), new Vector2(action_bar1_loc.X + (i * 37) + 3, action_bar1_loc.Y + 3), Color.Silver);
                     }
                     //Abilities
-                    else if (action_bar1[i].type == 3)
+                    else if (action_bar1[i].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY)
                     {
                         sb.Draw(Graphics.abilities, new Vector2(action_bar1_loc.X + (i * 37) + 3, action_bar1_loc.Y + 3), AbilityController.ability_list[action_bar1[i].index].ImageLarge, Color.White);
                     }
@@ -278,19 +278,19 @@ namespace Descension
                         sb.Draw(Graphics.inventory_border, new Vector2(action_bar2_loc.X + (active_button * 37) + 3, action_bar2_loc.Y + 3), Color.Yellow);
 
                     //Spells
-                    if (action_bar2[i].type == 2)
+                    if (action_bar2[i].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL)
                     {
                         sb.Draw(Graphics.spells, new Vector2(action_bar2_loc.X + (i * 37) + 3, action_bar2_loc.Y + 3), SpellController.spell_list[action_bar2[i].index].ImageLarge, Color.White);
                     }
                     //Items
-                    else if (action_bar2[i].type == 1 && action_bar2[i].inv_x > -1 && action_bar2[i].inv_y > -1)
+                    else if (action_bar2[i].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM && action_bar2[i].inv_x > -1 && action_bar2[i].inv_y > -1)
                     {
                         sb.Draw(Graphics.items_large, new Vector2(action_bar2_loc.X + (i * 37) + 3, action_bar2_loc.Y + 3), InventoryController.item_list[World.player.InventoryItem(action_bar2[i].inv_x, action_bar2[i].inv_y).BaseItem].ImageLarge, Color.White);
                         sb.DrawString(Graphics.fontSmallBold, World.player.InventoryItem(action_bar2[i].inv_x, action_bar2[i].inv_y).StackSize.ToString(), new Vector2(action_bar2_loc.X + (i * 37) + 4, action_bar2_loc.Y + 4), Color.Black);
                         sb.DrawString(Graphics.fontSmallBold, World.player.InventoryItem(action_bar2[i].inv_x, action_bar2[i].inv_y).StackSize.ToString(), new Vector2(action_bar2_loc.X + (i * 37) + 3, action_bar2_loc.Y + 3), Color.Silver);
                     }
                     //Abilities
-                    else if (action_bar2[i].type == 3)
+                    else if (action_bar2[i].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY)
                     {
                         sb.Draw(Graphics.abilities, new Vector2(action_bar2_loc.X + (i * 37) + 3, action_bar2_loc.Y + 3), AbilityController.ability_list[action_bar2[i].index].ImageLarge, Color.White);
                     }

@@ -349,113 +349,113 @@ namespace Descension
             string temp = "";
             // Most branches put TriggerChance in front as a percent. Code 3, a passive AC bonus
             // while equipped, has no trigger and omits it.
-            if (InventoryController.item_list[index].EffectType == 4)
+            if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.AC_DEBUFF)
             {
                 // For codes 4, 5, 7 and 13, EffectArg[0] indexes Global.DebuffTypeNames and
                 // EffectArg[1] is the duration in turns.
                 temp = InventoryController.item_list[index].TriggerChance + "% Reduce AC by " + Global.DebuffTypeNames[InventoryController.item_list[index].EffectArg[0]] + " for " + InventoryController.item_list[index].EffectArg[1] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 3)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.AC_MOD)
             {
                 temp = "AC increased by " + InventoryController.item_list[index].EffectArg[0] + " while equipped.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 14)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.AE_ATTACK)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% AE Attack.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 15)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.AE_ATTACK_BLEED)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% AE Attack + Bleed for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 17)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.AE_ATTACK_KNOCKBACK)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% AE Attack + knockback " + InventoryController.item_list[index].EffectArg[0] + " tiles.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 16)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.AE_ATTACK_STUN)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% AE Attack + stun for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 1)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.BLEED)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Bleed - dmg/dur damage for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 13)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.DAMAGE_DEBUFF)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Reduce Dmg by " + Global.DebuffTypeNames[InventoryController.item_list[index].EffectArg[0]] + " for " + InventoryController.item_list[index].EffectArg[1] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 5)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.DR_DEBUFF)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Reduce DR by " + Global.DebuffTypeNames[InventoryController.item_list[index].EffectArg[0]] + " for " + InventoryController.item_list[index].EffectArg[1] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 9)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.FRONTAL_ATTACK)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Frontal Attack.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 10)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.FRONTAL_ATTACK_BLEED)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Frontal Attack + Bleed for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 12)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.FRONTAL_ATTACK_KNOCKBACK)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Frontal Attack + knockback " + InventoryController.item_list[index].EffectArg[0] + " tiles.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 11)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.FRONTAL_ATTACK_STUN)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Frontal Attack + stun for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 7)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.HR_DEBUFF)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Reduce HR by " + Global.DebuffTypeNames[InventoryController.item_list[index].EffectArg[0]] + " for " + InventoryController.item_list[index].EffectArg[1] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 20)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.KILLING_BLOW)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Instantly kill non Elite/Boss.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 21)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.KNOCKBACK)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Knockback " + InventoryController.item_list[index].EffectArg[0] + " tiles.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 18)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.PIERCE_ATTACK_2)
             {
                 // Codes 18 and 19 give per-tile damage percentages in EffectArg. Code 18 uses one
                 // value, and code 19 uses two for its second and third tiles.
                 temp = InventoryController.item_list[index].TriggerChance + "% Pierce Attack 2 tiles(" + InventoryController.item_list[index].EffectArg[0] + "%)";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 19)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.PIERCE_ATTACK_3)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Pierce Attack 3 tiles(" + InventoryController.item_list[index].EffectArg[0] + "%, " + InventoryController.item_list[index].EffectArg[1] + "%)";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 6)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.SKIP_TURN)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Skip a turn.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 2)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.SPEED_BOOST)
             {
                 // Code 2 reverses the usual order. EffectArg[1] is the amount and EffectArg[0] is
                 // the duration.
                 temp = InventoryController.item_list[index].TriggerChance + "% Increase AS by " + InventoryController.item_list[index].EffectArg[1] + " for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);
             }
-            else if (InventoryController.item_list[index].EffectType == 8)
+            else if (InventoryController.item_list[index].EffectType == (int)Global.WEAPON_EFFECT.STUN)
             {
                 temp = InventoryController.item_list[index].TriggerChance + "% Stun for " + InventoryController.item_list[index].EffectArg[0] + " turns.";
                 sb.DrawString(Graphics.fontSmall, temp, new Vector2(x, y), Color.White);

@@ -195,7 +195,7 @@ namespace Descension
                 // gets a tooltip here.
                 if (ActionBar.action_bar1[slot_x].index > -1)
                 {
-                    if (ActionBar.action_bar1[slot_x].type == 3)
+                    if (ActionBar.action_bar1[slot_x].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY)
                     {
                         DrawAbilityInfo(sb, ActionBar.action_bar1[slot_x].index);
                     }
@@ -223,7 +223,7 @@ namespace Descension
             // The pointer frame is taken from column mouse_cursor_image of a strip of 32-pixel
             // cells. The pointer is hidden while the game is paused.
             if (Global.paused == false)
-                sb.Draw(Graphics.mouse_cursor, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), new Rectangle(mouse_cursor_image * 32, 0, Global.MOUSE_SIZE, Global.MOUSE_SIZE), Color.White);
+                sb.Draw(Graphics.mouse_cursor, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), new Rectangle(mouse_cursor_image * Global.MOUSE_SIZE, 0, Global.MOUSE_SIZE, Global.MOUSE_SIZE), Color.White);
 
             // Draw mouse that has been dragged
 
@@ -353,21 +353,21 @@ namespace Descension
                 // Action-bar entry types map to images like this: 1 is an item, found through its
                 // inventory coordinates; 2 is a spell; 3 is an ability. Any other type draws
                 // nothing.
-                if (ActionBar.action_bar1[drag_action_bar1_slot].type == 2)
+                if (ActionBar.action_bar1[drag_action_bar1_slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL)
                     sb.Draw(Graphics.spells, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), SpellController.spell_list[ActionBar.action_bar1[drag_action_bar1_slot].index].ImageLarge, Color.White);
-                else if (ActionBar.action_bar1[drag_action_bar1_slot].type == 3)
+                else if (ActionBar.action_bar1[drag_action_bar1_slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY)
                     sb.Draw(Graphics.abilities, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), AbilityController.ability_list[ActionBar.action_bar1[drag_action_bar1_slot].index].ImageLarge, Color.White);
-                else if (ActionBar.action_bar1[drag_action_bar1_slot].type == 1)
+                else if (ActionBar.action_bar1[drag_action_bar1_slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM)
                     sb.Draw(Graphics.items_large, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y),
                         InventoryController.item_list[World.player.InventoryItem(ActionBar.action_bar1[drag_action_bar1_slot].inv_x, ActionBar.action_bar1[drag_action_bar1_slot].inv_y).BaseItem].ImageLarge, Color.White);
             }
             else if (drag_action_bar2) // Action Bar 2
             {
-                if (ActionBar.action_bar2[drag_action_bar2_slot].type == 2)
+                if (ActionBar.action_bar2[drag_action_bar2_slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_SPELL)
                     sb.Draw(Graphics.spells, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), SpellController.spell_list[ActionBar.action_bar2[drag_action_bar2_slot].index].ImageLarge, Color.White);
-                else if (ActionBar.action_bar2[drag_action_bar2_slot].type == 3)
+                else if (ActionBar.action_bar2[drag_action_bar2_slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY)
                     sb.Draw(Graphics.abilities, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), AbilityController.ability_list[ActionBar.action_bar2[drag_action_bar2_slot].index].ImageLarge, Color.White);
-                else if (ActionBar.action_bar2[drag_action_bar2_slot].type == 1)
+                else if (ActionBar.action_bar2[drag_action_bar2_slot].type == (int)Global.ACTION_TYPE.ACTION_BUTTON_ITEM)
                     sb.Draw(Graphics.items_large, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), InventoryController.item_list[World.player.InventoryItem(ActionBar.action_bar2[drag_action_bar2_slot].inv_x, ActionBar.action_bar2[drag_action_bar2_slot].inv_y).BaseItem].ImageLarge, Color.White);
             }
 

@@ -103,7 +103,7 @@ namespace Descension
             }
 
             //Draw the Stats
-            if (draw_mode == 0)
+            if (draw_mode == (int)Global.GUI_DRAW_MODE.STATS1)
             {
                 // A draw_mode of 0 to 3 selects which of the four stat/skill buttons is drawn as
                 // selected. Any other value draws none of them.
@@ -118,7 +118,7 @@ namespace Descension
                 sb.Draw(Graphics.stat_button_not_selected, new Vector2(Global.SKILL2_BUTTON_X, Global.SKILL2_BUTTON_Y), new Rectangle(0, 0, 62, 14), Color.White);
                 sb.DrawString(Graphics.fontTiny, "Skills 2", new Vector2(Global.SKILL2_BUTTON_X + 8, Global.SKILL2_BUTTON_Y + 1), Color.Black);
             }
-            else if (draw_mode == 1)
+            else if (draw_mode == (int)Global.GUI_DRAW_MODE.STATS2)
             {
                 sb.Draw(Graphics.stat_button_not_selected, new Vector2(Global.STAT1_BUTTON_X, Global.STAT1_BUTTON_Y), new Rectangle(0, 0, 62, 14), Color.White);
                 sb.DrawString(Graphics.fontTiny, "Stats 1", new Vector2(Global.STAT1_BUTTON_X + 10, Global.STAT1_BUTTON_Y + 1), Color.Black);
@@ -129,7 +129,7 @@ namespace Descension
                 sb.Draw(Graphics.stat_button_not_selected, new Vector2(Global.SKILL2_BUTTON_X, Global.SKILL2_BUTTON_Y), new Rectangle(0, 0, 62, 14), Color.White);
                 sb.DrawString(Graphics.fontTiny, "Skills 2", new Vector2(Global.SKILL2_BUTTON_X + 8, Global.SKILL2_BUTTON_Y + 1), Color.Black);
             }
-            else if (draw_mode == 2)
+            else if (draw_mode == (int)Global.GUI_DRAW_MODE.SKILLS1)
             {
                 sb.Draw(Graphics.stat_button_not_selected, new Vector2(Global.STAT1_BUTTON_X, Global.STAT1_BUTTON_Y), new Rectangle(0, 0, 62, 14), Color.White);
                 sb.DrawString(Graphics.fontTiny, "Stats 1", new Vector2(Global.STAT1_BUTTON_X + 10, Global.STAT1_BUTTON_Y + 1), Color.Black);
@@ -140,7 +140,7 @@ namespace Descension
                 sb.Draw(Graphics.stat_button_not_selected, new Vector2(Global.SKILL2_BUTTON_X, Global.SKILL2_BUTTON_Y), new Rectangle(0, 0, 62, 14), Color.White);
                 sb.DrawString(Graphics.fontTiny, "Skills 2", new Vector2(Global.SKILL2_BUTTON_X + 8, Global.SKILL2_BUTTON_Y + 1), Color.Black);
             }
-            else if (draw_mode == 3)
+            else if (draw_mode == (int)Global.GUI_DRAW_MODE.SKILLS2)
             {
                 sb.Draw(Graphics.stat_button_not_selected, new Vector2(Global.STAT1_BUTTON_X, Global.STAT1_BUTTON_Y), new Rectangle(0, 0, 62, 14), Color.White);
                 sb.DrawString(Graphics.fontTiny, "Stats 1", new Vector2(Global.STAT1_BUTTON_X + 10, Global.STAT1_BUTTON_Y + 1), Color.Black);
@@ -206,11 +206,11 @@ namespace Descension
                         // 3 and 6. Types 4, 1 and 6 use the first, 2 and 3 the second, 0 and 5 the
                         // third. Any other type value gets no marker at all, so a new type needs a
                         // branch here.
-                        if (World.transitions[i].type == 4 || World.transitions[i].type == 1 || World.transitions[i].type == 6)
+                        if (World.transitions[i].type == (int)Global.TRANSITION_TYPE.REGION_TO_UNDERGROUND || World.transitions[i].type == (int)Global.TRANSITION_TYPE.TOWN_TO_UNDERGROUND || World.transitions[i].type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_UNDERGROUND)
                             sb.Draw(Graphics.mini_map_tiles, new Vector2(Global.GAME_SCREEN_WIDTH + World.transitions[i].location_x, 22 + World.transitions[i].location_y), new Rectangle(0, 0, 3, 3), Color.White);
-                        else if (World.transitions[i].type == 2 || World.transitions[i].type == 3)
+                        else if (World.transitions[i].type == (int)Global.TRANSITION_TYPE.REGION_TO_TOWN || World.transitions[i].type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_TOWN)
                             sb.Draw(Graphics.mini_map_tiles, new Vector2(Global.GAME_SCREEN_WIDTH + World.transitions[i].location_x, 22 + World.transitions[i].location_y), new Rectangle(3, 0, 3, 3), Color.White);
-                        else if (World.transitions[i].type == 0 || World.transitions[i].type == 5)
+                        else if (World.transitions[i].type == (int)Global.TRANSITION_TYPE.TOWN_TO_REGION || World.transitions[i].type == (int)Global.TRANSITION_TYPE.UNDERGROUND_TO_REGION)
                             sb.Draw(Graphics.mini_map_tiles, new Vector2(Global.GAME_SCREEN_WIDTH + World.transitions[i].location_x, 22 + World.transitions[i].location_y), new Rectangle(6, 0, 3, 3), Color.White);
                     }
                 }

@@ -32,7 +32,7 @@ namespace Descension
         public static bool draw_enchanting_window = false;
         public static bool draw_creature_tooltip = false;
         public static int inventory_mode = Global.INV_MODE_ITEMS;
-        public static int mouse_cursor_image = 0;
+        public static int mouse_cursor_image = (int)Global.MOUSE_CURSOR.SWORD_CURSOR;
         public static int selection_cursor_mode = 1;
 
         public static void DrawPlayerEffectTooltips(SpriteBatch sb, int draw_x, int draw_y)
@@ -165,7 +165,7 @@ namespace Descension
             int draw_y = 570;
             int y_diff = 10;
 
-            if (draw_mode == 0)
+            if (draw_mode == (int)Global.GUI_DRAW_MODE.STATS1)
             {
                 DrawStat(sb, true, 0, draw_x, draw_y, false);
                 draw_y += y_diff;
@@ -237,7 +237,7 @@ namespace Descension
                 sb.DrawString(Graphics.fontTiny, World.player.StatCur[25] + "/" + World.player.StatCur[33], new Vector2(draw_x + 185, draw_y), Global.DamageTypeColors[10]);
                 draw_y += y_diff;
             }
-            else if (draw_mode == 1) // Armor
+            else if (draw_mode == (int)Global.GUI_DRAW_MODE.STATS2) // Armor
             {
                 sb.DrawString(Graphics.fontTinyBold, "Location", new Vector2(draw_x, draw_y), Color.White);
                 sb.DrawString(Graphics.fontTinyBold, "AC", new Vector2(draw_x + 95, draw_y), Color.White);
@@ -257,7 +257,7 @@ namespace Descension
                     draw_y += y_diff;
                 }
             }
-            else if (draw_mode == 2)
+            else if (draw_mode == (int)Global.GUI_DRAW_MODE.SKILLS1)
             {
                 // The first skill page shows indices 0 to 18. Mode 3 shows 19 to 37, so the skill
                 // arrays need at least 38 entries.
@@ -274,7 +274,7 @@ namespace Descension
                     draw_y += y_diff;
                 }
             }
-            else if (draw_mode == 3)
+            else if (draw_mode == (int)Global.GUI_DRAW_MODE.SKILLS2)
             {
                 for (int i = 0; i < 19; i++)
                 {

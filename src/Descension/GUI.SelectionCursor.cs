@@ -41,10 +41,10 @@ namespace Descension
             if (GameInput.MouseCurrent.X < Map.num_tiles_x * Map.tile_width)
             {
                 // Show Mouse
-                if (mouse_cursor_image == 5)
+                if (mouse_cursor_image == (int)Global.MOUSE_CURSOR.PICK_CURSOR)
                 {
                 }
-                else if (mouse_cursor_image == 0)
+                else if (mouse_cursor_image == (int)Global.MOUSE_CURSOR.SWORD_CURSOR)
                 {
                     // OnMap is tested first so the Explored lookup after it cannot index outside
                     // the array. The && short-circuits before the array read. A tile with Explored
@@ -52,7 +52,7 @@ namespace Descension
                     // traced line below.
                     if (Map.OnMap(GameInput.MouseTileX, GameInput.MouseTileY) == true &&
                         GameInput.Distance <= InventoryController.item_list[World.player.EquippedItem(Item.EquipSlot.Weapon, 0).BaseItem].Stat[Stat.AttackRange]
-                        && Map.Explored[GameInput.MouseTileX, GameInput.MouseTileY] < 200)
+                        && Map.Explored[GameInput.MouseTileX, GameInput.MouseTileY] < Global.EXPLORED)
                     {
                         // Reset before the scan, so an empty or off-range tile leaves no stale
                         // target. If several living monsters share the tile, the highest index
@@ -90,7 +90,7 @@ namespace Descension
                             Color.White, 0.0F, Vector2.Zero, Map.tile_scale, SpriteEffects.None, 1F);
                     }
                 }
-                else if (mouse_cursor_image == 1)
+                else if (mouse_cursor_image == (int)Global.MOUSE_CURSOR.ARROW_CURSOR)
                 {
                     // Ranged Line Attack
                     line_x = World.player.LocationX;
@@ -162,7 +162,7 @@ namespace Descension
                             // it is beyond range, at the Explored threshold, or has a base tile or
                             // layer that blocks sight.
                             if (Global.Distance(World.player.LocationX, World.player.LocationY, line_x, line_y) > InventoryController.item_list[World.player.EquippedItem(Item.EquipSlot.Weapon, 0).BaseItem].Stat[Stat.AttackRange] - 1 ||
-                                Map.Explored[line_x, line_y] >= 200 ||
+                                Map.Explored[line_x, line_y] >= Global.EXPLORED ||
                                 Map.TileInfo(Map.Tile[line_x, line_y]).BlockLos == true ||
                                 Map.TileInfo(Map.Layer[line_x, line_y]).BlockLos == true)
                             {
@@ -185,7 +185,7 @@ namespace Descension
                         new Rectangle(0, selection_cursor_mode * 36, 36, 36),
                         Color.White, 0.0F, Vector2.Zero, Map.tile_scale, SpriteEffects.None, 1F);
                 }
-                else if (mouse_cursor_image == 2)
+                else if (mouse_cursor_image == (int)Global.MOUSE_CURSOR.SPELL_CURSOR)
                 {
                     // CurrentSpell -1 means no spell is selected. In that case only the final
                     // cursor draw below runs, using whatever selection_cursor_mode already holds.
@@ -242,7 +242,7 @@ namespace Descension
                                         // Uses the same after-draw "> Range - 1" rule as mode 1,
                                         // so a tile at exactly Range still shows as clear.
                                         if (Global.Distance(World.player.LocationX, World.player.LocationY, line_x, line_y) > SpellController.spell_list[World.player.CurrentSpell].Range - 1 ||
-                                            Map.Explored[line_x, line_y] >= 200 ||
+                                            Map.Explored[line_x, line_y] >= Global.EXPLORED ||
                                             Map.TileInfo(Map.Tile[line_x, line_y]).BlockLos == true ||
                                             Map.TileInfo(Map.Layer[line_x, line_y]).BlockLos == true)
                                         {
@@ -326,7 +326,7 @@ namespace Descension
                                     if (Map.OnMap(line_x, line_y) == true)
                                     {
                                         if (Global.Distance(World.player.LocationX, World.player.LocationY, line_x, line_y) > SpellController.spell_list[World.player.CurrentSpell].Range - 1 ||
-                                            Map.Explored[line_x, line_y] >= 200 ||
+                                            Map.Explored[line_x, line_y] >= Global.EXPLORED ||
                                             Map.TileInfo(Map.Tile[line_x, line_y]).BlockLos == true ||
                                             Map.TileInfo(Map.Layer[line_x, line_y]).BlockLos == true)
                                         {
@@ -428,7 +428,7 @@ namespace Descension
 
                 }
                 // Ability Target
-                else if (mouse_cursor_image == 4)
+                else if (mouse_cursor_image == (int)Global.MOUSE_CURSOR.FIST_CURSOR)
                 {
                     // CurrentAbility -1 means no ability is selected.
                     if (World.player.CurrentAbility > -1)
@@ -486,7 +486,7 @@ namespace Descension
                                         // The after-draw rule means a tile at exactly item_range
                                         // still shows as clear.
                                         if (Global.Distance(World.player.LocationX, World.player.LocationY, line_x, line_y) > item_range - 1 ||
-                                            Map.Explored[line_x, line_y] >= 200 ||
+                                            Map.Explored[line_x, line_y] >= Global.EXPLORED ||
                                             Map.TileInfo(Map.Tile[line_x, line_y]).BlockLos == true ||
                                             Map.TileInfo(Map.Layer[line_x, line_y]).BlockLos == true)
                                         {
@@ -565,7 +565,7 @@ namespace Descension
                                     if (Map.OnMap(line_x, line_y) == true)
                                     {
                                         if (Global.Distance(World.player.LocationX, World.player.LocationY, line_x, line_y) > item_range - 1 ||
-                                            Map.Explored[line_x, line_y] >= 200 ||
+                                            Map.Explored[line_x, line_y] >= Global.EXPLORED ||
                                             Map.TileInfo(Map.Tile[line_x, line_y]).BlockLos == true ||
                                             Map.TileInfo(Map.Layer[line_x, line_y]).BlockLos == true)
                                         {
@@ -664,7 +664,7 @@ namespace Descension
 
                 }
 
-                else if (mouse_cursor_image == 3)
+                else if (mouse_cursor_image == (int)Global.MOUSE_CURSOR.POTION_CURSOR)
                 {
                     // Far Move and Attack
                     line_x = World.player.LocationX;
@@ -711,7 +711,7 @@ namespace Descension
                             // distance 3 show as clear. The Explored and sight-blocking rules are
                             // the same as in the other modes.
                             if (Global.Distance(World.player.LocationX, World.player.LocationY, line_x, line_y) > 2 ||
-                                Map.Explored[line_x, line_y] >= 200 ||
+                                Map.Explored[line_x, line_y] >= Global.EXPLORED ||
                                 Map.TileInfo(Map.Tile[line_x, line_y]).BlockLos == true ||
                                 Map.TileInfo(Map.Layer[line_x, line_y]).BlockLos == true)
                             {

@@ -136,7 +136,7 @@ namespace Descension
                 }
             }
             UpdateMiniMap();
-            draw_mode = 0;
+            draw_mode = (int)Global.GUI_DRAW_MODE.STATS1;
             drag_inv_slot.X = 0;
             drag_inv_slot.Y = 0;
             drag_spell_slot = 0;
@@ -157,7 +157,7 @@ namespace Descension
                     {
                         // 255 marks a tile that has never been seen. Such tiles keep whatever is
                         // already in mini_map, which is black after Initialize or ResetMiniMap.
-                        if (Map.Explored[b, a] != 255)
+                        if (Map.Explored[b, a] != Global.UNEXPLORED)
                         {
                             mini_map[b + a * 256] = Map.TileInfo(Map.Tile[b, a]).MiniMapColor;
                             // A layer value of -1 or lower means the tile has no layer. When there
@@ -205,7 +205,7 @@ namespace Descension
                 {
                     if (Map.OnMap(x, y))
                     {
-                        if (Map.Explored[x, y] != 255)
+                        if (Map.Explored[x, y] != Global.UNEXPLORED)
                         {
                             mini_map[x + y * 256] = Map.TileInfo(Map.Tile[x, y]).MiniMapColor;
                             if (Map.Layer[x, y] > -1)
@@ -334,13 +334,13 @@ namespace Descension
             {
                 for ( int x = World.player.LocationX - Map.offset_x; x < Map.num_tiles_x + (World.player.LocationX - Map.offset_x); x++ )
                 {
-                    if (Map.OnMap(x, y) && Map.Explored[x, y] != 255)
+                    if (Map.OnMap(x, y) && Map.Explored[x, y] != Global.UNEXPLORED)
                     {
                         // Every explored tile in the window drops to 200 before lighting is worked
                         // out, so tiles that have gone out of sight keep the dimmest remembered
                         // shade. Tiles at 255 stay unexplored until a tile in view writes a value
                         // over them.
-                        Map.Explored[x, y] = 200;
+                        Map.Explored[x, y] = Global.EXPLORED;
                     }
                     // Tiles farther away than StatCur[7] keep the dimmed shade even when the
                     // library reports them in view. This check runs before OnMap, so any change to

@@ -373,16 +373,16 @@ namespace Descension
             }
             // Open the correct map
 
-            if (type == 0)
+            if (type == (int)Global.MAP_TYPE.TOWN)
             {
                 // Type 0 is a town, 1 a cave, 2 a region. Any other value opens no map.
                 Map.LoadTown(map_name);
             }
-            else if (type == 1)
+            else if (type == (int)Global.MAP_TYPE.UNDERGROUND)
             {
                 Map.LoadCaveData(map_name);
             }
-            else if (type == 2)
+            else if (type == (int)Global.MAP_TYPE.OVERWORLD)
             {
                 Map.LoadRegionData(map_name);
             }

@@ -290,15 +290,15 @@ namespace Descension
 
                     // 0 saves town data, 1 cave data and 2 the current region. Any other value
                     // saves no map, yet player.sav is still written.
-                    if (Map.map_type == 0)
+                    if (Map.map_type == (int)Global.MAP_TYPE.TOWN)
                     {
                         Map.SaveTownData(Map.Name);
                     }
-                    else if (Map.map_type == 1)
+                    else if (Map.map_type == (int)Global.MAP_TYPE.UNDERGROUND)
                     {
                         Map.SaveCaveData(Map.Name);
                     }
-                    else if (Map.map_type == 2)
+                    else if (Map.map_type == (int)Global.MAP_TYPE.OVERWORLD)
                     {
                         Map.SaveRegionData(Map.current_region_x, Map.current_region_y);
                     }
