@@ -145,7 +145,7 @@ namespace GameStateManagement
                                 // A monster counts as sighted when its tile's Explored value is
                                 // below 200, and any one such living monster stops auto-movement
                                 // for this turn.
-                                if (Map.Explored[Map.monsters[i].LocationX, Map.monsters[i].LocationY] < 200)
+                                if (Map.Explored[Map.monsters[i].LocationX, Map.monsters[i].LocationY] < Global.EXPLORED)
                                 {
                                     Global.player_auto_move = false;
                                     // This runs every update while auto-move was active, so
