@@ -122,7 +122,7 @@ namespace Descension
                 // Read in items
                 for (int row = 0; row < Global.EQUIPPED_ITEMS_HEIGHT; row++)
                 {
-                    // Columns form the outer loop and rows the inner loop, so slot order is
+                    // Rows form the outer loop and columns the inner loop, so slot order is
                     // (0,0),(1,0)..(6,0),(0,1). The 2 x 7 = 14 slots at 8 lines each take 112
                     // lines.
                     for (int col = 0; col < Global.EQUIPPED_ITEMS_WIDTH; col++)
