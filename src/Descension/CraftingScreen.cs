@@ -820,8 +820,9 @@ namespace Descension
             // therefore takes 5 turns and can give 5 differently enchanted items.
             for (int j = 0; j < num_created; j++)
             {
-                // Stop before spending ingredients when the result has no slot to go to.
-                if (InventoryController.IsFull() && InventoryController.FindSameInventorySlot(new Item(recipe.ItemCreated, 0, 0, 0, 0, 0, recipe.NumItemsCreated, -1, -1, false)).X == -1)
+                // A full inventory stops the batch before this unit's ingredients are removed, as
+                // it stops the Craft button.
+                if (InventoryController.IsFull())
                 {
                     num_created = j;
                     break;
