@@ -319,16 +319,6 @@ namespace Descension
                         sb.Draw(Graphics.cursor, new Vector2(cursor.X + Global.ITEM_TILE_SIZE + 1, cursor.Y), new Rectangle(Global.ITEM_TILE_SIZE, 0, Global.ITEM_TILE_SIZE, Global.ITEM_TILE_SIZE), Color.White * 0.25f);
                     }
 
-                }
-                catch (Exception e)
-                {
-                    ErrorLog.AddError(new Message(DateTime.Now, "GUI.Draw(): " + e.Message), e);
-                }
-
-                // This draw sits outside the try above, so a failed lookup here is caught and
-                // logged separately.
-                try
-                {
                     sb.Draw(Graphics.items_large, new Vector2(GameInput.MouseCurrent.X, GameInput.MouseCurrent.Y), InventoryController.item_list[Map.ground_items.ElementAt(ground_inventory.ElementAt(drag_ground_slot)).BaseItem].ImageLarge, Color.White);
                 }
                 catch (Exception e)
