@@ -612,6 +612,7 @@ namespace Descension
                                     {
                                         moveTowardsTarget = true;
                                         targetInRange = false;
+                                        can_use_ability = false;
                                     }
                                     else
                                     {
@@ -649,6 +650,7 @@ namespace Descension
                                     else
                                     {
                                         moveTowardsTarget = true;
+                                        targetInRange = false;
                                     }
                                 }
 
@@ -659,7 +661,7 @@ namespace Descension
                                 // taken as a roll of 51 to 100.
                                 if (World.player.minions.Count > 0 && Global.Random(1, 100) > 50) monster_ignore_minions = false;
 
-                                // a monster that used an ability does nothing else
+                                // a monster that used an ability on this move does nothing else on it
                                 if (!can_use_ability)
                                 {
                                     // Monster is seeking the player

@@ -101,9 +101,13 @@ namespace Descension.Tests
             Creature bat = new Creature(2, 40, 47);
             Map.monsters.Add(wolf);
             Map.monsters.Add(bat);
+            wolf.StatCur[9] = 3;                // energy for one Claw
+            wolf.OldX = 0;
 
             TurnController.EndTurn();
-            Assert.True(wolf.StatCur[9] < wolf.StatMax[9]);
+            Assert.Equal(0, wolf.StatCur[9]);
+            // Its second move is a step at the player, which begins by noting where it stood.
+            Assert.Equal(41, wolf.OldX);
             Assert.Equal(45, bat.LocationY);
         }
 
