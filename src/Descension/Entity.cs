@@ -295,8 +295,6 @@ namespace Descension
                     if (killed_by_player)
                     {
                         // Loot and experience are granted only when killed_by_player is true.
-                        // Otherwise Dead stays false even at zero health, so a later call with
-                        // true can still award the kill.
                         Map.ground_items.Add(ItemGenerator.GenerateGroundItem(World.player.Level,
                             LocationX,
                             LocationY,
@@ -304,10 +302,10 @@ namespace Descension
 
                         World.player.ExperiencePoints += Experience;
                         MessageWindow.AddMessage("Player has killed the " + Name + ", " + Experience.ToString() + " exp earned.", Color.Yellow);
-                        // Dead is set last, after the drop, the experience and the message, and
-                        // only on the player-kill path.
-                        Dead = true;
                     }                    
+                    // Dead is set last, after the drop, the experience and the message, on
+                    // either path.
+                    Dead = true;
                 }
             }
         }

@@ -127,6 +127,11 @@ namespace Descension.Tests
             for (int turn = 0; turn < 10; turn++)
                 TurnController.EndTurn();
             Assert.Equal(1, Global.Distance(wolf.LocationX, wolf.LocationY, p.LocationX, p.LocationY));
+
+            // A minion brought to zero health by a monster dies.
+            wolf.StatCur[8] = 0;
+            TurnController.EndTurn();
+            Assert.True(wolf.Dead);
         }
 
         [Fact]
