@@ -3417,6 +3417,7 @@ namespace Descension
 								if (InventoryController.item_list[World.player.EquippedItem(0, 0).BaseItem].Skill == AbilityController.ability_list[ActionBar.action_bar1[slot].index].Skill)
 								{
 									World.player.CurrentAbility = ActionBar.action_bar1[slot].index;
+									World.player.CurrentSpell = -1;
 									ActionBar.active_bar = 1;
 									ActionBar.active_button = slot;
 									UpdateMouseImage();
@@ -3432,6 +3433,7 @@ namespace Descension
 							else
 							{
 								World.player.CurrentAbility = ActionBar.action_bar1[slot].index;
+								World.player.CurrentSpell = -1;
 								ActionBar.active_bar = 1;
 								ActionBar.active_button = slot;
 								UpdateMouseImage();

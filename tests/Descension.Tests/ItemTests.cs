@@ -376,6 +376,14 @@ namespace Descension.Tests
             RightClick(new Point(500 + 37 * 3 + 18, 748));
             Assert.True(p.StatCur[9] > 1);
             Assert.Equal(1, p.InventoryItem(2, 1).StackSize);
+
+            // A weapon ability right-clicked on bar 1 disarms the spell that was armed.
+            p.EquippedItem(0, 0).BaseItem = 49;                       // bow, for Aimed Shot
+            ActionBar.action_bar1[0] = new ActionButton { type = (int)Global.ACTION_TYPE.ACTION_BUTTON_ABILITY, index = 6 };
+            p.CurrentSpell = 0;
+            RightClick(new Point(500 + 18, 708));
+            Assert.Equal(6, p.CurrentAbility);
+            Assert.Equal(-1, p.CurrentSpell);
         }
 
         [Fact]
