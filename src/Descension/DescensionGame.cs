@@ -37,12 +37,6 @@ namespace Descension
                 // A log file left over from the previous run is removed, so error_log.txt only
                 // holds errors from this session.
                 if (System.IO.File.Exists("error_log.txt")) System.IO.File.Delete("error_log.txt");
-                // version.txt must exist in the working directory. If it is missing, the exception
-                // is caught below and the rest of this setup, including the screen manager, is
-                // skipped.
-                System.IO.StreamReader srVersion = new System.IO.StreamReader("version.txt");
-                Window.Title = "Descension " + srVersion.ReadLine();
-                srVersion.Close();
                 Content.RootDirectory = "Content";
                 Graphics.Initialize(this);
                 IsMouseVisible = false;
@@ -52,6 +46,11 @@ namespace Descension
                 // The main menu is the first screen the screen manager shows.
                 screenManager.AddScreen(new GameStateManagement.MainMenuScreen());
                 input = new GameStateManagement.InputState();
+                // version.txt is read last: if it is missing, the exception is caught below and
+                // only the title lacks the version.
+                System.IO.StreamReader srVersion = new System.IO.StreamReader("version.txt");
+                Window.Title = "Descension " + srVersion.ReadLine();
+                srVersion.Close();
             }
             catch (Exception e)
             {

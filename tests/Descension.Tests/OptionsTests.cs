@@ -79,6 +79,21 @@ namespace Descension.Tests
                     Assert.Equal(768, Descension.Graphics.graphics.PreferredBackBufferHeight);
                     Assert.Equal(1106, Global.GAME_SCREEN_WIDTH);
                 }
+
+                // Without version.txt the game is still set up; only its title lacks the version.
+                File.Move("version.txt", "version.txt.away");
+                try
+                {
+                    using (DescensionGame game = new DescensionGame())
+                    {
+                        Assert.Equal("Content", game.Content.RootDirectory);
+                        Assert.NotEmpty(game.Components);
+                    }
+                }
+                finally
+                {
+                    File.Move("version.txt.away", "version.txt");
+                }
             }
             finally
             {
